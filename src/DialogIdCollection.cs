@@ -1,0 +1,759 @@
+// 原始数值文件 Table_NarrationBid.xlsx
+public static class DialogIdCollection
+{
+	
+	/// <summary>
+	/// Each constant's value equals the number after the underscore in its name, so a name can be
+	/// found from an id seen in data or logs. Keep both in step when adding an entry.
+	/// </summary>
+	public const int c0s1_500226=500226;	//今日ic
+	public const int c0s1_500250=500250;	//美穂看书
+	public const int c0s1_500039=500039;	//王尧叫住美穂
+	public const int c0s1_500040=500040;	//理由1
+	public const int c0s1_500041=500041;	//理由2
+	public const int c0s1_500042=500042;	//理由3
+	public const int c0s1_500043=500043;	//理由4
+	public const int c0s1_500046=500046;	//离韵英近点
+	public const int c0s1_500304=500304;	//美穂低头看书
+	public const int c0s1_500049=500049;	//选项4
+	public const int c0s1_500150=500150;	//回到宿舍后
+	public const int c0s1_500151=500151;	//震动
+	public const int c0s1_500152=500152;	//读取短信1
+	public const int c0s1_500153=500153;	//发短信1
+	public const int c0s1_500154=500154;	//读取短信2
+	public const int c0s1_500155=500155;	//发短信2
+	public const int c0s1_500181=500181;	//看文章
+	public const int c0s1_500182=500182;	//动腾讯
+	public const int c0s1_500189=500189;	//看完腾讯
+	public const int c0s1_500198=500198;	//看消息2
+	public const int c0s1_500858=500858;	//饭团偷听电话 日常未开启
+	public const int c0s1_500859=500859;	//饭团 回去睡觉 日常未开启
+	
+	/// <summary>
+	/// The c1s1 group mixes ids from the 500050s up to the 500290s. Any range check on a group's
+	/// ids would have to list values, not take a min and max.
+	/// </summary>
+	public const int c1s1_500224=500224;	//日常2 拿菜
+	public const int c1s1_500251=500251;	//日常2 第一句
+	public const int c1s1_500252=500252;	//方朝阳
+	public const int c1s1_500253=500253;	//张满贯
+	public const int c1s1_500254=500254;	//理由1
+	public const int c1s1_500255=500255;	//理由2
+	public const int c1s1_500256=500256;	//理由3
+	public const int c1s1_500257=500257;	//理由4
+	public const int c1s1_500258=500258;	//聊八卦 推理提示
+	public const int c1s1_500293=500293;	//打牌
+	public const int c1s1_500294=500294;	//找邱可忧
+	public const int c1s1_500295=500295;	//坐下后
+	public const int c1s1_500050=500050;	//剧情
+	public const int c1s1_500051=500051;	//邱问三年后有去见你吗
+	public const int c1s1_500052=500052;	//ES解锁1
+	public const int c1s1_500053=500053;	//邱可忧看小说
+	public const int c1s1_500054=500054;	//邱回答
+	public const int c1s1_500055=500055;	//ai板块1
+	public const int c1s1_500056=500056;	//身世
+	public const int c1s1_500057=500057;	//酒馆
+	public const int c1s1_500058=500058;	//工作室
+	public const int c1s1_500059=500059;	//ai板块2
+	public const int c1s1_500061=500061;	//方两难
+	public const int c1s1_500064=500064;	//打麻将后
+	public const int c1s1_500065=500065;	//续聊i1的情况
+	public const int c1s1_500156=500156;	//回到宿舍后
+	public const int c1s1_500157=500157;	//看不爽姐姐
+	public const int c1s1_500160=500160;	//看群助说话
+	public const int c1s1_500180=500180;	//看消息
+	public const int c1s1_500196=500196;	//1.09 读取消息
+	public const int c1s1_500200=500200;	//顾海阅读
+	public const int c1s1_500201=500201;	//组队
+	public const int c1s1_500202=500202;	//队友启程前
+
+	/// <summary>
+	/// Many entries here share the same trailing comment, so the name and value are the only thing
+	/// that tells them apart.
+	/// </summary>
+	public const int c1s2_500227=500227;	//正文
+	public const int c1s2_500228=500228;	//正文
+	public const int c1s2_500229=500229;	//正文
+	public const int c1s2_500230=500230;	//正文
+	public const int c1s2_500231=500231;	//正文
+	public const int c1s2_500232=500232;	//正文
+	public const int c1s2_500233=500233;	//正文
+	public const int c1s2_500235=500235;	//正文
+	public const int c1s2_500236=500236;	//正文
+	public const int c1s2_500259=500259;	//正文
+	public const int c1s2_500260=500260;	//正文
+	public const int c1s2_500261=500261;	//正文
+	public const int c1s2_500262=500262;	//正文
+	public const int c1s2_500263=500263;	//正文
+	public const int c1s2_500264=500264;	//正文
+	public const int c1s2_500265=500265;	//正文
+	public const int c1s2_500266=500266;	//正文
+	public const int c1s2_500267=500267;	//正文
+	public const int c1s2_500296=500296;	//正文 牌桌
+	public const int c1s2_500298=500298;	//牌桌开局
+	public const int c1s2_500303=500303;	//正文摊牌
+	public const int c1s2_500305=500305;	//酒醒后
+	public const int c1s2_500066=500066;	//美穂一人顾 食堂剧情
+	public const int c1s2_500068=500068;	//真要帮
+	public const int c1s2_500069=500069;	//是不是改主意
+	public const int c1s2_500070=500070;	//今天赢了
+	public const int c1s2_500071=500071;	//重新开局
+	public const int c1s2_500072=500072;	//回复卓全豆
+	public const int c1s2_500073=500073;	//供词
+	public const int c1s2_500075=500075;	//再来一局
+	public const int c1s2_500076=500076;	//麻雀飞
+	public const int c1s2_500077=500077;	//牌算
+	public const int c1s2_500079=500079;	//序幕结束
+	public const int c1s2_500083=500083;	//xhs 队友同意不行动
+	public const int c1s2_500165=500165;	//开启休息模式 进什么项目 你也没说清楚 我不想说
+	public const int c1s2_500166=500166;	//这个项目 又是怎么个事
+	public const int c1s2_500439=500439;	//sns美化-高级编辑
+	public const int c1s2_500184=500184;	//伪装日记
+	public const int c1s2_500191=500191;	//楼上
+	public const int c1s2_500203=500203;	//对朋友真心
+	public const int c1s2_500207=500207;	//顾海例行询问
+	public const int c1s2_500210=500210;	//上楼之后
+	public const int c1s2_500218=500218;	//相信什么原句
+	public const int c1s2_500219=500219;	//顾海给饭量
+	public const int c1s2_500220=500220;	//王尧布局
+	public const int c1s2_500221=500221;	//回到宿舍后
+	
+	/// <summary>
+	/// The text after the comma in these comments separates the 500237-500239 set from the
+	/// 500240-500244 set.
+	/// </summary>
+	public const int c1s3_500237=500237;	//北村聚会1,和社长喝酒
+	public const int c1s3_500238=500238;	//北村聚会2,和社长喝酒
+	public const int c1s3_500239=500239;	//北村聚会3,和社长喝酒
+	public const int c1s3_500240=500240;	//北村聚会1,读书会
+	public const int c1s3_500241=500241;	//北村聚会2,读书会
+	public const int c1s3_500242=500242;	//北村聚会3,读书会
+	public const int c1s3_500243=500243;	//北村聚会4,读书会
+	public const int c1s3_500244=500244;	//北村聚会5,读书会
+	public const int c1s3_500245=500245;	//和社长喝酒
+	public const int c1s3_500246=500246;	//和陈墨一起打游戏
+	public const int c1s3_500247=500247;	//避开陈墨
+	public const int c1s3_500248=500248;	//一直避开陈墨
+	public const int c1s3_500268=500268;	//事件开始
+	public const int c1s3_500269=500269;	//画女生
+	public const int c1s3_500271=500271;	//翩翩
+	public const int c1s3_500272=500272;	//桌子上的唱片
+	public const int c1s3_500273=500273;	//钥匙
+	public const int c1s3_500275=500275;	//关闭日记
+	public const int c1s3_500276=500276;	//打电话
+	public const int c1s3_500277=500277;	//来了自习室之后
+	public const int c1s3_500278=500278;	//调查1
+	public const int c1s3_500279=500279;	//调查2
+	public const int c1s3_500280=500280;	//日记就在这附近
+	public const int c1s3_500282=500282;	//打开日记查看
+	public const int c1s3_500292=500292;	//看到方朝阳
+	public const int c1s3_500299=500299;	//看图完毕
+	public const int c1s3_500302=500302;	//答句
+	public const int c1s3_500085=500085;	//喝醉了,送你回去	
+	public const int c1s3_500086=500086;	//真心话-迪斯尼乐园-好累
+	public const int c1s3_500087=500087;	//超级玛丽-游戏胜利李斯特
+	public const int c1s3_500088=500088;	//超级玛丽-输了的迪斯尼
+	public const int c1s3_500089=500089;	//紫色葫芦-一饮而尽
+	public const int c1s3_500090=500090;	//我送你回去长句
+	public const int c1s3_500091=500091;	//从酒馆走到宿舍
+	public const int c1s3_500092=500092;	//从食堂走到北村
+	public const int c1s3_500093=500093;	//天快黑了
+	public const int c1s3_500094=500094;	//宿舍开门
+	public const int c1s3_500186=500186;	//李斯特之外
+	public const int c1s3_500096=500096;	//掏耳朵
+	public const int c1s3_500099=500099;	//开始执行节目
+	public const int c1s3_500100=500100;	//打麻将-老板内
+	public const int c1s3_500101=500101;	//张满贯-老板内
+	public const int c1s3_500140=500140;	//方朝阳-老板内
+	public const int c1s3_500159=500159;	//选项4
+	public const int c1s3_500174=500174;	//去图书角
+	public const int c1s3_500179=500179;	//喝醉了
+	public const int c1s3_500187=500187;	//宿舍
+	public const int c1s3_500188=500188;	//工作室
+	public const int c1s3_500209=500209;	//打麻将王牌对抗赛
+	public const int c1s3_500211=500211;	//顾海
+	public const int c1s3_500212=500212;	//决斗开局
+	public const int c1s3_500214=500214;	//去图书角的事情
+	public const int c1s3_500215=500215;	//方朝阳
+	public const int c1s3_500216=500216;	//花景夜
+	public const int c1s3_500217=500217;	//回到宿舍后
+
+	public const int c1s4_500283=500283;	//xik
+	public const int c1s4_500102=500102;	//美穂拿外卖
+	public const int c1s4_500103=500103;	//老板
+	public const int c1s4_500105=500105;	//老板娘
+	public const int c1s4_500106=500106;	//理由1
+	public const int c1s4_500107=500107;	//理由2
+	public const int c1s4_500108=500108;	//理由3
+	public const int c1s4_500176=500176;	//理由4
+	public const int c1s4_500109=500109;	//我吃完了
+	public const int c1s4_500111=500111;	//方朝阳复盘1
+	public const int c1s4_500112=500112;	//方朝阳复盘2
+	public const int c1s4_500113=500113;	//一环
+	public const int c1s4_500115=500115;	//听觉后
+	public const int c1s4_500147=500147;	//视觉后
+	public const int c1s4_500148=500148;	//嗅觉后
+	public const int c1s4_500149=500149;	//味觉后
+	public const int c1s4_500193=500193;	//窗口2
+	public const int c1s4_500222=500222;	//吃饭
+	public const int c1s4_500223=500223;	//回家调查线索
+
+	public const int c1s5_500284=500284;	//xip
+	public const int c1s5_500285=500285;	//厕所
+	public const int c1s5_500286=500286;	//声控1
+	public const int c1s5_500287=500287;	//声控2
+	public const int c1s5_500288=500288;	//声控3
+	public const int c1s5_500289=500289;	//声控4
+	public const int c1s5_500290=500290;	//声控5
+	public const int c1s5_500291=500291;	//声控6
+	public const int c1s5_500168=500168;	//微信
+	public const int c1s5_500606=500606;	//蒋错和王尧一起追寻
+	public const int c1s5_500114=500114;	//听裴周案发时段的声音
+	public const int c1s5_500116=500116;	//兄弟们注意一下
+	public const int c1s5_500117=500117;	//阿光
+	public const int c1s5_500118=500118;	//你们回去上课吧，这谁放的屁
+	public const int c1s5_500119=500119;	//找群群
+	public const int c1s5_500122=500122;	//游戏位置
+	public const int c1s5_500123=500123;	//片段1 肖啸天的煎蛋
+	public const int c1s5_500124=500124;	//片段2 感冒的鸭嘴兽
+	public const int c1s5_500125=500125;	//片段3 陈墨和裴周的家常
+	public const int c1s5_500126=500126;	//片段4 肖天启的雨奏
+	public const int c1s5_500127=500127;	//片段5班会时的鸡叫声
+	public const int c1s5_500128=500128;	//看完图
+	public const int c1s5_500129=500129;	//听完声音
+	public const int c1s5_500130=500130;	//勇哥兽音救场
+	public const int c1s5_500131=500131;	//餐厅矛盾
+	public const int c1s5_500132=500132;	//木旧哭
+	public const int c1s5_500133=500133;	//花裴喜
+	public const int c1s5_500135=500135;	//宋知音甩锅
+	public const int c1s5_500136=500136;	//烦死了
+	public const int c1s5_500137=500137;	//卫生间的发现
+	public const int c1s5_500138=500138;	//搜查段落
+	public const int c1s5_500139=500139;	//听磕头音频
+	public const int c1s5_500141=500141;	//提问1
+	public const int c1s5_500142=500142;	//提问2
+	public const int c1s5_500143=500143;	//提问3
+	public const int c1s5_500144=500144;	//开启点歌
+	public const int c1s5_500167=500167;	//苏念 反馈群
+	public const int c1s5_500169=500169;	//熟悉语气的女生
+	public const int c1s5_500171=500171;	//死了
+	public const int c1s5_500172=500172;	//校园生活你最喜欢什么
+	public const int c1s5_500175=500175;	//群情
+	public const int c1s5_500177=500177;	//为了情感角的王牌游戏
+	public const int c1s5_500178=500178;	//歌唱
+	public const int c1s5_500183=500183;	//先做这个
+	public const int c1s5_500194=500194;	//休息室开局
+	public const int c1s5_500794=500794;	//凌晨时分
+	
+	/// <summary>
+	/// 500845 is indented with spaces, not a tab, and its value sits far above the rest of this
+	/// group.
+	/// </summary>
+	public const int c2s1_500306=500306;	//风云开局
+	public const int c2s1_500307=500307;	//美穂听完i120 无状态
+	public const int c2s1_500308=500308;	//美穂问理由 已完成
+	public const int c2s1_500309=500309;	//复盘 已完成
+	public const int c2s1_500310=500310;	//看item0 已完成
+	public const int c2s1_500312=500312;	//调查箭头
+	public const int c2s1_500313=500313;	//拿雪阅读
+	public const int c2s1_500314=500314;	//外面吵闹原因
+	public const int c2s1_500315=500315;	//西北村小学学生赵奎的尸体
+	public const int c2s1_500316=500316;	//小说在2024这年
+	public const int c2s1_500317=500317;	//雪为什么会记得小说
+	public const int c2s1_500318=500318;	//窗外为什么要组织封锁 旅游
+	public const int c2s1_500319=500319;	//1602她的丈夫
+	public const int c2s1_500320=500320;	//麻衣神秘焚烧炉
+	public const int c2s1_500321=500321;	//世界本该是另一个样子
+	public const int c2s1_500322=500322;	//进展到哪一步来着看notebook
+	public const int c2s1_500323=500323;	//停滞
+	public const int c2s1_500324=500324;	//卡片
+	public const int c2s1_500325=500325;	//麻衣阅读反应
+	public const int c2s1_500326=500326;	//已经知道小说剧情发展
+	public const int c2s1_500327=500327;	//坐在轮椅上的玩偶
+	public const int c2s1_500328=500328;	//i305 怪
+	public const int c2s1_500329=500329;	//i305 顾海
+	public const int c2s1_500330=500330;	//i320 假
+	public const int c2s1_500331=500331;	//i320 从 哪 里
+	public const int c2s1_500332=500332;	//回到宿舍后
+	public const int c2s1_500333=500333;	//获得item0后
+	public const int c2s1_500601=500601;	//52需要例外
+	public const int c2s1_500602=500602;	//i36麻衣吃饭
+	public const int c2s1_500608=500608;	//i6江
+	public const int c2s1_500609=500609;	//i6陈霁月几日没睡
+	public const int c2s1_500610=500610;	//i6猜到黑天鹅勇告诉蒋
+	public const int c2s1_500611=500611;	//i6麻衣
+	public const int c2s1_500612=500612;	// i6蒋被手铐拷上
+	public const int c2s1_500613=500613;	//i6我和陈墨早产通知变故
+	public const int c2s1_500614=500614;	//I6 勇陈码字唱歌
+	public const int c2s1_500615=500615;	//i7 warning桌子
+	public const int c2s1_500616=500616;	//i7悠光闪
+	public const int c2s1_500617=500617;	//i7 夜斯年帮花
+	public const int c2s1_500618=500618;	//i7 pass小镇青少年林老师
+	public const int c2s1_500619=500619;	//i13被拍到后
+	public const int c2s1_500620=500620;	//i13玩扫雷
+	public const int c2s1_500621=500621;	//i13内售女主
+	public const int c2s1_500622=500622;	//i13被偷窥解决
+	public const int c2s1_500623=500623;	//i15
+	public const int c2s1_500624=500624;	//i52看足浴视频
+	public const int c2s1_500438=500438;	//敬启者群消息
+	public const int c2s1_500845=500845;   //II41尾巴07
+
+
+	/// <summary>
+	/// The numbers inside these comments are not the constant's value. Only the value after "=" is
+	/// the id.
+	/// </summary>
+	public const int c2s2_500334=500334;	//nlg勇陈牵挂拿雪微信
+	public const int c2s2_500335=500335;	//nlg去227中介
+	public const int c2s2_500336=500336;	//物业解决
+	public const int c2s2_500337=500337;	//黑天鹅事件前释放压力
+	public const int c2s2_500338=500338;	//222条 方征求意见
+	public const int c2s2_500339=500339;	//nlg回到宿舍
+	public const int c2s2_500340=500340;	//nlgzaja小号提示推理
+	public const int c2s2_500341=500341;	//nlg记事本追踪奖项
+	public const int c2s2_500342=500342;	//nlg威图去卫生间
+	public const int c2s2_500343=500343;	//nlg二中周围
+	public const int c2s2_500344=500344;	//nlg拿雪吃中药的规律
+	public const int c2s2_500345=500345;	//nlg秘密会面 翩翩
+	public const int c2s2_500346=500346;	//nlg小屋追踪火苗的痕迹
+	public const int c2s2_500347=500347;	//nlg清洗身体
+	public const int c2s2_500348=500348;	//nlg答案就在身后 走廊
+	public const int c2s2_500349=500349;	//nlg016
+	public const int c2s2_500350=500350;	//nlg015 痛苦伤痕折磨自己
+	public const int c2s2_500351=500351;	//nlg009 记不起。养老院
+	public const int c2s2_500352=500352;	//nlg010 能交给我吗
+	public const int c2s2_500353=500353;	//nlg111 173
+	public const int c2s2_500354=500354;	//nlg011 玩校园歌单
+	public const int c2s2_500355=500355;	//nlg234 310
+	public const int c2s2_500356=500356;	//nlg235 310
+	public const int c2s2_500357=500357;	//nlg003 万一歌单保存失败
+	public const int c2s2_500358=500358;	//nlg002 1103
+	public const int c2s2_500359=500359;	//nlg004 816卸磨杀驴
+	public const int c2s2_500360=500360;	//nlg25 811
+	public const int c2s2_500361=500361;	//nlg jhmv
+	public const int c2s2_500362=500362;	//nlg5剧团认知偏差
+	public const int c2s2_500363=500363;	//nlg t-dwt
+	public const int c2s2_500364=500364;	//nlg155 悯恽抻抟 h
+	public const int c2s2_500365=500365;	//nlg156 悯恽抻抟 z
+	public const int c2s2_500367=500367;	//小羽叹气 nlg038
+	public const int c2s2_500368=500368;	//千年卵 nlg067
+	public const int c2s2_500369=500369;	//精灵真晦涩 nlg068
+	public const int c2s2_500370=500370;	//三角形来历 nlg069
+	public const int c2s2_500371=500371;	//诗句承接 nlg076
+	public const int c2s2_500372=500372;	//要命联想 nlg087
+	/// <summary>
+	/// The vote entries 500628-500636 are placed between lower ids, so this group is not in value
+	/// order.
+	/// </summary>
+	public const int c2s2_500628=500628;	//按票火麻阅的票数 第二票 A团 nlg297 88
+	public const int c2s2_500373=500373;	//黑天鹅猜台词 nlg104
+	public const int c2s2_500629=500629;	//第二票 B主 nlg297 147
+	public const int c2s2_500374=500374;	//都什么年代了 nlg132
+	public const int c2s2_500631=500631;	//第六票 B 别犹豫了 nlg257 299
+	public const int c2s2_500632=500632;	//第6票 A yeensed 未接通 你上次 nlg257 902
+	public const int c2s2_500633=500633;	//第七票 B 那别等了 nlg258 526
+	public const int c2s2_500634=500634;	//第7票A fruit salad nlg258 960
+	public const int c2s2_500635=500635;	//第8票B minglangsyl 你还是去国外吧 nlg259 476
+	public const int c2s2_500636=500636;	//第8票A sunshine sfg 也许 nlg259 162
+	public const int c2s2_500420=500420;	//二阶推理 勇心线 偷视频 校园危险
+	public const int c2s2_500421=500421;	//二阶推理 
+	public const int c2s2_500423=500423;	//二阶推理 第二阶段 勇 裴受伤小纸片
+	public const int c2s2_500424=500424;	//二阶推理 第二阶段 小玉床上小纸片
+	public const int c2s2_500425=500425;	//二阶推理 八卦图疑问
+	public const int c2s2_500426=500426;	//二阶推理 雨奏卡点
+	public const int c2s2_500427=500427;	//二阶推理 2-1节奏点
+	public const int c2s2_500638=500638;	//进入废弃宿舍
+	public const int c2s2_500799=500799;	//漫游办公楼上课间
+	public const int c2s2_500844=500844;	//二阶潜 暗恋关系
+
+	/// <summary>
+	/// This group starts with 500484 and then jumps back to 500375, so its ids are not contiguous.
+	/// </summary>
+	public const int c2s3_500484=500484;	//xbt
+	public const int c2s3_500512=500512;	//回到宿舍
+	public const int c2s3_500375=500375;	//证物事件 
+	public const int c2s3_500376=500376;	//不同数字的代表含义  如果你来得比较早证物1通知
+	public const int c2s3_500377=500377;	//猜世界各国的语言
+	public const int c2s3_500379=500379;	//选描述栈顶问题
+	public const int c2s3_500380=500380;	//诗歌理解对不对
+	public const int c2s3_500381=500381;	//静音是什么意思
+	public const int c2s3_500382=500382;	//病娇什么意思
+	public const int c2s3_500383=500383;	//关系词错了
+	public const int c2s3_500384=500384;	//叶子比我大但是没长大
+	public const int c2s3_500385=500385;	//数字pi表达的含义
+	public const int c2s3_500386=500386;	//三个人给出的形状信息
+	public const int c2s3_500387=500387;	//色相差较小不代表具相似性
+	public const int c2s3_500388=500388;	//柿子联想
+	public const int c2s3_500389=500389;	//电路联系
+	public const int c2s3_500390=500390;	//算数格式3+2*6
+	public const int c2s3_500391=500391;	//023的猫猫形象
+	public const int c2s3_500392=500392;	//三角形为什么消失了
+	public const int c2s3_500393=500393;	//卡片藏的位置
+	public const int c2s3_500395=500395;	//秦煦白说自己没装备好
+	public const int c2s3_500396=500396;	//忽略雪的身体状况
+	public const int c2s3_500397=500397;	//多少个三角形
+	public const int c2s3_500398=500398;	//谁提的问题
+	public const int c2s3_500399=500399;	//调色盘选择
+	public const int c2s3_500400=500400;	//食物选择
+	public const int c2s3_500401=500401;	//岛上的动物选择
+	public const int c2s3_500402=500402;	//证物2解锁
+	public const int c2s3_500403=500403;	//没检查就不对
+	public const int c2s3_500404=500404;	//事实描述非常空洞
+	public const int c2s3_500405=500405;	//事文本也不对
+	public const int c2s3_500406=500406;	//笔迹也不对
+	public const int c2s3_500407=500407;	//宇野胜第一局复盘
+	public const int c2s3_500408=500408;	//宇野胜第二局复盘
+	public const int c2s3_500409=500409;	//宇野胜第三局复盘
+	public const int c2s3_500410=500410;	//复盘之后输了
+	public const int c2s3_500411=500411;	//日记里的首诗飞机和中枪游戏者故事
+	public const int c2s3_500412=500412;	//马上用证物找首诗
+	public const int c2s3_500413=500413;	//数字代表什么含义
+	public const int c2s3_500414=500414;	//数字代表的阴间gomi
+	public const int c2s3_500415=500415;	//认真看日志
+	public const int c2s3_500416=500416;	//用回文质数找日志地址
+	public const int c2s3_500417=500417;	//闪电是战机称呼
+	public const int c2s3_500418=500418;	//安色记线索
+	public const int c2s3_500419=500419;	//马上用证物搜安色
+	public const int c2s3_500422=500422;	//科幻记线索
+	public const int c2s3_500437=500437;	//xbt前 牌局breakpoint
+	public const int c2s3_500637=500637;	//直接交证物3了
+		
+				
+	public const int c3s1_500720=500720;	//xcs
+	public const int c3s1_500721=500721;	//ES爆炸后
+	public const int c3s1_500722=500722;	//交通工具图 车
+	public const int c3s1_500723=500723;	//交通工具图 马
+	public const int c3s1_500724=500724;	//交通工具图 火车
+	public const int c3s1_500725=500725;	//交通工具图 船
+	public const int c3s1_500726=500726;	//交通工具图 飞机
+	public const int c3s1_500727=500727;	//交通工具图 自行车
+	/// <summary>
+	/// 500625 and 500626 are also used by c3s2_500625 and c3s2_500626. Two names share each of
+	/// these values, so a switch over all these constants would not compile with both as case
+	/// labels.
+	/// </summary>
+	public const int c3s1_500625=500625;	//i17雪回宿舍
+	public const int c3s1_500626=500626;	//i17 第二票verbena
+	public const int c3s1_500441=500441;	//解锁新线索卡片 小说词汇
+	public const int c3s1_500442=500442;	//允言交代没带证物1到办公室
+	public const int c3s1_500719=500719;	//解锁包
+	public const int c3s1_500443=500443;	//小说词汇 对
+	public const int c3s1_500444=500444;	//小说词汇 屏障
+	public const int c3s1_500445=500445;	//小说词汇 下咽
+	public const int c3s1_500446=500446;	//小说词汇 停止
+	public const int c3s1_500447=500447;	//小说词汇 扭头
+	public const int c3s1_500448=500448;	//小说词汇 回音
+	public const int c3s1_500449=500449;	//小说词汇 招手
+	public const int c3s1_500450=500450;	//小说词汇 摇晃
+	public const int c3s1_500451=500451;	//小说词汇 生锈
+	public const int c3s1_500452=500452;	//小说词汇 鼻音
+	public const int c3s1_500453=500453;	//小说词汇 汽车
+	public const int c3s1_500454=500454;	//小说词汇 快跑
+	public const int c3s1_500455=500455;	//小说词汇 结束了
+	public const int c3s1_500728=500728;	//日常 每日搜集
+	public const int c3s1_500456=500456;	//日常推理 辞书
+	public const int c3s1_500457=500457;	//日常推理 重复复印
+	public const int c3s1_500458=500458;	//日常推理 克制
+	public const int c3s1_500459=500459;	//日常推理 克制_未交流
+	public const int c3s1_500731=500731;	//ES线索 碎段1 12楼三角锥
+	public const int c3s1_500732=500732;	//ES线索 碎段2 立一张照片
+	public const int c3s1_500733=500733;	//ES线索 碎段3 脆弱的人
+	public const int c3s1_500734=500734;	//ES线索 碎段4尾巴上缀满铜铃
+	public const int c3s1_500735=500735;	// ES线索 碎段5 快正反转换的海报
+	public const int c3s1_500460=500460;	//ES线索 嘀嗒嘀嗒
+	public const int c3s1_500461=500461;	//ES线索 停手
+	public const int c3s1_500462=500462;	//ES线索 1164
+	public const int c3s1_500718=500718;	//xyz
+	public const int c3s1_500846=500846;   //xcs git绿色
+
+	public const int c3s2_500737=500737;  	//xds
+	public const int c3s2_500490=500490;	//托儿所报案 步骤1
+	public const int c3s2_500494=500494;	//林老师的日记 步骤2
+	public const int c3s2_500500=500500;	//鼠潮音频 步骤3
+	public const int c3s2_500530=500530;	//方朝阳出现 步骤4 
+	public const int c3s2_500541=500541;	//读方朝阳的日记 步骤5
+	public const int c3s2_500793=500793;	//ES  波
+	public const int c3s2_500543=500543;	//盒子里老太太的尸体 步骤6
+	public const int c3s2_500545=500545;	//生死簿 步骤7
+	public const int c3s2_500576=500576;	//未提交生死簿时问话 选择详细
+	public const int c3s2_500589=500589;	//生死簿正确 面对第一次选择 8
+	public const int c3s2_500590=500590;	//生死簿正确 选择质疑戬门 9
+	public const int c3s2_500591=500591;	//生死簿正确 选择相信方朝阳 9.1线
+	public const int c3s2_500592=500592;	//解铃人 铃谁响 步骤 9.2
+	public const int c3s2_500593=500593;	//神未铃 步骤9.3
+	public const int c3s2_500594=500594;	//解铃三家故事 铃谁响之内 9.4
+	public const int c3s2_500744=500744;	// 林老师小屋解谜
+	public const int c3s2_500595=500595;	//铃谁响之外
+	public const int c3s2_500464=500464;	//生死簿正确 选择顾海 9.5
+	public const int c3s2_500465=500465;	//生死簿正确 到托儿所报案10.74线
+	public const int c3s2_500467=500467;	//秋雨结谜 步骤10.7.1
+	public const int c3s2_500468=500468;	//林老师复盘
+	public const int c3s2_500469=500469;	//提问打开破事中
+	public const int c3s2_500470=500470;	//还在破事时的提问
+	public const int c3s2_500749=500749;	//方朝阳出现 10.75线
+	public const int c3s2_500471=500471;	//方朝阳出现后的提问1
+	public const int c3s2_500472=500472;	//方朝阳出现后的提问2
+	public const int c3s2_500473=500473;	//叫出方朝阳界面 
+	public const int c3s2_500474=500474;	//方朝阳出现后的提问3
+	public const int c3s2_500475=500475;	//方朝阳出现后的提问4
+	public const int c3s2_500476=500476;	//方朝阳出现后的提问1 已解谜
+	public const int c3s2_500477=500477;	//方朝阳出现后的提问2 已解谜
+	public const int c3s2_500478=500478;	//方朝阳出现后的提问3 已解谜
+	/// <summary>
+	/// Same value as c3s1_500626. Code comparing an id against one name also matches the other.
+	/// </summary>
+	public const int c3s2_500626=500626;	//黑天鹅5
+	/// <summary>
+	/// Same value as c3s1_500625.
+	/// </summary>
+	public const int c3s2_500625=500625;	//黑天鹅
+	public const int c3s2_500713=500713;	//会出方朝阳之后
+	public const int c3s2_500750=500750;	//新入职语音替换
+	public const int c3s2_500751=500751;	//去故事室
+	public const int c3s2_500752=500752;	//去森林
+	public const int c3s2_500753=500753;	//去生存室
+	public const int c3s2_500754=500754;	//去实验室
+	public const int c3s2_500755=500755;	//去繁甍想塔
+	public const int c3s2_500756=500756;	//不存在图标
+	public const int c3s2_500759=500759;	//点到每个门
+	public const int c3s2_500760=500760;	//去跨主塔门
+	public const int c3s2_500860=500860;	//挖墙引出鼠潮
+	public const int c3s2_500762=500762;	//去洲湖旁
+	public const int c3s2_500763=500763;	//去地窖
+	public const int c3s2_500764=500764;	//去黄金棺
+	public const int c3s2_500765=500765;	//去厨房（座机）
+	public const int c3s2_500766=500766;	//去仓库
+	public const int c3s2_500767=500767;	//去生存室门口
+	public const int c3s2_500769=500769;	//去繁茗想塔地窖门口
+	public const int c3s2_500748=500748;	//新增线索候选说法2 1076客梯18-19指示图
+	public const int c3s2_500738=500738;	//1076去客梯18-19 长句
+	public const int c3s2_500742=500742;	//1076去1704敲门 去1704敲门长句
+	public const int c3s2_500745=500745;	//图书室第一阅读 
+	public const int c3s2_500746=500746;	//缅北大楼纪念册 
+	public const int c3s2_500747=500747;	//贵川农业大学图书证明
+	public const int c3s2_500739=500739;	//1103宿长句
+	public const int c3s2_500740=500740;	//1106快递员长句
+	public const int c3s2_500741=500741;	//1153学生长句
+	public const int c3s2_500801=500801;	//文训楼交警 推理说词
+	public const int c3s2_500802=500802;	//哲学与社会安全院门卫 推理说词
+	public const int c3s2_500743=500743;	//龙套c3s2_106
+	public const int c3s2_500847=500847;   //总控撤销宇野语音
+	public const int c3s2_500848=500848;   //c3s2 在入口处画X的一本书
+	public const int c3s2_500788=500788;	//冬的开场白 首次开图纸
+	public const int c3s2_500712=500712;	//龙套c3s2_201
+
+	public const int c3s3_500480=500480;	//xth
+	public const int c3s3_500481=500481;	//社会安全院就是冬爱者（院名 男生 红色）
+	public const int c3s3_500482=500482;	//冬爱者出入社会安全院？
+	public const int c3s3_500483=500483;	//冬爱者来自讲述者的世界？
+	public const int c3s3_500485=500485;	//雪邯钢教授知道冬爱者
+	public const int c3s3_500486=500486;	//冬爱者已经存在了几百年？
+	public const int c3s3_500487=500487;	//1024研究员资料
+	public const int c3s3_500488=500488;	//真世界地表俘虏营
+	public const int c3s3_500489=500489;	//人类有决定国籍的权力吗？
+	public const int c3s3_500854=500854;   //学生搬宿舍 
+	public const int c3s3_500491=500491;	//3-1寻找能量场线索
+	public const int c3s3_500492=500492;	//方朝阳找到StructureLayer
+	public const int c3s3_500495=500495;	//第一次去老师办公室提示(鹅毛笔)
+	public const int c3s3_500496=500496;	//王允言跑去化学实验室
+	public const int c3s3_500497=500497;	//去化学实验室调查再回老师办公室提示
+	public const int c3s3_500795=500795;   //场中王允言的台词 17-5.3-2
+	public const int c3s3_500498=500498;	//清洗记忆的渐冻人
+	public const int c3s3_500499=500499;	//世界20年变化1
+	public const int c3s3_500501=500501;	//世界20年变化2（未阅读20年变化1）
+	public const int c3s3_500502=500502;	//世界20年变化2（已阅读20年变化1）
+	public const int c3s3_500503=500503;	//再读20年变化1（未读完20年变化2）
+	public const int c3s3_500504=500504;	//我给的是假提示（已读20年变化2）
+	public const int c3s3_500505=500505;	//写给白老师信纸
+	public const int c3s3_500506=500506;	//铜铃的意义
+	public const int c3s3_500507=500507;	//铜铃的意义（已读铜铃）
+	public const int c3s3_500508=500508;	//人造冬爱者就是冬爱者
+	public const int c3s3_500509=500509;	//只要有你在，能量场的事暂时不管
+	public const int c3s3_500510=500510;	//王尧问允言霸占社会安全院事
+	public const int c3s3_500511=500511;	//去社会安全院的动机
+	public const int c3s3_500513=500513;	//直接打开StructureLayer
+	public const int c3s3_500525=500525;	//第一次去老师办公室（大衣）
+	public const int c3s3_500479=500479;	//每天第一次打开总控台提示
+	public const int c3s3_500709=500709;	//总控子系统密铃
+	public const int c3s3_500774=500774;	//17天新增长句
+	public const int c3s3_500849=500849;   //打开总控子系统界面
+	public const int c3s3_500850=500850;   //打开总控子系统界面未交StructureLayer证据
+	/// <summary>
+	/// This entry carries the c3s2 prefix but sits at the end of the c3s3 block. Search by name,
+	/// not by block, when looking for it.
+	/// </summary>
+	public const int c3s2_500772=500772;	//H81渐渐想起幸存者信息
+
+	public const int c3s4_500526=500526;	//xsi
+	public const int c3s4_500818=500818;   //2024王尧冲动情绪 
+	public const int c3s4_500527=500527;	//开局简单了解班级工作
+	public const int c3s4_500528=500528;	//讲与班级不符的想法
+	public const int c3s4_500529=500529;	//谎话
+	public const int c3s4_500531=500531;	//明信片 
+	public const int c3s4_500532=500532;	// 雪发现宇野的真相
+	public const int c3s4_500533=500533;	//宇野悲惨的幸存经历
+	public const int c3s4_500534=500534;	//宇野名字的含义
+	public const int c3s4_500535=500535;	//遇见清和的世界触发两遍
+	public const int c3s4_500803=500803;	//遇见清和的世界触发1遍
+	public const int c3s4_500536=500536;	//宇野给雪科普灾难的真相
+	public const int c3s4_500537=500537;	//化学景观A辱骂式报复
+	public const int c3s4_500538=500538;	//化学景观B保护式报复
+	public const int c3s4_500539=500539;	//化学景观C毁灭式报复
+	public const int c3s4_500540=500540;	//化学景观1951整理信息
+	public const int c3s4_500542=500542;	//雪帮宇野完成后 分析布莱登什么时候消失
+	public const int c3s4_500544=500544;	//宇野见清和
+	public const int c3s4_500546=500546;	//哽咽成歌
+	public const int c3s4_500547=500547;	//飞机中枪游戏者
+	public const int c3s4_500548=500548;	//清和的能力更新
+	public const int c3s4_500549=500549;	//雪看清和尸体
+	public const int c3s4_500550=500550;	//宇野黑暗方向摸索
+	public const int c3s4_500792=500792;	//ES自嘲后
+	public const int c3s4_500551=500551;	//宇野知道了
+	public const int c3s4_500552=500552;	//谁都可以哦宝贝
+	public const int c3s4_500553=500553;	//亲爱的你高血糖了吗
+	public const int c3s4_500554=500554;	//蜜罐
+	public const int c3s4_500555=500555;	//别迷糊
+	public const int c3s4_500557=500557;	//会赔你一个宇野酱
+	public const int c3s4_500558=500558;	//回退之前的地方
+	public const int c3s4_500559=500559;	//你准备上来给宇野当尸体
+	public const int c3s4_500560=500560;	//“语言’读到对联
+	public const int c3s4_500596=500596;	//想了解他的故事得问我
+	public const int c3s4_500597=500597;	//宇野流泪
+	public const int c3s4_500598=500598;	//和清和一致
+	public const int c3s4_500599=500599;	//抱抱自己
+	public const int c3s4_500630=500630;	//高阶文字转换语音播放
+	public const int c3s4_500775=500775;	//清和LAGK全阅读 宇野自省
+	public const int c3s4_500780=500780;	//因果关系提示 履行自己后果宇野
+	public const int c3s4_500779=500779;	//因果关系提示 还清债务悯恽
+
+	public const int c3s5_500561=500561;	//xui
+	public const int c3s5_500562=500562;	//是人形立牌
+	public const int c3s5_500563=500563;	//真心问答
+	public const int c3s5_500564=500564;	//宇野的情绪
+	public const int c3s5_500565=500565;	//宇野为什么说悯恽是成分+诚
+	public const int c3s5_500566=500566;	//光不是他大哥吗？
+	public const int c3s5_500567=500567;	//是你还是恽哥
+	public const int c3s5_500568=500568;	//我开玩笑哒
+	public const int c3s5_500569=500569;	//心跳110-L.N
+	public const int c3s5_500570=500570;	//心跳110-碰摲☆?☆
+	public const int c3s5_500571=500571;	//心跳110-丶亽尐莪☆?☆
+	public const int c3s5_500572=500572;	//心跳110-恽哥
+	public const int c3s5_500573=500573;	//心跳110-成分・成诚
+	public const int c3s5_500574=500574;	//心跳110-我ˋ←⅋←叼
+	public const int c3s5_500575=500575;	//心跳110-她
+	public const int c3s5_500577=500577;	//你如果喜欢
+	public const int c3s5_500578=500578;	//真心问答-喜欢
+	public const int c3s5_500579=500579;	//哥有什么独家记忆
+	public const int c3s5_500580=500580;	//雪夜把作文写满
+	public const int c3s5_500581=500581;	//过生日会写多少作文
+	public const int c3s5_500582=500582;	//见面聊了什么
+	public const int c3s5_500583=500583;	//讲讲光
+	public const int c3s5_500584=500584;	//以心作我？ 光的心情
+	public const int c3s5_500585=500585;	//以心作我？ 悯恽的回答
+	public const int c3s5_500586=500586;	//悯恽在宇野说放弃后的语音
+	public const int c3s5_500587=500587;	//付出与回报 宇野否定
+	public const int c3s5_500588=500588;	//付出与回报 悯恽的回答
+	public const int c3s5_500604=500604;	//是否有碎片段落的介绍
+	public const int c3s5_500605=500605;	//光交付记忆碎片最后一段
+	public const int c3s5_500784=500784;	//想化成风
+	public const int c3s5_500785=500785;	//想看见风
+	public const int c3s5_500821=500821;    //uiclass-1
+	public const int c3s5_500824=500824;    //uiclass-2 光的醒图进度
+	public const int c3s5_500823=500823;    //uiclass-3 光的诅咒
+	
+	public const int c4s1_500710=500710;	//xsj
+	/// <summary>
+	/// This is the only entry with no comment.
+	/// </summary>
+	public const int c4s1_500711=500711;
+	public const int c4s1_500671=500671;   //用返校作为隐喻汇报
+	public const int c4s1_500672=500672;   //苏默宇野幸福计划 马卡龙游戏结束
+	public const int c4s1_500673=500673;   //苏默宇野幸福计划 总控GM2132宿舍绑定
+	public const int c4s1_500674=500674;   //苏默宇野幸福计划 102 守护自己触发完毕
+	public const int c4s1_500675=500675;   //苏默宇野幸福计划 102 总控GM2131行动抉择
+	public const int c4s1_500676=500676;   //苏默宇野幸福计划 102 长句音频生成子任务
+	public const int c4s1_500677=500677;   //苏默宇野幸福计划 102 总控GM2208谁偷了你的向往
+	public const int c4s1_500678=500678;   //苏默宇野幸福计划 102总控GM2211退出房间
+	public const int c4s1_500679=500679;   //苏默宇野幸福计划 102总控GM2212宿舍开门
+	public const int c4s1_500680=500680;   //苏默宇野幸福计划 ES苏默的微信回复 102失措守望
+	public const int c4s1_500681=500681;   //苏默宇野幸福计划 ES苏默的微信回复 103悯恽的扎
+	public const int c4s1_500682=500682;   //苏默宇野幸福计划ES苏默的微信回复 104不可说的相逢
+	public const int c4s1_500683=500683;   //苏默宇野幸福计划ES苏默的微信回复 105晨曦
+	public const int c4s1_500684=500684;   //苏默宇野幸福计划ES苏默的微信回复 106比想象中幸福
+	public const int c4s1_500685=500685;   //苏默宇野幸福计划ES苏默的微信回复 107计划折损
+	public const int c4s1_500686=500686;   //苏默宇野幸福计划 开启四人工作模式
+	public const int c4s1_500687=500687;   //苏默宇野幸福计划 暗号发布
+	public const int c4s1_500688=500688;   //苏默宇野幸福计划 演奏开始
+	public const int c4s1_500689=500689;   //苏默宇野幸福计划 演奏结束
+	public const int c4s1_500690=500690;   //苏默宇野幸福计划 找化学式
+	public const int c4s1_500691=500691;   //苏默宇野幸福计划 想起宇野的记忆
+	public const int c4s1_500692=500692;   //苏默宇野幸福计划 准备里包赔阶段
+	public const int c4s1_500693=500693;   //苏默宇野幸福计划 总控GM2128开启密码
+	public const int c4s1_500694=500694;   //苏默宇野幸福计划 密码输入页面长句
+	public const int c4s1_500695=500695;   //苏默宇野幸福计划 点击清空
+	public const int c4s1_500696=500696;   //苏默宇野幸福计划 输入成功
+	public const int c4s1_500697=500697;   //苏默宇野幸福计划 输入失败
+	public const int c4s1_500698=500698;   //苏默宇野幸福计划 成功开启StructureLayer
+	public const int c4s1_500699=500699;   //苏默宇野幸福计划 没有密码的总控子系统
+	public const int c4s1_500826=500826;   //xsj  账号空了
+	public const int c4s1_500649=500649;	//总控管理21:30面前
+	public const int c4s1_500650=500650;	//总控管理21:30犹豫片段
+	public const int c4s1_500651=500651;	//玩家初次进行趋近播放的语音
+	public const int c4s1_500652=500652;	//打开日志分析
+	public const int c4s1_500657=500657;	//第一次播放
+	public const int c4s1_500653=500653;	//苏默联系总控
+	public const int c4s1_500654=500654;	//她没联系我
+	public const int c4s1_500655=500655;	//会打电话来吗你说
+	public const int c4s1_500656=500656;	//我还不想死
+	public const int c4s1_500658=500658;	//如果你今晚做得足够好 I09
+	public const int c4s1_500659=500659;	//施安泰打招呼
+	public const int c4s1_500660=500660;	//施安泰
+	public const int c4s1_500661=500661;	//施安泰筹谋的计划
+	public const int c4s1_500662=500662;	//施安泰的家
+	public const int c4s1_500663=500663;	//施安泰戬门
+	public const int c4s1_500664=500664;	//去12楼
+	public const int c4s1_500665=500665;	//发现去ES开关的尝试
+	public const int c4s1_500666=500666;	//rec有我在想你们就不怕
+	public const int c4s1_500667=500667;	//1204劝方朝阳退场
+	public const int c4s1_500668=500668;	//宇野悲鸣
+	public const int c4s1_500669=500669;	//找光老师求助
+	public const int c4s1_500703=500703;	//去12楼阅读苏默对王允言的评价提示关键词
+	public const int c4s1_500704=500704;	//去宿舍调查时间提示（浏览器还没打开）
+	public const int c4s1_500705=500705;	//去宿舍调查时间提示（浏览器已经打开）
+	public const int c4s1_500706=500706;	//调查圣诞树效果 允言到来+没有键心
+	public const int c4s1_500707=500707;	//调查圣诞树效果 苏默到来+已有键心
+	public const int c4s1_500708=500708;	//宇野说识途老马或许找得到pass
+	public const int c4s1_500700=500700;	//xry时间不对
+	public const int c4s1_500786=500786;	//宿舍调查结束才开始
+	public const int c4s1_500701=500701;	//提交剂量表
+	public const int c4s1_500702=500702;	//继续追问下一个问题
+	public const int c4s1_500639=500639; 	//化学式1951（已经看过化学式19512024悯恽阅读）
+	public const int c4s1_500640=500640;	//化学式19512024悯恽阅读
+	public const int c4s1_500641=500641;	//提交日志悯恽让我怀疑
+	public const int c4s1_500796=500796;	//19寻求悯恽的帮助
+	public const int c4s1_500805=500805;	//对裴疑虑前
+	public const int c4s1_500806=500806;	//对裴疑虑后
+	public const int c4s1_500851=500851;   //目暂时睡着 没触发片段
+	public const int c4s1_500852=500852;   //目醒来 没触发片段
+	public const int c4s1_500853=500853;   //小雪玩耍回节目组1
+	public const int c4s1_500813=500813;	//蒋允言杀苏默论证1
+	public const int c4s1_500808=500808;	//听到猎猎风声 20-3.2前置
+	public const int c4s1_500809=500809;	//是杀人主观的证明1
+	public const int c4s1_500819=500819;	//蒋允言杀苏默论证2
+	public const int c4s1_500820=500820;	//是杀人主观的证明2
+	public const int c4s1_500814=500814;	//恽只交了日志1
+	public const int c4s1_500815=500815;	//恽吸取了后悔 解锁20-3.3
+	public const int c4s1_500816=500816;	//恽提问的00式
+	public const int c4s1_500817=500817;	//恽提问的10式
+
+	/// <summary>
+	/// This second c4s1 block continues the same prefix after a blank line. It is not a separate
+	/// group.
+	/// </summary>
+	public const int c4s1_500841=500841;   //宇野冬面对pass时候的对话
+	public const int c4s1_500842=500842;   //课程通知视频 青禾晨曦相处的教案
+	public const int c4s1_500855=500855;   //工作台显示余气量
+	public const int c4s1_500856=500856;   // 确认ES出现在宿舍
+	public const int c4s1_500857=500857;   //见到青禾后
+
+}

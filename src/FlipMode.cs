@@ -1,0 +1,8 @@
+/// <summary>
+/// RightToLeft is 0 and so is the default.
+/// </summary>
+public enum FlipMode
+{
+    RightToLeft,
+    LeftToRight
+}

@@ -1,0 +1,7 @@
+namespace LitJson
+{
+	/// <summary>
+	/// Each call returns an IJsonWrapper; the factory takes no input.
+	/// </summary>
+	public delegate IJsonWrapper WrapperFactory();
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using PelmeVio.DataClass;
+using QFramework;
+
+
+namespace PelmeVio.Container
+{
+//========== Auto Generated Code ==========
+
+public class DialogContainer
+{
+    /// <summary>
+    /// Int-keyed dialog groups; Add throws on a repeated key.
+    /// </summary>
+    public Dictionary<int, Dialog> dataDic 
+        = new Dictionary<int, Dialog>();
+}
+}

@@ -1,0 +1,25 @@
+using LitJson;
+using UnityEngine;
+
+namespace Pooyan
+{
+    /// <summary>
+    /// One spawn within a group: wait interval seconds, then spawn at a 1-based lane.
+    /// </summary>
+    public class PooyanGroupInfo 
+    {
+        public float interval;
+        public int position;
+
+        public static PooyanGroupInfo ParseData(JsonData jsonData)
+        {
+            return new PooyanGroupInfo
+            {
+                interval = (float)jsonData["interval"],
+                position = (int)jsonData["position"]
+            };
+        }
+
+    }
+
+}

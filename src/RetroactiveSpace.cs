@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Both methods are empty, so this component has no behaviour.
+/// </summary>
+public class RetroactiveSpace : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
