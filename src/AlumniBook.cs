@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TinyMessenger;
-using QFramework;
 
 public class AlumniBook : ClickableUI {
 	TinyMessageSubscriptionToken token;

@@ -1,5 +1,4 @@
 using PelmeVio.DataClass;
-using QuanolinLib.FiniteStateMachine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using PelmeVio.DataClass;
 using System.Collections.Generic;
-using QuanolinLib.FiniteStateMachine;
 using UnityEngine;
 
 /// <summary>
@@ -148,7 +147,7 @@ public class ArticleFeedbackInfo
         // Spaces are removed from extra, but the observation list below splits the raw value, so
         // its entries can keep spaces.
         info.extra = model.extra.Replace(" ", "");
-        if (info.type == ArticleFeedbackType.ddObservationItem)
+        if (info.type == ArticleFeedbackType.TEXT)
         {
             info.textIdList = string.IsNullOrEmpty(model.extra) ? new List<string>() : new List<string>(model.extra.Split(';'));
         }

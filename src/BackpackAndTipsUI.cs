@@ -1,4 +1,3 @@
-using FMODUnity;
 using InControl;
 using UnityEngine;
 using UnityEngine.UI;

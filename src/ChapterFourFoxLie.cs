@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using I2.Loc;
 using Spine.Unity;
 using System.Collections;
 using System;

@@ -5,10 +5,8 @@ using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Spine.Unity;
 using TinyMessenger;
-using Tools;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using System;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
-using UniTaskExtension;
 using DG.Tweening;
-using Cysharp.Threading.Tasks.Linq;
 
 /// <summary>
 /// Singleton for a fox that fades between a transparent plane pair and a Spine body, with a camera

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Text.RegularExpressions;
-using TMPro;
 using UnityEngine.Rendering.PostProcessing;
 
 public class CheatItem : MonoBehaviour

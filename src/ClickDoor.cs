@@ -2,7 +2,6 @@ using UnityEngine;
 using TinyMessenger;
 using DG.Tweening;
 using InControl;
-using I2.Loc;
 
 /// <summary>
 /// Clickable door that opens the loading screen and loads the set scene.

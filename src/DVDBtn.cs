@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DBDefine;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using TinyMessenger;

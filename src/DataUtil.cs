@@ -75,6 +75,14 @@ public class ClickNumMidMsgInfo : ToObjectInfo
 
 public static class DataUtil
 {
+    /// <summary>
+    /// Section ids compared with envInfo.curSection (see SectionIdCollection).
+    /// </summary>
+    public enum SectionID
+    {
+        かすれ死 = 200018
+    }
+
     public static void AddTool(int toolId)
     {
         // Only an actual add publishes a refresh and shows the new-tool panel; toolId must be in

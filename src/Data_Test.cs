@@ -1,6 +1,4 @@
-using UI.SBook;
 using UnityEngine;
-using static UI.MarkBook.UI_MarkBook;
 
 /// <summary>
 /// Carries no data. Subscribers react to the message type alone, as with the other field-less
@@ -194,6 +192,112 @@ public class FloorMapMessage : TinyMessenger.ITinyMessage
 }
 
 public class GiftMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class FinishTaskMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public int id;
+    public FinishTaskMessage(int id)
+    {
+        this.id = id;
+    }
+}
+
+public class RefreshToolMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class RefreshTipUIMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class ShowDetailMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public int articleId;
+    public ShowDetailMessage(int articleId)
+    {
+        this.articleId = articleId;
+    }
+}
+
+public class HideDetailMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public int articleId;
+    public int pageNum;
+    public HideDetailMessage(int articleId, int pageNum)
+    {
+        this.articleId = articleId;
+        this.pageNum = pageNum;
+    }
+}
+
+public class ShowTipLabelMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public int articleBaseId;
+    public bool isShow;
+    public ShowTipLabelMessage(int articleBaseId, bool isShow = true)
+    {
+        this.articleBaseId = articleBaseId;
+        this.isShow = isShow;
+    }
+}
+
+public class HideInterfaceMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public string id;
+    public HideInterfaceMessage(string id)
+    {
+        this.id = id;
+    }
+}
+
+public class ChangeLanguageMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class StartGameButtonMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public StartGameButton info;
+    public bool isClick;
+    public StartGameButtonMessage(StartGameButton info, bool isClick = false)
+    {
+        this.info = info;
+        this.isClick = isClick;
+    }
+}
+
+public class HideTeachingMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class CurEventMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+    public string curEventId;
+    public CurEventMessage(string curEventId)
+    {
+        this.curEventId = curEventId;
+    }
+}
+
+public class HideStoryUIMessage : TinyMessenger.ITinyMessage
+{
+    public object Sender { get; private set; }
+}
+
+public class FinishTimeBacktraceMessage : TinyMessenger.ITinyMessage
 {
     public object Sender { get; private set; }
 }

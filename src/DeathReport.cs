@@ -1,4 +1,3 @@
-using KeyboardUtils;
 using TinyMessenger;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using LitJson;
-using QFramework;
 
 /// <summary>
 /// Saved desk state read from a JSON string; both keys must be present for the casts to succeed.

@@ -52,7 +52,7 @@ public class DragManager : MonoBehaviour
         Util.OnDragItemParamFunction beginDragCallback,
         Util.OnDragItemParamFunction onDragCallback,
         Util.OnDragItemParamFunction endDragCallback,
-        Util.OnDragItemParamFunction cancelDragCallback)
+        Util.OnDragItemParamFunction cancelDragCallback = null)
     {
         OnDragItem onDragItem = go.GetComponent<OnDragItem>();
         if (onDragItem != null)

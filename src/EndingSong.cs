@@ -1,6 +1,4 @@
-using FMODUnity;
 using InControl;
-using Lean.Localization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

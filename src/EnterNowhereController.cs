@@ -279,7 +279,7 @@ public class EnterNowhereController : MonoBehaviour
             GameController.manager.gameEndUI.SetContent(ReplayWYChase204);
             wyMoveController.SetCatchCallback(delegate
             {
-                QA.normalUIMan.ShowPage(NormalUIType.GameOver, new Dictionary<string, string>
+                QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string>
                 {
                     { "type", "GameOverUIWY" }
                 });
@@ -468,7 +468,7 @@ public class EnterNowhereController : MonoBehaviour
         GameController.manager.gameEndUI.SetContent(ReplayWYChase204);
         wyMoveController.SetCatchCallback(delegate
         {
-            QA.normalUIMan.ShowPage(NormalUIType.GameOver, new Dictionary<string, string>
+            QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string>
             {
                 { "type", "GameOverUIWY" }
             });

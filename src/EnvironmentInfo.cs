@@ -434,7 +434,7 @@ public class EnvironmentInfo : ToObjectInfo
     /// <summary>
     /// 物体状态处理，usedId为添加到handleId上的状态，add表示是添加还是取消。
     /// </summary>
-    public void HandleUsed(int handleId, int usedId, bool add)
+    public void HandleUsed(int handleId, int usedId, bool add = true)
     {
         // Entries are created on first use, so any id passed here must exist in
         // articleBaseInfoDict.

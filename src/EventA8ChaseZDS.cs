@@ -190,7 +190,7 @@ public class EventA8ChaseZDS : MonoBehaviour
                 QA.sceneLoadMan.LoadScene("005","002-Corridor");
             });
         });
-        QA.normalUIMan.ShowPage(NormalUIType.GameOverUIInitial,new Dictionary<string,string>(){{"type","GameOverUIInitial"}});
+        QA.normalUIMan.ShowPage(NormalUIType.GameOverUI,new Dictionary<string,string>(){{"type","GameOverUIInitial"}});
         GameController.manager.disablePlayerMove = true;
         // Clearing the target also stops FixedUpdate.
         this.target = null;

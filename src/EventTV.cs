@@ -1,4 +1,3 @@
-using Actor03;
 using UnityEngine;
 
 public class EventTV : ClickableObject

@@ -104,7 +104,7 @@ public class EventTriggerDetailController_100001_200003 : EventTriggerBaseDetail
 
                                         RemoteControlMidMsgInfo midMsg = DataUtil.GetMidMsgInfo<RemoteControlMidMsgInfo>("remoteControl");
                                         midMsg.batteryCount = 1;
-                                        QA.normalUIMan.ShowPage(NormalUIType.EITemote, new Dictionary<string, string>() { { "type", "Operation" } }, false);
+                                        QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string>() { { "type", "Operation" } }, false);
                                         // The event finishes only after the wake-up dialog closes
                                         // and the player is shown again.
                                         QA.eventTriggerCtrl.FinishEvent(eventId);

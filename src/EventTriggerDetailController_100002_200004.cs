@@ -546,7 +546,7 @@ public class EventTriggerDetailController_100002_200004 : EventTriggerBaseDetail
                                                                 var script = scriptobj
                                                                     .GetComponent<EventA4TelephoneCheck>();
                                                                 if (script != null) {
-                                                                    Destroy(script);
+                                                                    UnityEngine.Object.Destroy(script);
                                                                     GameController.manager.envInfo
                                                                         .UnRegisterScript("ZhuCY_kt_tieTu5_men(kt\\cm)_DJ");
                                                                     GameController.manager.eventHelpUI

@@ -9,7 +9,6 @@ using System.Linq;
 using Spine.Unity;
 using Cysharp.Threading.Tasks;
 using GamePlay.StealWatch;
-using Cysharp.Threading.Tasks.Linq;
 using UnityEngine.Events;
 
 public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetailController
@@ -246,7 +245,7 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
 
                     // The lightning object may be missing from the scene, so it is looked up and
                     // checked for null.
-                    EventDevilLightning eventDevilLightning = FindObjectOfType<EventDevilLightning>();
+                    EventDevilLightning eventDevilLightning = UnityEngine.Object.FindObjectOfType<EventDevilLightning>();
                     if (eventDevilLightning != null)
                     {
                         eventDevilLightning.Show();
@@ -298,7 +297,7 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                             }
                         }
 
-                        EventDevilLightning eventDevilLightning = FindObjectOfType<EventDevilLightning>();
+                        EventDevilLightning eventDevilLightning = UnityEngine.Object.FindObjectOfType<EventDevilLightning>();
                         // Hide is called before Show so that the lightning restarts even if F20
                         // had already shown it.
                         if (eventDevilLightning != null)
@@ -433,9 +432,9 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                 });
                 break;
             case "F10":
-                // The virtual joystick is hidden only in EasyControl mode. F13 and F49 turn it
+                // The virtual joystick is hidden only in Mobile mode. F13 and F49 turn it
                 // back on under the same check.
-                if (GameController.manager.operatingMode == OperatingMode.EasyControl)
+                if (GameController.manager.operatingMode == OperatingMode.Mobile)
                 {
                     VirtualJoystickControl.instance.gameObject.SetActiveFast(false);
                 }
@@ -595,7 +594,7 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                                 GameController.manager.sceneLoadingUI.Show(Color.black, () =>
                                 {
                                     PlayerControl.instance.ChangeAudioListener(false);
-                                    if (GameController.manager.operatingMode == OperatingMode.EasyControl)
+                                    if (GameController.manager.operatingMode == OperatingMode.Mobile)
                                     {
                                         VirtualJoystickControl.instance.gameObject.SetActiveFast(true);
                                     }
@@ -615,7 +614,7 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                 GameController.manager.sceneLoadingUI.Show(Color.black, () =>
                 {
                     PlayerControl.instance.ChangeAudioListener(false);
-                    if (GameController.manager.operatingMode == OperatingMode.EasyControl)
+                    if (GameController.manager.operatingMode == OperatingMode.Mobile)
                     {
                         VirtualJoystickControl.instance.gameObject.SetActiveFast(true);
                     }
@@ -688,7 +687,7 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                     {
                         componentList[i].bloom = true;
                     }
-                    if (GameController.manager.operatingMode == OperatingMode.EasyControl)
+                    if (GameController.manager.operatingMode == OperatingMode.Mobile)
                     {
                         for (int i = 0; i < componentList.Count; i++)
                         {

@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using Framework;
 using Spine.Unity;
 using System;
 using UnityEngine;

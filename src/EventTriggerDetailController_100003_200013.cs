@@ -197,7 +197,7 @@ public class EventTriggerDetailController_100003_200013 : EventTriggerBaseDetail
             {
                 if (canCatch)
                 {
-                    QA.normalUIMan.ShowPage(NormalUIType.TipsUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
+                    QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
                 }
             });
 
@@ -290,7 +290,7 @@ public class EventTriggerDetailController_100003_200013 : EventTriggerBaseDetail
             GameController.manager.gameEndUI.SetContent(() => { ReplayWYChase(10803, true, "201", "202", "Music/5 Background/Before Wang Yao Chases the Toilet"); });
             wyMoveController.SetCatchCallback(() =>
             {
-                QA.normalUIMan.ShowPage(NormalUIType.TipsUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
+                QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
             });
 
         }
@@ -310,7 +310,7 @@ public class EventTriggerDetailController_100003_200013 : EventTriggerBaseDetail
                 GameController.manager.gameEndUI.SetContent(() => { ReplayWYChase(10803, true, "201", "202", "Music/5 Background/Before Wang Yao Chases the Toilet"); });
                 wyMoveController.SetCatchCallback(() =>
                 {
-                    QA.normalUIMan.ShowPage(NormalUIType.TipsUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
+                    QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
                 });
             });
         }
@@ -382,7 +382,7 @@ public class EventTriggerDetailController_100003_200013 : EventTriggerBaseDetail
             wyMoveController.CanMove(PlayerControl.instance.transform, true, 8f);
             wyMoveController.SetCatchCallback(() =>
             {
-                QA.normalUIMan.ShowPage(NormalUIType.TipsUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
+                QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
             });
 
             QA.eventTriggerCtrl.FinishEvent(eventId);
@@ -411,7 +411,7 @@ public class EventTriggerDetailController_100003_200013 : EventTriggerBaseDetail
             GameController.manager.gameEndUI.SetContent(() => { ReplayWYChase(10802, false, "Dead", "201", "Music/5 Background/A secret cornerDark scene"); });
             wyMoveController.SetCatchCallback(() =>
             {
-                QA.normalUIMan.ShowPage(NormalUIType.TipsUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
+                QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIWY" } });
             });
             SoundManager.instance.PlayMusic("Music/5 Background/Before Wang Yao Chases the Toilet");
             SoundManager.instance.ChangeMusicVolume(1, 3);

@@ -1,11 +1,8 @@
 using System;
-using Commands;
-using Commands.Event;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using DG.Tweening.Core;
 using InControl;
-using InControl.NativeProfile;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

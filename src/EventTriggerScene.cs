@@ -24,7 +24,7 @@ public class EventTriggerScene : MonoBehaviour
             // hidden.
             await GameController.manager.sceneLoadingUI.AsyncShow();
             QA.sceneLoadMan.LoadScene("", eventId, -1, false);
-            await GameController.manager.sceneLoadingUI.AsyncHide(loadedDuration: 0);
+            await GameController.manager.sceneLoadingUI.AsyncHide(time: 0);
         }
     }
 }

@@ -1,4 +1,3 @@
-using QAssets;
 using System;
 using System.Collections.Generic;
 using TinyMessenger;
@@ -242,11 +241,11 @@ public class FinishTask200002Event : MonoBehaviour
                     QA.dialogUI.ShowTip("100002_dialog_136", () =>
                         {
                             GameController.manager.disablePlayerMove = true;
-                            QA.normalUIMan.ShowPage(NormalUIType.EyeCloseUI, new Dictionary<string, string>() { { "index", "1" } });
+                            QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
                             Util.DelayExecuteWithSecond(1f, () =>
                             {
-                                QA.normalUIMan.ShowPage(NormalUIType.EyeBlinkUI, new Dictionary<string, string>() { { "index", "1" } });
-                                QA.normalUIMan.ShowPage(NormalUIType.EyeCloseUI, new Dictionary<string, string>() { { "index", "1" } });
+                                QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
+                                QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
                                 Util.DelayExecuteWithSecond(5f, () =>
                                 {
                                     // Task 10208 is removed before the screen goes black, so the
@@ -304,11 +303,11 @@ public class FinishTask200002Event : MonoBehaviour
                         zchWatch.SetAnimation("biao", true);
                         QA.interfaceUIMan.unactivePageDict.Clear();
                         QA.taskMan.RemoveTaskFromId(10303, false);
-                        QA.normalUIMan.ShowPage(NormalUIType.EyeCloseUI, new Dictionary<string, string>() { { "index", "1" } });
+                        QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
                         Util.DelayExecuteWithSecond(1f, () =>
                         {
-                            QA.normalUIMan.ShowPage(NormalUIType.EyeBlinkUI, new Dictionary<string, string>() { { "index", "1" } });
-                            QA.normalUIMan.ShowPage(NormalUIType.EyeCloseUI, new Dictionary<string, string>() { { "index", "1" } });
+                            QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
+                            QA.normalUIMan.ShowPage(NormalUIType.EyeWatchUI, new Dictionary<string, string>() { { "index", "1" } });
                             Util.DelayExecuteWithSecond(5f, () =>
                             {
                                 GameController.manager.sceneLoadingUI.Show(Color.black, () => {

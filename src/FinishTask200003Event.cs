@@ -1,6 +1,5 @@
 using UnityEngine;
 using TinyMessenger;
-using QAssets;
 
 /// <summary>
 /// Starts prologue events when certain tasks finish or when the dinner table interface closes.

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using QAssets;
 using System.Collections;
 using System.Collections.Generic;
 using TinyMessenger;

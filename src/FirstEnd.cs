@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using TutoLib;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -50,7 +49,7 @@ public class FirstEnd : MonoBehaviour {
 	/// OnDisable brings them back.
 	/// </summary>
 	private void OnEnable() {
-		GameController.manager.interfaceUIMan.SetExitState(false, null);
+		GameController.manager.interfaceUIManager.SetExitState(false, null);
 		GameController.manager.operatingTipsUI.SetShowState(false);
 		GameObjectExtension.SetActiveFast(this.zjjFallBg.gameObject, false);
 		GameObjectExtension.SetActiveFast(this.zjjFallCg.gameObject, false);
@@ -58,7 +57,7 @@ public class FirstEnd : MonoBehaviour {
 	}
 
 	private void OnDisable() {
-		GameController.manager.interfaceUIMan.SetExitState(true, null);
+		GameController.manager.interfaceUIManager.SetExitState(true, null);
 		GameController.manager.operatingTipsUI.SetShowState(true);
 	}
 
@@ -132,7 +131,7 @@ public class FirstEnd : MonoBehaviour {
 										await GameController.manager.sceneLoadingUI.AsyncShow(0.5f);
 										SoundManager.instance.StopAllEffect();
 										SoundManager.instance.UnRegisterAllLoopEffect();
-										GameController.manager.interfaceUIMan.HideAllPage(null);
+										GameController.manager.interfaceUIManager.HideAllPage(null);
 										GameController.manager.envInfo.curChapter = 100003;
 										GameController.manager.envInfo.curSection = 200012;
 										GameController.manager.sceneLoadMan.LoadScene("", "208", -1, false);

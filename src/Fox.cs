@@ -129,7 +129,7 @@ public class Fox : MonoBehaviour
         });
     }
 
-    public async UniTask AsyncShow(Vector3 pos, float scale, float targetFov = -1)
+    public async UniTask AsyncShow(Vector3 pos, float scale = 1, float targetFov = -1)
     {
         if (isInAnimate)
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
 using Spine;
-using I2.Loc;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;

@@ -18,7 +18,7 @@ public class GPUOptimizations {
                 .GetActiveScene().name);
         // In non-preview modes the first block disables the costly effects, and the switch below
         // then adds them back by graphics level.
-        if (GameController.manager.operatingMode != OperatingModeType.Preview) {
+        if (GameController.manager.operatingMode != OperatingMode.Preview) {
             postProcessLayer.antialiasingMode = antiAliasingType; //TAA 或者MSAA
             
             ConfigPostProcessVolumeSetting<AmbientOcclusion>(profile, false);

@@ -135,10 +135,10 @@ public class GameBaseConfiger : MonoBehaviour {
                     // An empty music name leaves the background silent, but the effect list below
                     // still plays.
                     if (musicInfo.backgroundMusic.Length!=0) {
-                        SoundManager.instance.PlayMusic(musicInfo.backgroundMusic, musicInfo.backgroundBaseVolume);
-                        if (!Mathf.Approximately(musicInfo.backgroundFadeVolume, 0)) {
-                            SoundManager.instance.ChangeMusicVolume(musicInfo.backgroundFadeVolume,
-                                musicInfo.backgroundFadeTime);
+                        SoundManager.instance.PlayMusic(musicInfo.backgroundMusic, (float)musicInfo.backgroundBaseVolume);
+                        if (!Mathf.Approximately((float)musicInfo.backgroundFadeVolume, 0)) {
+                            SoundManager.instance.ChangeMusicVolume((float)musicInfo.backgroundFadeVolume,
+                                (float)musicInfo.backgroundFadeTime);
                         }
                     }
 
@@ -148,52 +148,52 @@ public class GameBaseConfiger : MonoBehaviour {
                         // coroutine with that key is registered, which stops duplicates. Unkeyed
                         // effects start a loop every time.
                         if (effectInfo.loop) {
-                            SoundManager.instance.PlayEffect(effectInfo.name, true, effectInfo.baseVolume);
-                            if (!Mathf.Approximately(effectInfo.fadeTime, 0) ||
-                                !Mathf.Approximately(effectInfo.fadeVolume, 0)) {
-                                SoundManager.instance.ChangeEffectVolume(effectInfo.name, effectInfo.fadeVolume,
-                                    effectInfo.fadeTime);
+                            SoundManager.instance.PlayEffect(effectInfo.name, true, (float)effectInfo.baseVolume);
+                            if (!Mathf.Approximately((float)effectInfo.fadeTime, 0) ||
+                                !Mathf.Approximately((float)effectInfo.fadeVolume, 0)) {
+                                SoundManager.instance.ChangeEffectVolume(effectInfo.name, (float)effectInfo.fadeVolume,
+                                    (float)effectInfo.fadeTime);
                             }
 
 
                             if (effectInfo.is3D) {
                                 SoundManager.instance.ChangeEffectTypeTo3D(effectInfo.name,
-                                    effectInfo.music3DInfo.pos.ToVector3(), effectInfo.music3DInfo.minDis,
-                                    effectInfo.music3DInfo.maxDis);
+                                    effectInfo.music3DInfo.pos.ToVector3(), (float)effectInfo.music3DInfo.minDis,
+                                    (float)effectInfo.music3DInfo.maxDis);
                             }
                         }
                         else if (effectInfo.coroutineKey.Length != 0) {
                             if (!QA.coroutineMan.coroutineDict.ContainsKey(effectInfo.coroutineKey)) {
                                 QA.coroutineMan.coroutineDict[effectInfo.coroutineKey] =
-                                    Util.LoopExecuteWithSeconds(effectInfo.second, effectInfo.times, () => {
-                                        SoundManager.instance.PlayEffect(effectInfo.name, false, effectInfo.baseVolume);
-                                        if (!Mathf.Approximately(effectInfo.fadeTime, 0) ||
-                                            !Mathf.Approximately(effectInfo.fadeVolume, 0)) {
+                                    Util.LoopExecuteWithSeconds((float)effectInfo.second, effectInfo.times, () => {
+                                        SoundManager.instance.PlayEffect(effectInfo.name, false, (float)effectInfo.baseVolume);
+                                        if (!Mathf.Approximately((float)effectInfo.fadeTime, 0) ||
+                                            !Mathf.Approximately((float)effectInfo.fadeVolume, 0)) {
                                             SoundManager.instance.ChangeEffectVolume(effectInfo.name,
-                                                effectInfo.fadeVolume, effectInfo.fadeTime);
+                                                (float)effectInfo.fadeVolume, (float)effectInfo.fadeTime);
                                         }
 
                                         if (effectInfo.is3D) {
                                             SoundManager.instance.ChangeEffectTypeTo3D(effectInfo.name,
-                                                effectInfo.music3DInfo.pos.ToVector3(), effectInfo.music3DInfo.minDis,
-                                                effectInfo.music3DInfo.maxDis);
+                                                effectInfo.music3DInfo.pos.ToVector3(), (float)effectInfo.music3DInfo.minDis,
+                                                (float)effectInfo.music3DInfo.maxDis);
                                         }
                                     });
                             }
                         }
                         else {
-                            Util.LoopExecuteWithSeconds(effectInfo.second, effectInfo.times, () => {
-                                SoundManager.instance.PlayEffect(effectInfo.name, false, effectInfo.baseVolume);
-                                if (!Mathf.Approximately(effectInfo.fadeTime, 0) ||
-                                    !Mathf.Approximately(effectInfo.fadeVolume, 0)) {
-                                    SoundManager.instance.ChangeEffectVolume(effectInfo.name, effectInfo.fadeVolume,
-                                        effectInfo.fadeTime);
+                            Util.LoopExecuteWithSeconds((float)effectInfo.second, effectInfo.times, () => {
+                                SoundManager.instance.PlayEffect(effectInfo.name, false, (float)effectInfo.baseVolume);
+                                if (!Mathf.Approximately((float)effectInfo.fadeTime, 0) ||
+                                    !Mathf.Approximately((float)effectInfo.fadeVolume, 0)) {
+                                    SoundManager.instance.ChangeEffectVolume(effectInfo.name, (float)effectInfo.fadeVolume,
+                                        (float)effectInfo.fadeTime);
                                 }
 
                                 if (effectInfo.is3D) {
                                     SoundManager.instance.ChangeEffectTypeTo3D(effectInfo.name,
-                                        effectInfo.music3DInfo.pos.ToVector3(), effectInfo.music3DInfo.minDis,
-                                        effectInfo.music3DInfo.maxDis);
+                                        effectInfo.music3DInfo.pos.ToVector3(), (float)effectInfo.music3DInfo.minDis,
+                                        (float)effectInfo.music3DInfo.maxDis);
                                 }
                             });
                         }
@@ -227,7 +227,7 @@ public class GameBaseConfiger : MonoBehaviour {
                 // A save without camera info leaves the camera as the spawn code placed it.
                 if (camera != null && info.hasInfo) {
                     camera.transform.position = info.pos.ToVector3();
-                    camera.fieldOfView = info.fieldOfView;
+                    camera.fieldOfView = (float)info.fieldOfView;
                 }
             }
             catch (System.Exception e) {
@@ -315,7 +315,7 @@ public class GameBaseConfiger : MonoBehaviour {
 
             if (!success) {
                 playerControlGo.Show(GameController.manager.envInfo.playerPos.ToVector3(),
-                    GameController.manager.envInfo.playerScaleX);
+                    (float)GameController.manager.envInfo.playerScaleX);
             }
         }
         else {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Doozy.Engine.Extensions;
-using I2.Loc;
-using Brabedex.UI;
 using TinyMessenger;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,5 @@
 using System;
 using DG.Tweening;
-using Doozy.Engine.Extensions;
-using I2.Loc;
-using Brabedex.UI;
 using LitJson;
 using TinyMessenger;
 using UnityEngine;

@@ -8,4 +8,9 @@ public static class GameObjectExtension
         if (o.activeSelf != s)
             o.SetActive(s);
     }
+
+    public static void SetActiveFast(this Component c, bool s)
+    {
+        c.gameObject.SetActiveFast(s);
+    }
 }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using FMOD.Studio;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

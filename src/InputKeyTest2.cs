@@ -1,8 +1,6 @@
 using UnityEngine;
 using InControl;
-using I2.Loc;
 using DG.Tweening;
-using Cysharp.Threading;
 using Cysharp.Threading.Tasks;
 using UnityEngine.EventSystems;
 

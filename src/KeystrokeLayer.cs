@@ -246,7 +246,7 @@ public class KeystrokeLayer
     /// <summary>
     /// The down and up callbacks for a type are set together; either one may be null.
     /// </summary>
-    public void RegisterHandle(InputControlType type, InputControlParamFunction downCb, InputControlParamFunction upCb)
+    public void RegisterHandle(InputControlType type, InputControlParamFunction downCb, InputControlParamFunction upCb = null)
     {
         handleDownDict[type] = downCb;
         handleUpDict[type] = upCb;

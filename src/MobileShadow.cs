@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using DBDefine;
 using DG.Tweening;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Cysharp.Threading.Tasks;
-using CutScene;
 
 /// <summary>
 /// Mountain path: shows one random stage at a time and loads the next scene after three stages are

@@ -32,7 +32,7 @@ public static class NavMeshAgentExtension
         await UniTask.WaitUntil(() => { return isAsyncWaiting; });
     }
 
-    public static void MoveToPos(this NavMeshAgent navMeshAgent, Vector3 targetPos, int scale = 1, Util.NoneParamFunction callback = null)
+    public static void MoveToPos(this NavMeshAgent navMeshAgent, Vector3 targetPos, int scale = 1, Util.NoneParamFunction onArrivedStartFunction = null)
     {
         navMeshAgent.destination = targetPos;
         var xScaleAbs = Mathf.Abs(navMeshAgent.gameObject.transform.localScale.x);
@@ -40,7 +40,7 @@ public static class NavMeshAgentExtension
         Util.DelayExecute(() =>
         {
             navMeshAgent.ResetPath();
-            callback?.Invoke();
+            onArrivedStartFunction?.Invoke();
         }, () =>
             {
                 return Vector3.Distance(navMeshAgent.transform.position, targetPos) <= 1;

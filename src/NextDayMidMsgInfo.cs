@@ -1,4 +1,3 @@
-using I2.Loc;
 using LitJson;
 
 public class NextDayMidMsgInfo : ToObjectInfo

@@ -98,7 +98,7 @@ public class NpcDay05Controller : MonoBehaviour
             }
 
             this.speed = curNpcEventData.speed;
-            if (curNpcEventData.eventType == NpcEventType.Wait)
+            if (curNpcEventData.eventType == NpcEventType.IDLE)
             {
                 navMeshAgent.isStopped = true;
                 isMove = false;

@@ -5,5 +5,6 @@ public enum OperatingMode
 	/// </summary>
 	Mobile,
 	Standalone,
-	Console
+	Console,
+	Preview
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class ParabolaCurve
 {
-    public static void StartMove(Transform moveObj, Vector3 pos, float duration, float height, Util.NoneParamFunction finishCallback)
+    public static void StartMove(Transform moveObj, Vector3 pos, float duration, float height = 2, Util.NoneParamFunction finishCallback = null)
     {
         var startPos = moveObj.localPosition;
         // A linear tween of 0 to 1 makes t proportional to elapsed time. The start position is

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine; using Cysharp.Threading.Tasks; using UnityEngine.UI; using DG.Tweening;
-using DarkTonic.MasterAudio;
 using Spine;
 using Spine.Unity;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using UnityEngine; using Cysharp.Threading.Tasks; using UnityEngine.UI; using DG.Tweening;
-using DarkTonic.MasterAudio;
 using Spine;
 using Spine.Unity;
 using UnityEngine.Events;

@@ -5,6 +5,8 @@ using DG.Tweening;
 using UnityEngine;
 using Spine.Unity;
 using Spine;
+using AnimationState = Spine.AnimationState;
+using Event = Spine.Event;
 
 /// <summary>
 /// Drives the player's Spine model: looks, movement animations, footstep sounds and fade in/out by

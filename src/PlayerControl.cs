@@ -1,23 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Active;
-using Character.Player;
 using Cysharp.Threading.Tasks;
-using HotUpdate;
-using INRuntime;
 using InControl;
-using KVD;
-using Modules.Operaion;
-using Runtime.DataManager.DataSources.Building;
-using Runtime.Interface;
-using RuntimeContent.ArticleObj;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
-using Util;
+using static Util;
 
 /// <summary>
 /// Drives the player: manual or scripted input moves the transform directly while the NavMeshAgent
@@ -164,7 +155,7 @@ public class PlayerControl : MonoBehaviour
                     ArticleBaseInfo info = QA.articleMan.articleBaseInfoDict[i.Value.usedInfoList[j]];
                     if (info.resourceName != null)
                     {
-                        Util.Util.CloseModel(info.resourceName);
+                        Util.CloseModel(info.resourceName);
                     }
                 }
             }
@@ -174,7 +165,7 @@ public class PlayerControl : MonoBehaviour
         {
             if (QA.toolMan.toolInfoDict.ContainsKey(GameController.manager.userInfo.toolIdList[i]))
             {
-                Util.Util.CloseModel(QA.toolMan.toolInfoDict[GameController.manager.userInfo.toolIdList[i]].modelName);
+                Util.CloseModel(QA.toolMan.toolInfoDict[GameController.manager.userInfo.toolIdList[i]].modelName);
             }
         }
 
@@ -359,16 +350,16 @@ public class PlayerControl : MonoBehaviour
         await playerAnimControl.AsyncHide(time);
     }
 
-    public void Show(Vector3 pos, float scale, float time = 0, Util.NoneParamFunction callback = null)
+    public void Show(Vector3 pos, float scale = 1, float time = 0, Util.NoneParamFunction callBack = null)
     {
         directionScale = scale;
         contactObjList.Clear();
-        playerAnimControl.Show( pos, scale, time, callback);
+        playerAnimControl.Show( pos, scale, time, callBack);
         // Recording the spawn X makes the first path-facing check compare against this point.
         lastRecordPositionX = pos.x;
     }
 
-    public async UniTask AsyncShow(Vector3 pos, float scale, float time = 0)
+    public async UniTask AsyncShow(Vector3 pos, float scale = 1, float time = 0)
     {
         directionScale = scale;
         contactObjList.Clear();
@@ -394,7 +385,7 @@ public class PlayerControl : MonoBehaviour
     /// Overrides the global run flag until the player is within 1 unit of the target. Until then
     /// the flag stays overridden and callback does not run.
     /// </summary>
-    public void MoveToPos(Vector3 targetPos, bool isRun = true, Util.NoneParamFunction callback = null)
+    public void MoveToPos(Vector3 targetPos, bool isRun = true, Util.NoneParamFunction onArrivedStartFunction = null)
     {
         var originalRunState = GameController.manager.isRunning;
         GameController.manager.isRunning = isRun;
@@ -415,7 +406,7 @@ public class PlayerControl : MonoBehaviour
                                  (isRun ? GameController.manager.baseSetting.playerRunSpeedHV : GameController.manager.baseSetting.playerWalkSpeedHV);
         }
         
-        Util.Util.DelayExecute(
+        Util.DelayExecute(
             callback: () =>
             {
                 playerControlInput = Vector2.zero;
@@ -426,7 +417,7 @@ public class PlayerControl : MonoBehaviour
                 }
 
                 GameController.manager.isRunning = originalRunState;
-                callback?.Invoke();
+                onArrivedStartFunction?.Invoke();
             },
             conditionCallback: () => { return Vector3.Distance(transform.position, targetPos) < 1; });
     }  
@@ -501,7 +492,7 @@ public class PlayerControl : MonoBehaviour
         GameController.manager.baseSetting.playerWalkSpeedH = GameController.manager.baseSetting.playerWalkSpeedH * speedAdditiveRate;
         GameController.manager.baseSetting.playerWalkSpeedV = GameController.manager.baseSetting.playerWalkSpeedV * speedAdditiveRate;
         GameController.manager.baseSetting.playerWalkSpeedHV = GameController.manager.baseSetting.playerWalkSpeedHV * speedAdditiveRate;
-        Util.Util.DelayExecuteWithSecond(time,
+        Util.DelayExecuteWithSecond(time,
             () =>
             {
                 GameController.manager.baseSetting.playerWalkSpeedH = GameController.manager.baseSetting.playerWalkSpeedH / speedAdditiveRate;

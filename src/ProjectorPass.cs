@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using InControl;
-using BrasaTraLogic;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;

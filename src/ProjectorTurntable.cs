@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using JetBrains.Annotations;
 using UnityEngine.UI;
 using Cysharp.Threading.Tasks;
 using InControl;

@@ -41,7 +41,7 @@ public class PrologueDinnerTableUI : BaseInterfaceUI
     {
         base.OnEnable();
 
-        QA.normalUIMan.ShowPage(NormalUIType.CakeFromPrologueDinner, new Dictionary<string, string>
+        QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string>
         {
             { "type", "Cake" },
         });

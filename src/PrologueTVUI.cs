@@ -1,12 +1,10 @@
 using DG.Tweening;
-using galvidex.component.bubble;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TinyMessenger;
 using InControl;
-using QuanolinLib.FiniteStateMachine;
 
 /// <summary>
 /// Plays the prologue TV sequence: noise flicker on a copy of the old-TV material, random glitches

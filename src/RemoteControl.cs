@@ -26,7 +26,7 @@ public class RemoteControl : ClickableUI
         if (GameController.manager.envInfo.curChapter == 100002 && !remoteControlMidMsgInfo.showTutorial)
         {
             remoteControlMidMsgInfo.showTutorial = true;
-            QA.normalUIMan.ShowPage(NormalUIType.UITutorial, new Dictionary<string, string>() { { "type", "RemoteControl" } });
+            QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string>() { { "type", "RemoteControl" } });
         }
 
         Init();

@@ -84,6 +84,33 @@ public class ResourceManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Loads from the bundle named by the path's first folder (e.g. "Prefab/Local/GameController"
+    /// from Prefab), else from Resources, and caches the result by path.
+    /// </summary>
+    public T GetResource<T>(string path) where T : UnityEngine.Object
+    {
+        return GetResourceByFullPath<T>(path.Split('/')[0], path);
+    }
+
+    public T GetResourceByFullPath<T>(string folder, string fullPath) where T : UnityEngine.Object
+    {
+        if (resDict.TryGetValue(fullPath, out UnityEngine.Object cached) && cached is T cachedRes && cachedRes != null)
+        {
+            return cachedRes;
+        }
+        T res = null;
+        foreach (var item in assetBundleDict)
+        {
+            if (string.Equals(item.Key, folder, StringComparison.OrdinalIgnoreCase))
+                res = item.Value.LoadAsset<T>(fullPath);
+        }
+        if (res == null)
+            res = Resources.Load<T>(fullPath);
+        resDict[fullPath] = res;
+        return res;
+    }
+
     public void UnloadAll()
     {
         for (int i = 0; i < fileStreamList.Count; i++)

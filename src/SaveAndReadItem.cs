@@ -215,8 +215,8 @@ public class SaveAndReadItem : BasePointer
                    GameController.manager.normalUIManager.HideAllPage();
                    // Copies are handed over so the running game does not share objects with this
                    // slot's cached data.
-                   GameController.manager.envInfo = this.envInfo.Copy();
-                   GameController.manager.userInfo = this.userInfo.Copy();
+                   GameController.manager.envInfo = this.envInfo.Copy<EnvironmentInfo>();
+                   GameController.manager.userInfo = this.userInfo.Copy<UserInfo>();
                    Debug.LogError(userInfo);
                    GameController.manager.GameInit();
                    GameController.manager.fromGameSave = true;

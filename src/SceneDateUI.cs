@@ -122,7 +122,7 @@ public class SceneDateUI : MonoBehaviour
             }
 
         }
-        Scene scene = SceneManager.GetActiveScene();
+        UnityEngine.SceneManagement.Scene scene = SceneManager.GetActiveScene();
         for (int i = 0; i < sceneIndex.Count; i++)
         {
             if (sceneIndex[i] == scene.name)

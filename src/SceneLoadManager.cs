@@ -61,7 +61,7 @@ public class SceneLoadManager
         await UniTask.WaitUntil(() => SceneManager.GetActiveScene().name == toSceneName);
     }
 
-    public void PlayChangeSceneEffect(string fromRoomIdStr, string toSceneName, bool isOpen)
+    public void PlayChangeSceneEffect(string fromRoomIdStr, string toSceneName, bool isOpen = true)
     {
         // The exact direction is tried first, then the reverse. Example: opening 206→203 misses
         // "206-203" but finds "203-206", so the stairs sound plays.

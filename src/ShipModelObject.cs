@@ -1,5 +1,4 @@
 using DG.Tweening;
-using QuantumTek.QuantumUI;
 using TinyMessenger;
 using UnityEngine;
 using UnityEngine.EventSystems;

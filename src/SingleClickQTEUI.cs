@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using InControl;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

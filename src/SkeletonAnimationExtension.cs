@@ -12,7 +12,7 @@ public static class SkeletonAnimationExtension
     /// <param name="skeletonAnimation"></param>
     /// <param name="animKey"></param>
     /// <param name="loop"></param>
-    public static void SetAnimation(this SkeletonAnimation skeletonAnimation, string animKey, bool loop)
+    public static void SetAnimation(this SkeletonAnimation skeletonAnimation, string animKey, bool loop = false)
     {
         // Skips the restart when the same clip is already playing with the same loop flag, so a
         // looping clip is not reset every call.

@@ -35,7 +35,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void PlayMusic(string musicName, float volumePercent = 1)
+    public void PlayMusic(string musicName, float minVolume = 1)
     {
         // Asking for the music already playing does nothing, so the track does not restart.
         if (musicAudio.clip != null && musicAudio.clip.name == musicName && musicAudio.isPlaying)
@@ -47,10 +47,10 @@ public class SoundManager : MonoBehaviour
         musicAudio.Play();
 
         // Final volume is base percent times user music volume: 0.5 x 0.8 gives 0.4.
-        musicAudio.volume = volumePercent * GameController.manager.settingInfo.musicVolume;
+        musicAudio.volume = minVolume * GameController.manager.settingInfo.musicVolume;
         GameController.manager.envInfo.musicInfo.backgroundMusic = musicName;
-        GameController.manager.envInfo.musicInfo.backgroundBaseVolume = volumePercent;
-        musicVolumePercent = volumePercent;
+        GameController.manager.envInfo.musicInfo.backgroundBaseVolume = minVolume;
+        musicVolumePercent = minVolume;
     }
 
     public void SetMusicVolume(float volume)
@@ -66,22 +66,22 @@ public class SoundManager : MonoBehaviour
     /// Fades music toward volumePercent times the user volume; a new fade kills the old one, whose
     /// OnComplete then never runs.
     /// </summary>
-    public void ChangeMusicVolume(float volumePercent, float time, Util.NoneParamFunction callback = null)
+    public void ChangeMusicVolume(float volume, float time, Util.NoneParamFunction callback = null)
     {
         isMusicFadingVolume = true;
         if (musicChangeTween != null)
         {
             musicChangeTween.Kill();
         }
-        musicChangeTween = DOTween.To(() => musicAudio.volume, x => musicAudio.volume = x, volumePercent * GameController.manager.settingInfo.musicVolume, time).OnComplete(() =>
+        musicChangeTween = DOTween.To(() => musicAudio.volume, x => musicAudio.volume = x, volume * GameController.manager.settingInfo.musicVolume, time).OnComplete(() =>
         {
             isMusicFadingVolume = false;
-            musicVolumePercent = volumePercent;
+            musicVolumePercent = volume;
             callback?.Invoke();
         });
         // The fade target is stored in envInfo along with the track.
         GameController.manager.envInfo.musicInfo.backgroundFadeTime = time;
-        GameController.manager.envInfo.musicInfo.backgroundFadeVolume = volumePercent;
+        GameController.manager.envInfo.musicInfo.backgroundFadeVolume = volume;
     }
 
     /// <summary>
@@ -230,7 +230,7 @@ public class SoundManager : MonoBehaviour
     /// Fades one tracked effect; the tween id is its SoundInfo, so a new fade kills the previous
     /// one.
     /// </summary>
-    public void ChangeEffectVolume(string effectName, float volumePercent, float time, Util.NoneParamFunction callback = null, Ease ease = Ease.Linear)
+    public void ChangeEffectVolume(string effectName, float volume, float time = 0, Util.NoneParamFunction callback = null, Ease ease = Ease.Linear)
     {
         // Unknown or already-finished names are ignored.
         if (!effectAudioSourceDict.ContainsKey(effectName))
@@ -241,10 +241,10 @@ public class SoundManager : MonoBehaviour
         DOTween.Kill(effectAudioSourceDict[effectName]);
         // The tween reads the dictionary each step, so it needs the entry to stay present until
         // the fade ends.
-        DOTween.To(() => effectAudioSourceDict[effectName].audioSource.volume, x => effectAudioSourceDict[effectName].audioSource.volume = x, volumePercent * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
+        DOTween.To(() => effectAudioSourceDict[effectName].audioSource.volume, x => effectAudioSourceDict[effectName].audioSource.volume = x, volume * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
         {
             effectAudioSourceDict[effectName].isFadingVolume = false;
-            effectAudioSourceDict[effectName].volumePercent = volumePercent;
+            effectAudioSourceDict[effectName].volumePercent = volume;
             callback?.Invoke();
         }).SetId(effectAudioSourceDict[effectName]);
     }
@@ -322,7 +322,7 @@ public class SoundManager : MonoBehaviour
     /// <param name="coroutineKey">这个音效的播放协程的key 值</param>
     /// <param name="baseVolumePercent">播放音效的基础音量</param>
     /// <param name="loop">循环播放？</param>
-    public void RegisterLoopEffect(string effectName, bool loop, string coroutineKey, float baseVolumePercent, float second, int times, float fadeVolumePercent, float fadeTime, bool is3D, Vector3 pos, float minDis = 10, float maxDis = 20)
+    public void RegisterLoopEffect(string effectName, bool loop = true, string coroutineKey = "", float baseVolumePercent = 0, float second = 0, int times = 0, float volume = 0, float time = 0, bool is3D = false, Vector3 pos = default, float minDis = 10, float maxDis = 20)
     {
         // Only records the environment effect in envInfo; nothing is played here.
         EnvironmentEffectInfo tempEffectInfo = new EnvironmentEffectInfo();
@@ -332,8 +332,8 @@ public class SoundManager : MonoBehaviour
         tempEffectInfo.baseVolume = baseVolumePercent;
         tempEffectInfo.second = second;
         tempEffectInfo.times = times;
-        tempEffectInfo.fadeTime = fadeTime;
-        tempEffectInfo.fadeVolume = fadeVolumePercent;
+        tempEffectInfo.fadeTime = time;
+        tempEffectInfo.fadeVolume = volume;
         tempEffectInfo.is3D = is3D;
         tempEffectInfo.music3DInfo.pos = new JsonVector(pos);
         tempEffectInfo.music3DInfo.minDis = minDis;
@@ -341,7 +341,7 @@ public class SoundManager : MonoBehaviour
         GameController.manager.envInfo.musicInfo.effectInfoList.Add(tempEffectInfo);
     }
 
-    public void UnRegisterLoopEffect(string effectName, bool loop)
+    public void UnRegisterLoopEffect(string effectName, bool loop = true)
     {
         EnvironmentMusicInfo tempEnvironmentMusicInfo = GameController.manager.envInfo.musicInfo;
         // Backwards loop so RemoveAt keeps unvisited indices valid.

@@ -1,4 +1,3 @@
-using Branovex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -66,7 +66,7 @@ public class StartGameButton : BasePointer
                 SoundManager.instance.PlayMusic("Music/5 Background/Explore background music");
                 break;
             case StartGameButtonType.LOAD:
-                QA.normalUIMan.ShowPage(NormalUIType.LoadGameUI, new Dictionary<string, string> { { "type", "Read" } });
+                QA.normalUIMan.ShowPage(NormalUIType.SaveAndReadUI, new Dictionary<string, string> { { "type", "Read" } });
                 break;
             case StartGameButtonType.SETTING:
                 QA.normalUIMan.ShowPage(NormalUIType.GameDetailSettingUI);

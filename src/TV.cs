@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Doozy.Engine.Extensions;
 using InControl;
-using Brabedex.UI;
 using LitJson;
 using TinyMessenger;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Cysharp.Threading.Tasks;
-using DBDefine;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -114,7 +114,7 @@ public class Tableware : MonoBehaviour
 
     private void Start()
     {
-        QA.normalUIMan.ShowPage(NormalUIType.Tableware, new Dictionary<string, string>() { { "type", "Tableware" } } );
+        QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string>() { { "type", "Tableware" } } );
         Init();
         resetBtn.onClick.AddListener(() =>
         {

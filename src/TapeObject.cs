@@ -17,7 +17,7 @@ public class TapeObject : ClickableUI
     /// </summary>
     public async override void PointerClickDetailOperation()
     {
-        if(tapeType==TapeType.Player&&!QA.taskMan.HasTaskId(300494))
+        if(tapeType==TapeType.ZCY&&!QA.taskMan.HasTaskId(300494))
         {
             return;
         }

@@ -4,11 +4,9 @@ using DG.Tweening;
 using Cysharp.Threading.Tasks;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
-using Cysharp.Threading.Tasks.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using Cysharp.Threading.Tasks.DOTween;
 
 public class TapeTangle : MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Doozy.Engine.Extensions;
-using Brabedex.UI;
 using TinyMessenger;
 using UnityEngine;
 using UnityEngine.UI;

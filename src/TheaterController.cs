@@ -180,7 +180,7 @@ public class TheaterController : MonoBehaviour
 
     private void OnEnable()
     {
-        SELBEVAN.virtualMouseUI.SetFadeState(0, 0);
+        QA.virtualMouseUI.SetFadeState(0, 0);
         // Lowers the music to 0.25 over 1.5 s while the theatre is open.
         SoundManager.instance.ChangeMusicVolume(0.25f, 1.50f, null);
         // Registration waits until the condition below finds a base UI layer under this transform.
@@ -191,7 +191,7 @@ public class TheaterController : MonoBehaviour
 
              layer.RegisterHandle(InputControlType.Action1, null, (InputControl inputControl) =>
              {
-                 SELBEVAN.virtualMouseUI.ClickMouse(inputControl);
+                 QA.virtualMouseUI.ClickMouse(inputControl);
              });
              layer.RegisterHandle(InputControlType.Action4, null, async (InputControl inputControl) =>
              {
@@ -215,9 +215,9 @@ public class TheaterController : MonoBehaviour
                  {
                      // While something is being dragged, back cancels the drag instead of closing
                      // the board. A second press then closes it.
-                     if (SELBEVAN.dragMan.isDragging)
+                     if (QA.dragMan.isDragging)
                      {
-                         SELBEVAN.dragMan.curDragItem.CancelDrag();
+                         QA.dragMan.curDragItem.CancelDrag();
                      }
                      else
                      {
@@ -228,9 +228,9 @@ public class TheaterController : MonoBehaviour
                  }
                 else if (curBoardType == TheaterBoardType.Actor)
                 {
-                    if (SELBEVAN.dragMan.isDragging)
+                    if (QA.dragMan.isDragging)
                     {
-                         SELBEVAN.dragMan.curDragItem.CancelDrag();
+                         QA.dragMan.curDragItem.CancelDrag();
                     }
                     else
                     {
@@ -242,7 +242,7 @@ public class TheaterController : MonoBehaviour
              });
              // Exit is disabled while the theatre is open and is restored only at the end of act
              // four.
-             SELBEVAN.interfaceUIMan.SetExitState(false, layer);
+             QA.interfaceUIMan.SetExitState(false, layer);
          }, () => KeystrokeManager.FindBaseUILayer(transform) != null);
     }
     void Start()
@@ -510,7 +510,7 @@ public class TheaterController : MonoBehaviour
         isAnimation = false;
 
         // The dialogue is awaited last, after isAnimation has already been cleared.
-        await SELBEVAN.dialogUI.AsyncShowDialog(500851);
+        await QA.dialogUI.AsyncShowDialog(500851);
     }
 
     //二幕
@@ -568,7 +568,7 @@ public class TheaterController : MonoBehaviour
         chapterObjectList[3].canClick = false;
         isAnimation = false;
 
-        await SELBEVAN.dialogUI.AsyncShowDialog(500852);
+        await QA.dialogUI.AsyncShowDialog(500852);
     }
 
     //三幕
@@ -623,7 +623,7 @@ public class TheaterController : MonoBehaviour
     private async void PlayThirdEndAnimation()
     {
         // The dialogue plays before the animation, and flags are set only after it closes.
-        await SELBEVAN.dialogUI.AsyncShowDialog(500853);
+        await QA.dialogUI.AsyncShowDialog(500853);
 
         threeZCYZYP = false;
         recorderItem.gameObject.SetActiveFast(false);
@@ -676,7 +676,7 @@ public class TheaterController : MonoBehaviour
         // The door swings to -80° over 0.5 s. The opening sound plays when the swing completes.
         await doorTransform.DOLocalRotate(new Vector3(0, -80, 0), 0.5f).SetEase(Ease.Linear).OnComplete(() => { SoundManager.instance.AsyncPlayEffect("Music/4 ChapterFinal/zuihoukaimen"); });
         await UniTask.Delay(TimeSpan.FromSeconds(0.38f));
-        await SELBEVAN.dialogUI.AsyncShowDialog(500645);
+        await QA.dialogUI.AsyncShowDialog(500645);
         zdsSpineActorChapter4.PlayAnimation("Fade-doll-idle2", false);
 
         zdsSpineActorChapter4.ChangeDirection(-1, 0);
@@ -688,7 +688,7 @@ public class TheaterController : MonoBehaviour
             zypSpineActorChapter4.ChangeDirection(1, 0.2f);
         });
         await UniTask.Delay(TimeSpan.FromSeconds(4));
-        await SELBEVAN.dialogUI.AsyncShowDialog(500646);
+        await QA.dialogUI.AsyncShowDialog(500646);
         // The puppets are snapped together and drawn last so the struggle animation is on top.
         zypSpineActorChapter4.transform.DOMove(zdsSpineActorChapter4.transform.position, 0.1f).SetEase(Ease.Linear);
         zypSpineActorChapter4.transform.SetAsLastSibling();
@@ -700,21 +700,21 @@ public class TheaterController : MonoBehaviour
         // Pause between the stab sound and the fall sound, tied to the animation length.
         await UniTask.Delay(TimeSpan.FromSeconds(5.333f));
         SoundManager.instance.AsyncPlayEffect("Music/4 ChapterFinal/daodi");
-        await SELBEVAN.dialogUI.AsyncShowDialog(500647);
+        await QA.dialogUI.AsyncShowDialog(500647);
         zypSpineActorChapter4.PlayAnimation("doll-shuohua", false);
-        await SELBEVAN.dialogUI.AsyncShowDialog(500648);
+        await QA.dialogUI.AsyncShowDialog(500648);
         chapterObjectList[3].ShowEnd();
         // Registers the story task before the chapter closes.
-        SELBEVAN.taskMan.AddTaskId(300454);
+        QA.taskMan.AddTaskId(300454);
         isAnimation = false;
         // Fades the mask to opaque before the page is hidden, so the hand-back happens behind a
         // black screen.
         await maskImage.DOFade(1, 0.5f).SetEase(Ease.Linear);
         await UniTask.Delay(TimeSpan.FromSeconds(1));
         // Exit is restored first, then the page hides and the story event fires.
-        SELBEVAN.interfaceUIMan.SetExitState(true, null);
-        SELBEVAN.interfaceUIMan.HidePage("ChapterFourTheater");
-        SELBEVAN.eventTriggerCtrl.HandleEventWithId("O2_1");
+        QA.interfaceUIMan.SetExitState(true, null);
+        QA.interfaceUIMan.HidePage("ChapterFourTheater");
+        QA.eventTriggerCtrl.HandleEventWithId("O2_1");
     }
     private void ConfigDrag()
     {
@@ -1077,7 +1077,7 @@ public class TheaterController : MonoBehaviour
     private void OnDisable()
     {
         // Fires the story event when the theatre is disabled and resets the virtual mouse fade.
-        SELBEVAN.eventTriggerCtrl.HandleEventWithId("O2");
-        SELBEVAN.virtualMouseUI.SetFadeState(0, 0);
+        QA.eventTriggerCtrl.HandleEventWithId("O2");
+        QA.virtualMouseUI.SetFadeState(0, 0);
     }
 }

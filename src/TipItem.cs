@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

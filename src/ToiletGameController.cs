@@ -153,7 +153,7 @@ public class ToiletGameController : MonoBehaviour
         await UniTask.Delay(TimeSpan.FromSeconds(1f));
 
         gameType = ToiletGameType.READY;
-        QA.normalUIMan.ShowPage(NormalUIType.GHOST_GAME_TUTORIAL, new Dictionary<string, string> { { "type", "ToiletGhost" } });
+        QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string> { { "type", "ToiletGhost" } });
     }
 
     /// <summary>

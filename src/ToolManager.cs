@@ -4,7 +4,6 @@ using UnityEngine;
 using PelmeVio;
 using PelmeVio.Container;
 using PelmeVio.DataClass;
-using SimpleJSON;
 
 /// <summary>
 /// One item row as loaded from the prop table; titleId and descId hold text keys, not display text.

@@ -403,7 +403,7 @@ public class ToolUI : MonoBehaviour
             });
         }
     }
-    public void Show(bool showAll)
+    public void Show(bool showAll = true)
     {
         // The backpack button state is saved only when showing from inactive. A second Show while
         // open would otherwise save the false set here.

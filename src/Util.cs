@@ -12,7 +12,6 @@ using UnityEngine.UI;
 using Spine.Unity;
 using UnityEngine.AI;
 using System.Linq;
-using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using System.Globalization;
 
@@ -65,7 +64,7 @@ public static class Util
     }
 
     //随时间延迟执行方法
-    public static Coroutine DelayExecuteWithSecond(float sec, NoneParamFunction func)
+    public static Coroutine DelayExecuteWithSecond(this float sec, NoneParamFunction func)
     {
         return GameController.manager.StartCoroutine(DelayExecutingWithSecond(sec, func));
     }
@@ -84,12 +83,12 @@ public static class Util
     }
 
     //随满足条件执行方法
-    public static Coroutine DelayExecute(NoneParamFunction func,Func<bool> pre)
+    public static Coroutine DelayExecute(NoneParamFunction callback,Func<bool> conditionCallback)
     {
-        return GameController.manager.StartCoroutine(DelayExecuting(func,pre));
+        return GameController.manager.StartCoroutine(DelayExecuting(callback,conditionCallback));
     }
 
-    public static Coroutine DelayExecuteByMono(MonoBehaviour mono,NoneParamFunction func, Func<bool> pre)
+    public static Coroutine DelayExecuteByMono(this MonoBehaviour mono,NoneParamFunction func, Func<bool> pre)
     {
         return mono.StartCoroutine(DelayExecuting(func, pre));
     }
@@ -204,7 +203,7 @@ public static class Util
     /// <summary>
     /// 删除所有子物体
     /// </summary>
-    public static void DeleteChildren(Transform t, int startIndex = 0)
+    public static void DeleteChildren(this Transform t, int startIndex = 0)
     {
         // Children are collected first because SetParent(null) shifts child indices. Detaching
         // also drops childCount at once, since Destroy only runs at the end of the frame.
@@ -292,7 +291,7 @@ public static class Util
     /// <summary>
     /// 设置UI显示状态 （通过控制正交度）
     /// </summary>
-    public static void SetCanvasGroupState(CanvasGroup cg, bool show)
+    public static void SetCanvasGroupState(this CanvasGroup cg, bool show)
     {
         if (show == true)
         {
@@ -375,7 +374,7 @@ public static class Util
         }
     }
 
-    public static Vector2 GetUIPos(GameObject go)
+    public static Vector2 GetUIPos(this GameObject go)
     {
         Vector2 screenPos = go.GetComponent<RectTransform>().sizeDelta;
         Vector2 mousePlace = GetMousePosition();
@@ -433,7 +432,7 @@ public static class Util
         }
     }
 
-    public static void MoveToBackpack(Transform transform, int toolId, bool isShow, NoneParamFunction callback = null)
+    public static void MoveToBackpack(Transform transform, int toolId, bool isShow = false, NoneParamFunction callback = null)
     {
         GameController.manager.disablePlayerMove = true;
         Image image = transform.gameObject.GetComponent<Image>();
@@ -597,7 +596,7 @@ public static class Util
         }
     }
 
-    public static void FadeInSkeleton(GameObject go, string animKey = "", float time = 0, NoneParamFunction callback = null)
+    public static void FadeInSkeleton(this GameObject go, string animKey = "", float time = 0, NoneParamFunction callback = null)
     {
         SkeletonAnimation skeletonAnim = go.GetComponent<SkeletonAnimation>();
         if(skeletonAnim == null)
@@ -744,7 +743,7 @@ public static class Util
         }
     }
 
-    public static void FadeOutSkeleton(GameObject go, string animKey = "", float time = 0, NoneParamFunction callback = null)
+    public static void FadeOutSkeleton(this GameObject go, string animKey = "", float time = 0, NoneParamFunction callback = null)
     {
         SkeletonAnimation skeletonAnim = go.GetComponent<SkeletonAnimation>();
         if (skeletonAnim != null && animKey.Trim().Length != 0)
@@ -798,7 +797,7 @@ public static class Util
         }
     }
 
-    public static async UniTask AsyncFadeOutSkeleton(GameObject go, string animKey = "", float time = 0)
+    public static async UniTask AsyncFadeOutSkeleton(this GameObject go, string animKey = "", float time = 0)
     {
         SkeletonAnimation skeletonAnim = go.GetComponent<SkeletonAnimation>();
         if (skeletonAnim != null && animKey.Trim().Length != 0)
@@ -1010,7 +1009,7 @@ public static class Util
         return check.IsMatch(s);
     }
 
-    public static Texture2D CaptureCamera(Camera camera)
+    public static Texture2D CaptureCamera(this Camera camera)
     {
         // 创建一个RenderTexture对象  
         RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
@@ -1045,7 +1044,7 @@ public static class Util
         return newScreenShot;
     }
 
-    public static Sprite GetSpriteFromTexture(Texture2D tex)
+    public static Sprite GetSpriteFromTexture(this Texture2D tex)
     {
         return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
     }

@@ -35,8 +35,8 @@ public class VirtualJoystickControl : BaseDrag
     }
     private void OnEnable()
     {
-        // The joystick turns itself off on enable unless the operating mode is Touch.
-        if (GameController.manager.operatingMode != OperatingMode.Touch)
+        // The joystick turns itself off on enable unless the operating mode is Mobile.
+        if (GameController.manager.operatingMode != OperatingMode.Mobile)
         {
             gameObject.SetActiveFast(false);
         }

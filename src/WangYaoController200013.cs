@@ -2,7 +2,7 @@ using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.AI;
-using Util;
+using static Util;
 
 /// <summary>
 /// Chasing enemy. Its agent only plans the path, the transform eases toward nextPosition, and
@@ -35,7 +35,7 @@ public class WangyaoController200013 : MonoBehaviour
         // The agent stays off until CanMove or the chase re-enables it.
         navMeshAgent.enabled = false;
         
-        Util.Util.DelayExecuteWithFrame(2, () =>
+        Util.DelayExecuteWithFrame(2, () =>
         {
             // With updatePosition off the agent never moves the transform, so FixedUpdate moves
             // it.
@@ -198,14 +198,14 @@ public class WangyaoController200013 : MonoBehaviour
         spineAnimation.SetAnimation("attack", false);
         
         // After 0.1 s the enemy lunges to 1 unit short of the target on Z over 0.6 s.
-        Util.Util.DelayExecuteWithSecondsRealtime(0.1f, () =>
+        Util.DelayExecuteWithSecondsRealtime(0.1f, () =>
         {
             transform.DOMove(new Vector3(targetTransform.position.x, transform.position.y, targetTransform.position.z - 1), tweenTime).SetEase(Ease.Linear);
         });
         SoundManager.instance.PlayEffect("Music/2 ChapterTwo/Section 3/The voice of terror caught");
         GameController.manager.disablePlayerMove = true;
         // Player movement is blocked for 0.5 s, then the enemy hides and the catch callback runs.
-        Util.Util.DelayExecuteWithSecondsRealtime(0.5f, () =>
+        Util.DelayExecuteWithSecondsRealtime(0.5f, () =>
         {
             GameController.manager.disablePlayerMove = false;
             gameObject.SetActiveFast(false);

@@ -56,7 +56,7 @@ public class WashBasin : ClickableUI
         if (!washBasinMidMsgInfo.showTutorial)
         {
             washBasinMidMsgInfo.showTutorial = true;
-            QA.normalUIMan.ShowPage(NormalUIType.WashFaceTips, new Dictionary<string, string> { { "type", "WashFace" } }, false);
+            QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string> { { "type", "WashFace" } }, false);
         }
     }
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameDefine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -165,7 +165,7 @@ public class ZDSQTE : MonoBehaviour
 
                     SoundManager.instance.StopEffect("Music/0 Prologue/heartbeat");
 
-                    QA.normalUIMan.ShowPage(NormalUIType.NOTE, new Dictionary<string, string> { { "type", "GameOverUIFinal" } }, false);
+                    QA.normalUIMan.ShowPage(NormalUIType.GameOverUI, new Dictionary<string, string> { { "type", "GameOverUIFinal" } }, false);
                     GameController.manager.gameEndUI.SetContent(() => {
                         GameController.manager.sceneLoadingUI.Show(() => {
                             SoundManager.instance.StopAllEffect();

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Playables;
 using InControl;
 using UnityEngine.EventSystems;
-using GameAudio;
 using Cysharp.Threading.Tasks;
 using TinyMessenger;
 

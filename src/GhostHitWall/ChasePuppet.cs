@@ -99,7 +99,7 @@ namespace GhostHitWall
                                 dieBody.GetComponent<SkeletonAnimation>().AnimationState.GetCurrent(0).AnimationStart =
                                     3.0f;
                                 PlayerControl.instance.gameObject.SetActiveFast(false);
-                                GameController.manager.normalUIManager.ShowPage(NormalUIType.GameOverUIFinal,
+                                GameController.manager.normalUIManager.ShowPage(NormalUIType.GameOverUI,
                                     new Dictionary<string, string> {{"type", "GameOverUIFinal"}});
                                 GameController.manager.gameEndUI.SetContent(WaitForLoadScene);
                             });

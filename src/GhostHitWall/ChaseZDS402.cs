@@ -105,7 +105,7 @@ namespace GhostHitWall
             Util.DelayExecuteWithSecond(0.3f, () =>
             {
                 gameObject.SetActiveFast(false);
-                GameController.manager.normalUIManager.ShowPage(NormalUIType.GameOverUIFinal,
+                GameController.manager.normalUIManager.ShowPage(NormalUIType.GameOverUI,
                     new Dictionary<string, string> {{"type", "GameOverUIFinal"}});
                 // WaitForLoadScene is handed to the game-over UI as its content callback.
                 GameController.manager.gameEndUI.SetContent(WaitForLoadScene);

@@ -136,7 +136,7 @@ namespace GhostHitWall
 
                         // Movement returns only after the dialog is closed, because ChangeDoor was
                         // told not to restore it for correct doors.
-                        await GameController.manager.sceneLoadingUI.AsyncHide(durationTime:0);
+                        await GameController.manager.sceneLoadingUI.AsyncHide(time:0);
                         GameController.manager.disablePlayerMove = false;
                     }
                     else

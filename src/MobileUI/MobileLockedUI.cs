@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HelpTools;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-using I2.Loc;
 
 
 namespace MobileUI

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using I2.Loc;
 
 namespace MobileUI
 {

@@ -1,8 +1,6 @@
 namespace NoteBook
 {
     using System.Collections.Generic;
-    using DalnofenTasks;
-    using DalnofenTasks.Action;
     using PelmeVio.DataClass;
     using PelmeVio.Container;
     using LitJson;

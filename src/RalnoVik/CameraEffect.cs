@@ -1105,7 +1105,7 @@ namespace RalnoVik
             }
         }
         
-        public void RemoveDoubleImage(CameraType cameraType = CameraType.UI_CAMERA, float delayTime = 1)
+        public void RemoveDoubleImage(CameraType cameraType, float delayTime = 1)
         {
             FindCamera(cameraType);
             DOTween.Kill("PlayDoubleImage");

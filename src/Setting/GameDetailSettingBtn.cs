@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Coffee.UIExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

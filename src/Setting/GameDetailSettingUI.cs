@@ -1,7 +1,7 @@
 using InControl;
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
+using static Util;
 
 namespace Setting
 {

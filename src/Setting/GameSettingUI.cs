@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
-using I2.Loc;
+using static Util;
 using DG.Tweening;
 using InControl;
 using UnityEngine.SceneManagement;
@@ -152,12 +151,12 @@ namespace Setting
 
             saveItem.SetContent(delegate
             {
-                QA.normalUIMan.ShowPage(NormalUIType.SaveUI, new Dictionary<string, string>{{ "type", "Save" }});
+                QA.normalUIMan.ShowPage(NormalUIType.SaveAndReadUI, new Dictionary<string, string>{{ "type", "Save" }});
             });
 
             readItem.SetContent(delegate
             {
-                QA.normalUIMan.ShowPage(NormalUIType.SaveUI, new Dictionary<string, string>{{ "type", "Read" }});
+                QA.normalUIMan.ShowPage(NormalUIType.SaveAndReadUI, new Dictionary<string, string>{{ "type", "Read" }});
             });
 
             detailItem.SetContent(delegate

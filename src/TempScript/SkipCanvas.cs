@@ -1,5 +1,4 @@
 using UnityEngine;
-using Event;
 using UnityEngine.UI;
 using GhostHitWall;
 

@@ -184,7 +184,7 @@ namespace GamePlay.StealWatch
                         // loads. The loading UI hides 0.5 s later.
                         GameController.manager.sceneLoadingUI.Show(() =>
                         {
-                            QA.taskMan.RemoveTaskFromId(10531, delayExecute:true);
+                            QA.taskMan.RemoveTaskFromId(10531, includeCurrent:true);
                             QA.sceneLoadMan.LoadScene("102", "105");
                             Util.DelayExecuteWithSecond(0.5f, () =>
                             {

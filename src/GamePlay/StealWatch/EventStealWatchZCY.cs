@@ -3,7 +3,6 @@ namespace GamePlay.StealWatch
     using UnityEngine;
     using UnityEngine.AI;
     using Spine.Unity;
-    using Log;
     using InControl;
 
     /// <summary>

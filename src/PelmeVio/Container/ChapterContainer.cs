@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PelmeVio.DataClass;
-using QFramework;
 
 
 namespace PelmeVio.Container

@@ -608,7 +608,7 @@ namespace UI.CompositionBook
         {
             arrowImage.gameObject.SetActiveFast(true);
             labelImage.gameObject.SetActiveFast(true);
-            QA.normalUIMan.ShowPage(NormalUIType.QAItemThemeType, new Dictionary<string, string>() { { "type", "Composition" } });
+            QA.normalUIMan.ShowPage(NormalUIType.TeachingUI, new Dictionary<string, string>() { { "type", "Composition" } });
 
             labelImage.GetComponent<CanvasGroup>().DOFade(1, 1).OnComplete(delegate {
 

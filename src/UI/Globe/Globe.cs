@@ -1,9 +1,7 @@
 using DG.Tweening;
-using Data;
 using UnityEngine;
 using UnityEngine.UI;
 using InControl;
-using Util = UtilLib.Util;
 using Vector3 = UnityEngine.Vector3;
 
 namespace UI.Globe

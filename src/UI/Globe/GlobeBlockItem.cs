@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Util = UtilLib.Util;
 
 namespace UI.Globe
 {

@@ -17,7 +17,7 @@ namespace Dalnofen.UI.ComputerScreen
         public Button closeBtn;
         public int startNumber;
         public int countDownNumber;
-        public TipsType type = TipsType.DefaultSelected;
+        public TipsType type = TipsType.NeedToggle;
 
         private void OnEnable()
         {
@@ -50,7 +50,7 @@ namespace Dalnofen.UI.ComputerScreen
             {
                 switch (type)
                 {
-                    case TipsType.DefaultSelected:
+                    case TipsType.NeedToggle:
                         if (copyToggle.isOn)
                         {
                             // Hiding first runs OnDisable, which puts the toggles back to the
@@ -88,7 +88,7 @@ namespace Dalnofen.UI.ComputerScreen
             // Only DefaultSelected has toggles to reset. OnlyButton uses nextBtn alone.
             switch (type)
             {
-                case TipsType.DefaultSelected:
+                case TipsType.NeedToggle:
                     defaultToggle.isOn = true;
                     break;
             }

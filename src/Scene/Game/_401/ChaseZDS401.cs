@@ -70,7 +70,7 @@ namespace Scene.Game._401
                         QA.taskMan.RemoveTask(11401);
                         QA.sceneLoadMan.WaitForLoadScene("", "401");
                     });
-                    GameController.manager.normalUIManager.ShowPage(NormalUIType.OpenPage,
+                    GameController.manager.normalUIManager.ShowPage(NormalUIType.GameOverUI,
                            new Dictionary<string, string>() { { "type", "GameOverUIFinal" } });
                     GameController.manager.disablePlayerMove = false;
                 });

@@ -85,7 +85,7 @@ namespace Scene.Game._403
                         QA.taskMan.RemoveTask(114011);
                         GameController.manager.disablePlayerMove = false;
                     });
-                    QA.normalUIMan.ShowPage(NormalUIType.OpenPage,
+                    QA.normalUIMan.ShowPage(NormalUIType.GameOverUI,
                         new Dictionary<string, string>() { { "type", "GameOverUIFinal" } });
                 });
             }
