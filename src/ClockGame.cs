@@ -100,7 +100,7 @@ public class ClockGame : MonoBehaviour
             maskImage.gameObject.SetActiveFast(true);
             QA.taskMan.AddTaskId((int)TaskList.SendClockEmailToすずの);
             await QA.dialogUI.AsyncShowTip("100003_game_20");
-            QA.interfaceUIMan.HidePage(nameof(ChapterThreeClockGame));
+            QA.interfaceUIMan.HidePage("ChapterThreeClockGame");
         }
     }
     private void OnEnable()
