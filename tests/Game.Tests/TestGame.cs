@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps one scene graph and one frame loop per process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+internal static class TestGame
+{
+    [ModuleInitializer]
+    internal static void UseTempSaveFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+    }
+
+    /// <summary>A GameController as its prefab makes it, with a fresh new-game environment.</summary>
+    public static GameController NewController()
+    {
+        GameController controller = new GameObject("GameController").AddComponent<GameController>();
+        controller.envInfo = new EnvironmentInfo();
+        controller.userInfo = new UserInfo();
+        return controller;
+    }
+}
