@@ -15,7 +15,8 @@ public class SettingInfo : ToObjectInfo
     public bool fullScreen = true;
     public bool vsyncState = true;
     public int graphicsLevel = 3;
-    public string languageName = "cn";
+    // A first launch keeps the language PreStart picked from the system language.
+    public string languageName = I18NManager.instance != null ? I18NManager.instance.curLanguage.Name : "cn";
     public int operationMode = 0;
     public bool isFinishGame = false;
 

@@ -183,11 +183,12 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false) => t.Kill(complete);
+        // A null tween is ignored, as the game kills tween fields that may not be set yet.
+        public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
 
         public static T Play<T>(this T t) where T : Tween
         {
-            t.playing = t.active && !t.complete;
+            if (t != null) t.playing = t.active && !t.complete;
             return t;
         }
 
@@ -195,11 +196,11 @@ namespace DG.Tweening
 
         public static T Pause<T>(this T t) where T : Tween
         {
-            t.playing = false;
+            if (t != null) t.playing = false;
             return t;
         }
 
-        public static bool IsPlaying(this Tween t) => t.active && t.playing;
+        public static bool IsPlaying(this Tween t) => t != null && t.active && t.playing;
 
         public static int Loops(this Tween t) => t.loops;
 

@@ -19,6 +19,9 @@ internal static class TestGame
     /// <summary>A GameController as its prefab makes it, with a fresh new-game environment.</summary>
     public static GameController NewController()
     {
+        // The singleton keeps the first live instance, such as one left by a booted game.
+        if (GameController.manager != null)
+            UnityEngine.Object.DestroyImmediate(GameController.manager.gameObject);
         GameController controller = new GameObject("GameController").AddComponent<GameController>();
         controller.envInfo = new EnvironmentInfo();
         controller.userInfo = new UserInfo();

@@ -68,6 +68,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ProcessPending();
             RunStarts();
             RunMessage(FixedUpdate);
+            Physics.Step();
             RunMessage(Update);
             RunInvokes();
             foreach (Coroutine co in coroutines.ToArray())
@@ -520,14 +521,17 @@ namespace UnityEngine
                 Step();
         }
 
-        // Advances the routine until its next wait.
+        // Advances the routine until its next wait. As in Unity, a yielded CustomYieldInstruction is first
+        // checked in the next frame, and a nested routine that ends without yielding costs its parent a frame.
         internal void Step()
         {
             wait = null;
+            int pushedNow = 0;
             while (!done)
             {
                 IEnumerator top = stack.Peek();
                 object cur;
+                int frame = Time.frameCount;
                 try
                 {
                     if (!top.MoveNext())
@@ -535,6 +539,11 @@ namespace UnityEngine
                         stack.Pop();
                         if (stack.Count == 0)
                             Stop();
+                        else if (pushedNow > 0)
+                        {
+                            wait = () => Time.frameCount <= frame;
+                            return;
+                        }
                         continue;
                     }
                     cur = top.Current;
@@ -547,7 +556,6 @@ namespace UnityEngine
                 }
                 if (done)
                     return;
-                int frame = Time.frameCount;
                 switch (cur)
                 {
                     case WaitForEndOfFrame _:
@@ -564,8 +572,13 @@ namespace UnityEngine
                     case AsyncOperation op:
                         wait = () => !op.isDone;
                         return;
+                    case CustomYieldInstruction y:
+                        stack.Push(y);
+                        wait = () => Time.frameCount <= frame;
+                        return;
                     case IEnumerator e:
                         stack.Push(e);
+                        pushedNow++;
                         continue;
                     case YieldInstruction y:
                         wait = y.KeepWaiting() ?? (() => Time.frameCount <= frame);

@@ -1,14 +1,39 @@
 // Stand-in for UnityEngine (engine core, AI): colliders, rigidbodies, raycasts and the navigation agent, written from the game's calls; not Unity's code.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.AI;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    // What the physics step needs from a 3D or 2D collider.
+    internal interface ITriggerShape
+    {
+        bool Live { get; }
+        bool Trigger { get; }
+        bool HasBody { get; }
+        Bounds WorldBounds { get; }
+    }
+
+    public class Collider : Component, ITriggerShape
     {
         public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
 
-        // The world-space box that raycasts test.
+        // The world-space box that raycasts and triggers test (rotation is not applied).
         internal virtual Bounds WorldBounds => new Bounds(transform.position, Vector3.zero);
+
+        bool ITriggerShape.Live => enabled;
+        bool ITriggerShape.Trigger => isTrigger;
+        bool ITriggerShape.HasBody => GetComponentInParent<Rigidbody>() != null;
+        Bounds ITriggerShape.WorldBounds => WorldBounds;
+
+        internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 s = Vector3.Scale(size, t.lossyScale);
+            return new Bounds(t.TransformPoint(center), new Vector3(MathF.Abs(s.x), MathF.Abs(s.y), MathF.Abs(s.z)));
+        }
     }
 
     public class BoxCollider : Collider
@@ -16,8 +41,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        internal override Bounds WorldBounds =>
-            new Bounds(transform.position + Vector3.Scale(center, transform.localScale), Vector3.Scale(size, transform.localScale));
+        internal override Bounds WorldBounds => Box(transform, center, size);
     }
 
     // Upright capsule along the object's Y axis.
@@ -27,16 +51,36 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
 
-        internal override Bounds WorldBounds => new Bounds(transform.position + Vector3.Scale(center, transform.localScale),
-            Vector3.Scale(new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f), transform.localScale));
+        internal override Bounds WorldBounds => Box(transform, center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
     }
 
-    public class Collider2D : Behaviour
+    // 2D shapes overlap whatever their depth.
+    public class Collider2D : Behaviour, ITriggerShape
     {
+        public bool isTrigger { get; set; }
+
+        internal virtual Bounds WorldBounds => new Bounds(transform.position, new Vector3(0f, 0f, float.MaxValue));
+
+        bool ITriggerShape.Live => enabled;
+        bool ITriggerShape.Trigger => isTrigger;
+        bool ITriggerShape.HasBody => GetComponentInParent<Rigidbody2D>() != null;
+        Bounds ITriggerShape.WorldBounds => WorldBounds;
     }
 
     public class BoxCollider2D : Collider2D
     {
+        public Vector2 offset { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+
+        internal override Bounds WorldBounds
+        {
+            get
+            {
+                Bounds b = Collider.Box(transform, offset, size);
+                b.size = new Vector3(b.size.x, b.size.y, float.MaxValue);
+                return b;
+            }
+        }
     }
 
     public class Rigidbody : Component
@@ -82,6 +126,85 @@ namespace UnityEngine
                 }
             }
             return hitInfo.collider != null;
+        }
+
+        private static List<(Component a, Component b)> touching = new List<(Component, Component)>();
+
+        // The physics step (the loop runs it after FixedUpdate): trigger messages (…2D for 2D colliders) for pairs of
+        // enabled colliders whose boxes start, keep or stop overlapping, when one is a trigger and one side has a body.
+        internal static void Step()
+        {
+            var all = new List<Component>(Object.FindObjectsOfType<Collider>());
+            all.AddRange(Object.FindObjectsOfType<Collider2D>());
+            var now = new List<(Component a, Component b)>();
+            var events = new List<(string message, Component a, Component b)>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Component a = all[i], b = all[j];
+                    ITriggerShape sa = (ITriggerShape)a, sb = (ITriggerShape)b;
+                    if (!sa.Live || !sb.Live || a.gameObject == b.gameObject || a is Collider != b is Collider
+                        || !sa.Trigger && !sb.Trigger || !sa.HasBody && !sb.HasBody)
+                    {
+                        continue;
+                    }
+                    Bounds x = sa.WorldBounds, y = sb.WorldBounds;
+                    Vector3 d = x.center - y.center, e = x.extents + y.extents;
+                    if (MathF.Abs(d.x) > e.x || MathF.Abs(d.y) > e.y || MathF.Abs(d.z) > e.z)
+                    {
+                        continue;
+                    }
+                    now.Add((a, b));
+                    events.Add((Has(touching, a, b) ? "OnTriggerStay" : "OnTriggerEnter", a, b));
+                }
+            }
+            foreach ((Component a, Component b) in touching)
+            {
+                if (!Has(now, a, b) && a && b && ((ITriggerShape)a).Live && ((ITriggerShape)b).Live
+                    && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
+                {
+                    events.Add(("OnTriggerExit", a, b));
+                }
+            }
+            touching = now;
+            foreach ((string message, Component a, Component b) in events)
+            {
+                string m = a is Collider2D ? message + "2D" : message;
+                Send(a.gameObject, m, b);
+                Send(b.gameObject, m, a);
+            }
+        }
+
+        private static bool Has(List<(Component a, Component b)> pairs, Component a, Component b) =>
+            pairs.Exists(p => ReferenceEquals(p.a, a) && ReferenceEquals(p.b, b) || ReferenceEquals(p.a, b) && ReferenceEquals(p.b, a));
+
+        // Sent to every MonoBehaviour on the object, enabled or not, as Unity does.
+        private static void Send(GameObject go, string message, Component other)
+        {
+            if (!go)
+            {
+                return;
+            }
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = EngineLoop.FindMethod(mb.GetType(), message, 1);
+                if (m == null || !mb)
+                {
+                    continue;
+                }
+                try
+                {
+                    if (m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, new object[] { other }, null) is IEnumerator e)
+                    {
+                        mb.StartCoroutine(e);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                }
+            }
         }
     }
 }

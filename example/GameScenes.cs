@@ -1,0 +1,356 @@
+// The engine's part for the start: the scenes and prefabs on the boot path, built in code with the objects their scripts look up.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+public static class GameScenes
+{
+    /// <summary>The first scene, the one that holds PreStart (its name is not in the code).</summary>
+    public const string FirstScene = "PreStart";
+
+    private static readonly List<GameObject> roots = new List<GameObject>();
+
+    /// <summary>Registers the scenes and prefabs the boot path loads.</summary>
+    public static void Register()
+    {
+        EngineLoop.RegisterScene(FirstScene, () => Scene(BuildPreStart));
+        EngineLoop.RegisterScene("StartScene", () => Scene(() => BuildRoom(true)));
+        EngineLoop.RegisterScene("LoadingScene", () => Scene(() => Root("SceneLoadingCtrl").AddComponent<SceneLoadingCtrl>()));
+        EngineLoop.RegisterScene("001", () => Scene(Build001));
+        EngineLoop.RegisterAsset("ObjectPool/MusicEffect", Prefab(() => Go("MusicEffect", null, typeof(AudioSource), typeof(MusicEffect))));
+        EngineLoop.RegisterAsset("Prefab/Local/GameController", Prefab(GameControllerPrefab));
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/StartGameUI", Prefab(StartGameUIPrefab));
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/GameUI", Prefab(GameUIPrefab));
+        EngineLoop.RegisterAsset("Prefab/Common/StupidFox", Prefab(FoxPrefab));
+        EngineLoop.RegisterAsset("Prefab/Local/PlayerControl", Prefab(PlayerPrefab));
+        EngineLoop.RegisterAsset("Prefab/Event/Event001_100001_200003", Prefab(EventPrefab));
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/TeachingUI", Prefab(TeachingUIPrefab));
+        EngineLoop.RegisterAsset("ShowIconItem/Ringing", Prefab(RingingIconPrefab));
+    }
+
+    /// <summary>Loads the first scene; it is built at the start of the next frame.</summary>
+    public static void LoadFirstScene() => SceneManager.LoadScene(FirstScene);
+
+    /// <summary>The title page once it is shown and its New Game button can be pressed, else null.</summary>
+    public static StartGameUI TitlePage()
+    {
+        // Unity's null rule: a destroyed manager equals null, which ?. would not see.
+        var page = GameController.manager != null ? GameController.manager.normalUIManager.GetPage(NormalUIType.StartGameUI) as StartGameUI : null;
+        return page != null && page.gameObject.activeInHierarchy && page.buttonGruopCanvas.alpha >= 1f && NewGameButton(page).button.IsInteractable() ? page : null;
+    }
+
+    public static StartGameButton NewGameButton(StartGameUI page) => page.startGameBtnList.Find(b => b.type == StartGameButtonType.NEWGAME);
+
+    // A scene's objects are all made before any of them wakes, as when Unity loads a scene.
+    private static void Scene(Action build)
+    {
+        roots.Clear();
+        build();
+        roots.ForEach(Serialized);
+        foreach (GameObject go in roots.ToArray())
+            go.SetActive(true);
+    }
+
+    private static Func<UnityEngine.Object> Prefab(Func<GameObject> build) => () =>
+    {
+        GameObject go = build();
+        Serialized(go);
+        return go;
+    };
+
+    // As Unity's serializer leaves them: no serialized list, array or [Serializable] class field of a scene or prefab object is null.
+    private static void Serialized(GameObject go)
+    {
+        foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            Fill(c, 0);
+    }
+
+    private static void Fill(object o, int depth)
+    {
+        for (Type t = o.GetType(); t != null && t.Assembly == typeof(GameController).Assembly && t.Namespace?.Split('.')[0] is not ("UnityEngine" or "Spine"); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type ft = f.FieldType;
+                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(o) != null || depth > 7)
+                    continue;
+                if (ft.IsArray)
+                    f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.Assembly == typeof(GameController).Assembly && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    f.SetValue(o, Activator.CreateInstance(ft));
+                    Fill(f.GetValue(o), depth + 1);
+                }
+            }
+    }
+
+    private static GameObject Root(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        roots.Add(go);
+        return go;
+    }
+
+    private static GameObject Go(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        foreach (Type t in components)
+            go.AddComponent(t);
+        return go;
+    }
+
+    private static Transform At(string name, Transform parent, float x, float y, float z)
+    {
+        Transform t = Go(name, parent).transform;
+        t.localPosition = new Vector3(x, y, z);
+        return t;
+    }
+
+    // A uGUI object; a Text gets the font a Text made in the editor has.
+    private static T Ui<T>(string name, Transform parent, bool active = true) where T : Component
+    {
+        GameObject go = Go(name, parent, typeof(RectTransform));
+        go.SetActive(active);
+        T c = go.AddComponent<T>();
+        if (c is Text text)
+            text.font = Font;
+        return c;
+    }
+
+    private static readonly Font Font = new Font { name = "Arial" };
+
+    private static Text Label(string name, Transform parent, string key)
+    {
+        Text text = Ui<Text>(name, parent, false);
+        text.gameObject.AddComponent<I18NText>().key = key;
+        return text;
+    }
+
+    private static void BuildPreStart()
+    {
+        Root("ResourceManager").AddComponent<ResourceManager>();
+        Root("I18NManager").AddComponent<I18NManager>();
+        Root("ObjectPool").AddComponent<ObjectPool>();
+        GameObject sound = Root("SoundManager");
+        sound.AddComponent<SoundManager>().musicAudio = sound.AddComponent<AudioSource>();
+
+        GameObject canvas = Root("Canvas");
+        canvas.AddComponent<Canvas>();
+        PreStart pre = canvas.AddComponent<PreStart>();
+        pre.text1 = Label("Text1", canvas.transform, "prestart_text1");
+        pre.text2 = Label("Text2", canvas.transform, "prestart_text2");
+        pre.text3 = Label("Text3", canvas.transform, "prestart_text3");
+        pre.videoPlayer = Ui<VideoPlayer>("LogoVideo", canvas.transform, false);
+        pre.videoPlayer.targetTexture = new RenderTexture(1920, 1080, 0);
+        pre.videoPlayer.clip = new VideoClip { name = "Logo", length = 5d };
+        pre.audioSource = canvas.AddComponent<AudioSource>();
+        pre.cg = Ui<CanvasGroup>("Title", canvas.transform, false);
+        pre.cg.alpha = 0f;
+    }
+
+    // StartScene and the rooms: the configer, the cameras the scripts find by name and the event system for uGUI input.
+    private static void BuildRoom(bool isStartScene)
+    {
+        Root("Main Camera").AddComponent<Camera>().gameObject.AddComponent<AudioListener>();
+        Root("UICamera").AddComponent<Camera>();
+        Root("EventSystem").AddComponent<EventSystem>();
+        Root("GameBaseConfiger").AddComponent<GameBaseConfiger>().isStartScene = isStartScene;
+    }
+
+    private static void Build001()
+    {
+        BuildRoom(false);
+        SceneSetting setting = Root("SceneSetting").AddComponent<SceneSetting>();
+        CameraSetting cam = setting.cameraSetting = setting.gameObject.AddComponent<CameraSetting>();
+        cam.leftTrans = At("Left", setting.transform, -10f, 0f, 0f);
+        cam.rightTrans = At("Right", setting.transform, 10f, 0f, 0f);
+        cam.topTrans = At("Top", setting.transform, 0f, 0f, 10f);
+        cam.bottomTrans = At("Bottom", setting.transform, 0f, 0f, -10f);
+        (cam.minFov, cam.maxFov, cam.fovChangeSpeed, cam.distanceToPlayer) = (30f, 40f, 1f, 10f);
+        (cam.cameraFollowSpeed, cam.cameraChangeDistanceSpeed, cam.rotateSpeed) = (5f, 5f, 5f);
+        Root("CameraManager").AddComponent<CameraManager>();
+        BirthPlace birth = Root("BirthPlace").AddComponent<BirthPlace>();
+        birth.birthPlaceGo = At("Pos", birth.transform, 0f, 0.5f, 0f).gameObject;
+        birth.cameraPosGo = At("CameraPos", birth.transform, 0f, 3f, -10f).gameObject;
+        GameObject floor = Root("Floor");
+        floor.layer = 15;
+        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 0.2f, 40f);
+        Root("RingingClock").transform.position = new Vector3(-2f, 1f, 2f);
+        GameObject interaction = Root("InteractionParent");
+        Go("Interaction", interaction.transform).SetActive(false);
+    }
+
+    private static GameObject GameControllerPrefab()
+    {
+        GameController gc = Go("GameController", null).AddComponent<GameController>();
+        Transform t = gc.transform;
+        gc.commonDataManager = Go("CommonDataManager", t).AddComponent<CommonDataManager>();
+        gc.dragManager = Go("DragManager", t).AddComponent<DragManager>();
+        gc.showIconManager = Go("ShowIconManager", t).AddComponent<ShowIconManager>();
+        gc.uiCanvas = Ui<Canvas>("UICanvas", t);
+        gc.uiCanvas.gameObject.AddComponent<GraphicRaycaster>();
+        Transform ui = gc.uiCanvas.transform;
+        gc.normalUIManager = Ui<NormalUIManager>("NormalUI", ui);
+        gc.interfaceUIManager = Ui<InterfaceUIManager>("InterfaceUI", ui);
+        gc.interfaceUIManager.activePageParent = Ui<RectTransform>("ActivePages", gc.interfaceUIManager.transform);
+        gc.interfaceUIManager.unactivePageParent = Ui<RectTransform>("UnactivePages", gc.interfaceUIManager.transform);
+        gc.dialogUI = Ui<DialogUI>("DialogUI", ui, false);
+        gc.storyUI = Ui<StoryUI>("StoryUI", ui, false);
+        gc.titleUI = Ui<TitleUI>("TitleUI", ui, false);
+        gc.titleUI.cg = gc.titleUI.gameObject.AddComponent<CanvasGroup>();
+        foreach (TitleType type in Enum.GetValues<TitleType>())
+            gc.titleUI.titleImageList.Add(Ui<Image>(type.ToString(), gc.titleUI.transform, false));
+        DialogUI dialog = gc.dialogUI;
+        dialog.topMarginImage = Ui<Image>("TopMargin", dialog.transform);
+        dialog.bottomMarginImage = Ui<Image>("BottomMargin", dialog.transform);
+        dialog.nextBtn = Ui<Button>("Next", dialog.transform);
+        dialog.nextBtnImage = dialog.nextBtn.gameObject.AddComponent<Image>();
+        dialog.dialogText = Ui<Text>("DialogText", dialog.transform);
+        dialog.leftAvatarUI = Avatar("LeftAvatar", dialog.transform);
+        dialog.rightAvatarUI = Avatar("RightAvatar", dialog.transform);
+        gc.detailPageUI = Ui<DetailPageUI>("DetailPageUI", ui, false);
+        gc.selectionConfirmUI = Ui<SelectionConfirmUI>("SelectionConfirmUI", ui, false);
+        gc.gameEndUI = Ui<GameEndUI>("GameEndUI", ui, false);
+        gc.qteUI = Ui<QTEUI>("QTEUI", ui);
+        gc.qteUI.singleClickQTEUI = Ui<SingleClickQTEUI>("SingleClickQTEUI", gc.qteUI.transform, false);
+        gc.qteUI.loopClickQTEUI = Ui<LoopClickQTEUI>("LoopClickQTEUI", gc.qteUI.transform, false);
+        gc.qteUI.comboClickQTEUI = Ui<ComboClickQTEUI>("ComboClickQTEUI", gc.qteUI.transform, false);
+        gc.qteUI.checkClickQTEUI = Ui<CheckClickQTEUI>("CheckClickQTEUI", gc.qteUI.transform, false);
+        gc.eventHelpUI = Ui<EventHelpUI>("EventHelpUI", ui);
+        gc.eventHelpUI.leftTelephoneGo = Ui<Image>("LeftTelephone", gc.eventHelpUI.transform, false).gameObject;
+        gc.eventHelpUI.rightTelephoneGo = Ui<Image>("RightTelephone", gc.eventHelpUI.transform, false).gameObject;
+        gc.virtualMouseUI = Ui<VirtualMouseUI>("VirtualMouseUI", ui);
+        gc.virtualMouseUI.mouseImage = Ui<Image>("Mouse", gc.virtualMouseUI.transform, false);
+        gc.sceneLoadingUI = Ui<SceneLoadingUI>("SceneLoadingUI", ui);
+        gc.sceneLoadingUI.image = gc.sceneLoadingUI.gameObject.AddComponent<Image>();
+        gc.sceneLoadingUI.cg = gc.sceneLoadingUI.gameObject.AddComponent<CanvasGroup>();
+        gc.sceneLoadingUI.cg.alpha = 0f;
+        return gc.gameObject;
+    }
+
+    private static DialogAvatarUI Avatar(string name, Transform parent)
+    {
+        DialogAvatarUI avatar = Ui<DialogAvatarUI>(name, parent, false);
+        avatar.paintingImage = Ui<Image>("Painting", avatar.transform);
+        avatar.nameImage = Ui<Image>("NameBack", avatar.transform);
+        avatar.nameText = Ui<Text>("Name", avatar.nameImage.transform);
+        avatar.colorList = new List<Color> { new Color(0.5f, 0.5f, 0.5f, 1f), Color.white };
+        return avatar;
+    }
+
+    // A Spine object as the editor saves it: the skeleton and its mesh renderer with the atlas material.
+    private static GameObject Skeleton(string name, Transform parent, bool active = true)
+    {
+        GameObject go = Go(name, parent, typeof(MeshRenderer), typeof(SkeletonAnimation));
+        go.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) { name = name + "_Material" } };
+        go.SetActive(active);
+        return go;
+    }
+
+    private static GameObject StartGameUIPrefab()
+    {
+        StartGameUI page = Ui<StartGameUI>("StartGameUI", null);
+        Transform t = page.transform;
+        page.tipImage = Ui<Image>("Tip", t);
+        page.zdsImage = Ui<Image>("ZDS", t);
+        page.QRCodeImage = Ui<Image>("QRCode", t);
+        page.steamBtn = Ui<Button>("Steam", t);
+        page.steamWishListBtn = Ui<Button>("SteamWishList", t);
+        page.officialGroupText = Ui<Text>("OfficialGroup", t);
+        page.QQText = Ui<Text>("QQ", t);
+        page.horizontalLayoutGroup = Ui<HorizontalLayoutGroup>("Community", t);
+        page.paper2Transform = Ui<Image>("Paper2", t).transform;
+        page.titleFontImages = new List<Image> { Ui<Image>("Title1", t), Ui<Image>("Title2", t) };
+        page.tipTextList = new List<Image> { Ui<Image>("TipText1", t), Ui<Image>("TipText2", t) };
+        page.paperImageList = new List<Image> { Ui<Image>("Paper1", t), page.paper2Transform.GetComponent<Image>() };
+        page.buttonGruopCanvas = Ui<CanvasGroup>("ButtonGroupBackground", t);
+        page.buttonGruopCanvas.alpha = 0f;
+        page.chapterBtn = Ui<Button>("Chapter", t);
+        page.chapterBtnCg = page.chapterBtn.gameObject.AddComponent<CanvasGroup>();
+        Transform buttons = Ui<VerticalLayoutGroup>("Buttons", t).transform;
+        page.startGameBtnList = new List<StartGameButton>();
+        foreach (StartGameButtonType type in Enum.GetValues<StartGameButtonType>())
+        {
+            StartGameButton b = Ui<StartGameButton>(type.ToString(), buttons);
+            b.type = type;
+            b.button = b.gameObject.AddComponent<Button>();
+            b.gameObject.AddComponent<CanvasGroup>();
+            b.iconImage = Ui<Image>("Icon", b.transform);
+            page.startGameBtnList.Add(b);
+        }
+        return page.gameObject;
+    }
+
+    private static GameObject GameUIPrefab()
+    {
+        GameUI page = Ui<GameUI>("GameUI", null);
+        Transform t = page.transform;
+        page.backpackAndTips = Ui<RectTransform>("BackpackAndTips", t).gameObject;
+        page.backpackAndTipsTarget = Ui<RectTransform>("BackpackAndTipsTarget", t);
+        page.backpackBtn = Ui<Button>("Backpack", page.backpackAndTips.transform);
+        page.toolUI = Ui<ToolUI>("ToolUI", t, false);
+        page.toolUI.horizontalLayoutGroup = Ui<HorizontalLayoutGroup>("Tools", page.toolUI.transform);
+        page.toolUI.scrollRect = Ui<ScrollRect>("Scroll", page.toolUI.transform);
+        page.toolUI.toolParent = page.toolUI.horizontalLayoutGroup.transform;
+        return page.gameObject;
+    }
+
+    private static GameObject TeachingUIPrefab()
+    {
+        TeachingUI page = Ui<TeachingUI>("TeachingUI", null);
+        page.goList = new List<GameObject> { Ui<Image>("Operation", page.transform, false).gameObject };
+        return page.gameObject;
+    }
+
+    private static GameObject RingingIconPrefab()
+    {
+        ShowIconItem icon = Skeleton("Ringing", null).AddComponent<ShowIconItem>();
+        icon.textureList = new List<Texture> { new Texture2D(64, 64) { name = "Ringing1" }, new Texture2D(64, 64) { name = "Ringing2" } };
+        return icon.gameObject;
+    }
+
+    private static GameObject FoxPrefab()
+    {
+        Fox fox = Go("StupidFox", null).AddComponent<Fox>();
+        fox.runtimeSkeletonAnimation = Go("Fox", fox.transform).AddComponent<SkeletonAnimation>();
+        return fox.gameObject;
+    }
+
+    private static GameObject PlayerPrefab()
+    {
+        PlayerControl player = Go("PlayerControl", null, typeof(Rigidbody), typeof(CapsuleCollider), typeof(NavMeshAgent)).AddComponent<PlayerControl>();
+        Transform t = player.transform;
+        player.selfRigid = player.GetComponent<Rigidbody>();
+        player.navMeshAgent = player.GetComponent<NavMeshAgent>();
+        player.cameraTarget = Go("CameraTarget", t).transform;
+        player.playerAnimControl = Go("Anim", t).AddComponent<PlayerAnimControl>();
+        player.playerAnimControl.playerModel = Skeleton("Model", player.playerAnimControl.transform);
+        player.playerAnimControl.runtimeSkeletonAnimation = player.playerAnimControl.playerModel.GetComponent<SkeletonAnimation>();
+        return player.gameObject;
+    }
+
+    private static GameObject EventPrefab()
+    {
+        EventObjectCollection events = Go("Event001_100001_200003", null).AddComponent<EventObjectCollection>();
+        events.assignSkeletonData = events.gameObject.AddComponent<AssignSkeletonData>();
+        events.eventTriggerGroup = Go("EventTriggers", events.transform);
+        events.eventTriggerGroup.SetActive(false);
+        GameObject a0 = Go("EventA0", events.eventTriggerGroup.transform, typeof(BoxCollider));
+        a0.GetComponent<BoxCollider>().isTrigger = true;
+        a0.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+        a0.AddComponent<EventTrigger>().eventId = "A0";
+        At("EventA0CameraPos", events.transform, 2f, 3f, -8f);
+        At("EventA0BirthPlaceDesk", events.transform, 3f, 0.5f, 1f);
+        GameObject wakeUp = Skeleton("WakeUp", Go("EventA0WakeUp", events.transform).transform, false);
+        events.assignSkeletonData.assignSkeletonDataInfos.Add(new AssignSkeletonDataInfo { skeletonRenderer = wakeUp.GetComponent<SkeletonAnimation>(), skeletonDataName = "SkeletonData/ZCY-wakeup_SkeletonData" });
+        return events.gameObject;
+    }
+}

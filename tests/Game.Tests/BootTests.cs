@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void BootReachesTheTitlePageAndNewGameStartsThePrologue()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
+            Path.Combine(Path.GetTempPath(), "game-tests-boot-" + Environment.ProcessId));
+        var exceptions = new List<string>();
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Exception)
+                exceptions.Add(condition);
+        };
+        Application.systemLanguage = SystemLanguage.ChineseTraditional;
+
+        GameScenes.Register();
+        GameScenes.LoadFirstScene();
+        Assert.True(EngineLoop.RunUntil(() => GameScenes.TitlePage() != null, 60f));
+        Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("tw", I18NManager.instance.curLanguage.Name);
+        Assert.True(GameController.manager.initDataFinish);
+
+        var events = new List<string>();
+        QA.msgHub.Subscribe<CurEventMessage>(m => events.Add(m.curEventId));
+        GameObject newGame = GameScenes.NewGameButton(GameScenes.TitlePage()).gameObject;
+        var pointer = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(newGame, pointer, ExecuteEvents.pointerEnterHandler);
+        ExecuteEvents.Execute(newGame, pointer, ExecuteEvents.pointerClickHandler);
+
+        Assert.True(EngineLoop.RunUntil(() => events.Count > 0, 30f));
+        Assert.Equal("001", SceneManager.GetActiveScene().name);
+        Assert.Equal("A0", events[0]);
+        Assert.Equal(200003, GameController.manager.envInfo.curSection);
+        Assert.Empty(exceptions);
+    }
+}
