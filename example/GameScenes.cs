@@ -1,7 +1,6 @@
 // The engine's part for the start: the scenes and prefabs on the boot path, built in code with the objects their scripts look up.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.AI;
@@ -24,15 +23,15 @@ public static class GameScenes
         EngineLoop.RegisterScene("StartScene", () => Scene(() => BuildRoom(true)));
         EngineLoop.RegisterScene("LoadingScene", () => Scene(() => Root("SceneLoadingCtrl").AddComponent<SceneLoadingCtrl>()));
         EngineLoop.RegisterScene("001", () => Scene(Build001));
-        EngineLoop.RegisterAsset("ObjectPool/MusicEffect", Prefab(() => Go("MusicEffect", null, typeof(AudioSource), typeof(MusicEffect))));
-        EngineLoop.RegisterAsset("Prefab/Local/GameController", Prefab(GameControllerPrefab));
-        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/StartGameUI", Prefab(StartGameUIPrefab));
-        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/GameUI", Prefab(GameUIPrefab));
-        EngineLoop.RegisterAsset("Prefab/Common/StupidFox", Prefab(FoxPrefab));
-        EngineLoop.RegisterAsset("Prefab/Local/PlayerControl", Prefab(PlayerPrefab));
-        EngineLoop.RegisterAsset("Prefab/Event/Event001_100001_200003", Prefab(EventPrefab));
-        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/TeachingUI", Prefab(TeachingUIPrefab));
-        EngineLoop.RegisterAsset("ShowIconItem/Ringing", Prefab(RingingIconPrefab));
+        EngineLoop.RegisterAsset("ObjectPool/MusicEffect", () => Go("MusicEffect", null, typeof(AudioSource), typeof(MusicEffect)));
+        EngineLoop.RegisterAsset("Prefab/Local/GameController", GameControllerPrefab);
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/StartGameUI", StartGameUIPrefab);
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/GameUI", GameUIPrefab);
+        EngineLoop.RegisterAsset("Prefab/Common/StupidFox", FoxPrefab);
+        EngineLoop.RegisterAsset("Prefab/Local/PlayerControl", PlayerPrefab);
+        EngineLoop.RegisterAsset("Prefab/Event/Event001_100001_200003", EventPrefab);
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/TeachingUI", TeachingUIPrefab);
+        EngineLoop.RegisterAsset("ShowIconItem/Ringing", RingingIconPrefab);
     }
 
     /// <summary>Loads the first scene; it is built at the start of the next frame.</summary>
@@ -53,41 +52,8 @@ public static class GameScenes
     {
         roots.Clear();
         build();
-        roots.ForEach(Serialized);
         foreach (GameObject go in roots.ToArray())
             go.SetActive(true);
-    }
-
-    private static Func<UnityEngine.Object> Prefab(Func<GameObject> build) => () =>
-    {
-        GameObject go = build();
-        Serialized(go);
-        return go;
-    };
-
-    // As Unity's serializer leaves them: no serialized list, array or [Serializable] class field of a scene or prefab object is null.
-    private static void Serialized(GameObject go)
-    {
-        foreach (Component c in go.GetComponentsInChildren<Component>(true))
-            Fill(c, 0);
-    }
-
-    private static void Fill(object o, int depth)
-    {
-        for (Type t = o.GetType(); t != null && t.Assembly == typeof(GameController).Assembly && t.Namespace?.Split('.')[0] is not ("UnityEngine" or "Spine"); t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                Type ft = f.FieldType;
-                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(o) != null || depth > 7)
-                    continue;
-                if (ft.IsArray)
-                    f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.Assembly == typeof(GameController).Assembly && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    f.SetValue(o, Activator.CreateInstance(ft));
-                    Fill(f.GetValue(o), depth + 1);
-                }
-            }
     }
 
     private static GameObject Root(string name)

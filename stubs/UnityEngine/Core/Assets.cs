@@ -311,9 +311,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == typeof(Object).Assembly && t != typeof(MonoBehaviour);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
-                        continue;
-                    if (!standIn && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))
+                    if (!Serialized(f, standIn))
                         continue;
                     object v = Copy(f.GetValue(src), map, depth);
                     if (v != Skip)
@@ -321,6 +319,39 @@ namespace UnityEngine
                 }
             }
         }
+
+        private static bool Serialized(FieldInfo f, bool standIn) =>
+            !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+            && (standIn || f.IsPublic || f.IsDefined(typeof(SerializeField)));
+
+        private static bool PlainSerializable(Type type) =>
+            type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(type) && !(type.Namespace ?? "").StartsWith("System");
+
+        // As Unity's deserializer does for a new component: a game type's serialized List, array or
+        // [Serializable] class field left null by the constructor gets an empty instance.
+        internal static void Fill(object o, Type type, int depth)
+        {
+            for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Serialized(f, false) && f.GetValue(o) == null && Empty(f.FieldType, depth) is object v)
+                        f.SetValue(o, v);
+        }
+
+        private static object Empty(Type type, int depth)
+        {
+            if (type.IsArray)
+                return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type);
+            if (depth > 6 || type.IsAbstract || !type.IsClass || !(PlainSerializable(type) || typeof(Events.UnityEventBase).IsAssignableFrom(type)))
+                return null;
+            object v = New(type);
+            Fill(v, type, depth + 1);
+            return v;
+        }
+
+        private static object New(Type type) => type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 
         private static object Copy(object v, Dictionary<Object, Object> map, int depth)
         {
@@ -357,10 +388,9 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System") && !typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            if (PlainSerializable(type) && !typeof(Events.UnityEventBase).IsAssignableFrom(type))
             {
-                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                    ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+                object copy = New(type);
                 CopyFields(v, copy, type, map, depth + 1);
                 return copy;
             }

@@ -247,6 +247,7 @@ namespace UnityEngine
             {
                 var c = (Component)Activator.CreateInstance(type, true);
                 c.m_GO = go;
+                Cloner.Fill(c, type, 0);
                 return c;
             }
             finally
