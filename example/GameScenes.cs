@@ -125,7 +125,10 @@ public static class GameScenes
     // StartScene and the rooms: the configer, the cameras the scripts find by name and the event system for uGUI input.
     private static void BuildRoom(bool isStartScene)
     {
-        Root("Main Camera").AddComponent<Camera>().gameObject.AddComponent<AudioListener>();
+        GameObject mainCamera = Root("Main Camera");
+        mainCamera.tag = "MainCamera";
+        mainCamera.AddComponent<Camera>();
+        mainCamera.AddComponent<AudioListener>();
         Root("UICamera").AddComponent<Camera>();
         Root("EventSystem").AddComponent<EventSystem>();
         Root("GameBaseConfiger").AddComponent<GameBaseConfiger>().isStartScene = isStartScene;

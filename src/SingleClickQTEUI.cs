@@ -152,6 +152,7 @@ public class SingleClickQTEUI : MonoBehaviour
         timer = 0;
         noClickTimer = 0;
         curPercent = 0;
+        isQTEEnd = false;
         sliderImage.fillAmount = 0;
         this.totalTime = totalTime;
         this.successCallback = successCallback;
@@ -189,6 +190,7 @@ public class SingleClickQTEUI : MonoBehaviour
         timer = 0;
         noClickTimer = 0;
         curPercent = 0;
+        isQTEEnd = false;
         sliderImage.fillAmount = 0;
         this.totalTime = totalTime;
         this.successCallback = successCallback;

@@ -97,9 +97,8 @@ namespace Setting
             });
             vsyncToggle.SetValueChangedCallback((value) =>
             {
-                // value is already the on/off bool passed from the toggle, so it goes straight
-                // into the save.
-                QA.settingMan.SaveQualitySetting(graphicsSetting.curIndex, value,
+                // The toggle reports only the one turning on, so the choice is read from Value.
+                QA.settingMan.SaveQualitySetting(graphicsSetting.curIndex, vsyncToggle.Value == 0,
                     resolutionSetting.GetShowText(), fullScreenSwitch.curIndex == 0);
             });
             resolutionSetting.SetValueChangeCallback(() =>

@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class LockPuzzleTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+    private readonly PointerEventData pointer = new PointerEventData(EventSystem.current);
+
+    // Fresh managers, the example's GameController prefab (plus the page mask) and a GameUI.
+    public LockPuzzleTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New(t.Name).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+    }
+
+    public void Dispose()
+    {
+        for (int i = made.Count - 1; i >= 0; i--)
+            Object.DestroyImmediate(made[i]);
+    }
+
+    private GameObject New(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    private T Add<T>(string name, Transform parent) where T : Component => New(name, parent).AddComponent<T>();
+
+    private GameObject Box(string name, Transform parent) => Add<CanvasGroup>(name, parent).gameObject;
+
+    private TipUI Tip(Transform parent)
+    {
+        TipUI tip = Add<TipUI>("TipUI", parent);
+        (tip.cg, tip.tipItemList) = (tip.gameObject.AddComponent<CanvasGroup>(), new List<TipItem>());
+        return tip;
+    }
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    // An interface page as ShowPage leaves it: on the page stack, its BaseInterfaceUI's keystroke layer pushed.
+    private GameObject Page(string id)
+    {
+        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return page;
+    }
+
+    // The page shows; its buttons get their listeners in Start, on the next frame.
+    private static void Open(Component c)
+    {
+        c.transform.parent.gameObject.SetActive(true);
+        Run(0.1f);
+    }
+
+    private void Click(Component c) => ExecuteEvents.Execute(c.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+
+    // A wheel lock; each wheel's digit strip is 12 slots of 100.
+    private T WheelLock<T>(string id, int wheels) where T : PasswordLock
+    {
+        T lk = Add<T>("Lock", Page(id).transform);
+        for (int i = 0; i < wheels; i++)
+        {
+            PasswordInteract w = Add<PasswordInteract>("Wheel" + i, lk.transform);
+            (w.passwordLock, w.index, w.imageTrans) = (lk, i, Add<Image>("Digits", w.transform).rectTransform);
+            w.imageTrans.sizeDelta = new Vector2(100f, 1200f);
+        }
+        return lk;
+    }
+
+    // The wheels' arrow buttons, one step at a time: wheel i turns steps[i].
+    private static void Dial(PasswordLock lk, params int[] steps)
+    {
+        for (int i = 0; i < steps.Length; i++)
+            for (int s = steps[i]; s != 0; s -= Math.Sign(s))
+            {
+                if (s > 0)
+                    lk.passwordInteractArr[i].MoveUp();
+                else
+                    lk.passwordInteractArr[i].MoveDown();
+                Run(0.3f);
+            }
+    }
+
+    [Fact] // J057
+    public void WatchBoxOpensAt307()
+    {
+        WatchBox wb = Add<WatchBox>("WatchBox", Page("WatchBox").transform);
+        (wb.clickMask, wb.box, wb.openBox) = (New("ClickMask", wb.transform), Add<CanvasGroup>("Box", wb.transform), Add<CanvasGroup>("OpenBox", wb.transform));
+        (wb.paperImage, wb.tipUI) = (Add<Image>("Paper", wb.openBox.transform), Tip(wb.transform));
+        PasswordLockObsolete lk = wb.combinationLock = Add<PasswordLockObsolete>("Lock", wb.box.transform);
+        lk.password = "307";
+        for (int d = 0; d < 3; d++)
+        {
+            PasswordLockRoulette dial = Add<PasswordLockRoulette>("Dial" + d, lk.transform);
+            (dial.content, dial.item, dial.lerpTime) = (New("Content", dial.transform).transform, new List<GameObject>(), 10f);
+            for (int n = 0; n < 10; n++)
+                dial.item.Add(New(n.ToString(), dial.content));
+            lk.passwordLockRouletteList.Add(dial);
+        }
+        Open(wb);
+
+        for (int i = 0; i < 3; i++)
+            lk.passwordLockRouletteList[0].MoveUp();
+        Run(1f);
+        Assert.False(lk.isOpen);
+        for (int i = 0; i < 3; i++)
+            lk.passwordLockRouletteList[2].MoveDown();
+        Run(1f);
+        Assert.True(lk.isOpen);
+        Run(2.5f);
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("watchBox").key);
+        Assert.True(!wb.box.gameObject.activeSelf && wb.paperImage.raycastTarget && wb.tipUI.gameObject.activeSelf);
+    }
+
+    [Fact] // J063
+    public void DirectionLockOpensAt5273AndResetsOnAWrongCode()
+    {
+        PasswordLocker lk = Add<PasswordLocker>("Locker", Page("PasswordLocker").transform);
+        (lk.lockerOpen, lk.lockerClose, lk.handleSelectGroupObj) = (New("Open", lk.transform), Box("Close", lk.transform), New("Handle", lk.transform));
+        (lk.tipUI, lk.passwordLockerCenter, lk.buttonRightX) = (Tip(lk.transform), Add<PasswordLockerCenter>("Center", lk.transform), 50f);
+        (lk.buttonTransArr, lk.btnScale) = (new Transform[4], new BtnScale[8]);
+        for (int i = 0; i < 4; i++)
+            lk.buttonTransArr[i] = New("Digit" + i, lk.transform).transform;
+        for (int i = 0; i < 8; i++)
+        {
+            BtnScale b = lk.btnScale[i] = Add<BtnScale>("Direction" + i, lk.transform);
+            (b.passwordLocker, b.index, b.posBtn) = (lk, i, Add<Button>("Pos", b.transform));
+            New("Point", b.posBtn.transform);
+        }
+        Open(lk);
+
+        void Enter(params int[] code)
+        {
+            foreach (int d in code)
+            {
+                Click(lk.btnScale[d].posBtn);
+                Run(2.1f);
+            }
+        }
+        Enter(5, 2, 7, 4);
+        Run(1.6f);
+        Assert.False(QA.taskMan.HasTaskId(300384));
+        Assert.Equal(0f, lk.buttonTransArr[3].localPosition.x);
+        Enter(5, 2, 7, 3);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300384), 5f));
+        Assert.True(lk.lockerOpen.activeSelf && !lk.lockerClose.activeSelf && gc.dialogUI.gameObject.activeSelf);
+    }
+
+    [Fact] // J064
+    public void SymbolBoxOpensAt5264()
+    {
+        SymbolBoxPassword lk = WheelLock<SymbolBoxPassword>("SymbolBox", 4);
+        (lk.boxClose, lk.boxOpen, lk.tipUI) = (Box("Close", lk.transform), Box("Open", lk.transform), Tip(lk.transform));
+        Open(lk);
+
+        Dial(lk, -3, -1, 0, 2);
+        Run(1.2f);
+        Assert.False(QA.taskMan.HasTaskId(300383));
+        Dial(lk, 0, 0, 0, 1);
+        Run(1.2f);
+        Assert.True(QA.taskMan.HasTaskId(300383));
+        Assert.True(lk.boxOpen.activeSelf && !lk.boxClose.activeSelf);
+    }
+
+    [Fact] // J065
+    public void ZjjBoxOpensOnOrder3120AndHintsEveryThirdFailure()
+    {
+        ZJJBox box = Add<ZJJBox>("ZJJBox", Page("ZJJBox").transform);
+        (box.boxClose, box.boxOpen, box.tipUI) = (Box("Close", box.transform), Box("Open", box.transform), Tip(box.transform));
+        box.handleSelectGroup = Add<HandleSelectGroup>("Handle", box.transform);
+        HandleSelectUI row = Add<HandleSelectUI>("Row", box.handleSelectGroup.transform);
+        (box.handleSelectGroup.handleSelectUIList, row.posGoList, box.outlineImageList) = (new List<HandleSelectUI> { row }, new List<GameObject>(), new List<Image>());
+        for (int i = 0; i < 4; i++)
+            row.posGoList.Add((box.buttonArr[i] = Add<Image>("Button" + i, box.transform).gameObject.AddComponent<Button>()).gameObject);
+        Open(box);
+
+        void Press(params int[] order)
+        {
+            foreach (int i in order)
+                Click(box.buttonArr[i]);
+            Run(0.6f);
+        }
+        Press(0, 1, 2, 3);
+        Press(3, 1, 0, 2);
+        Assert.False(gc.dialogUI.gameObject.activeSelf);
+        Press(1, 2, 3, 0);
+        Assert.False(QA.taskMan.HasTaskId(300381));
+        Assert.True(gc.dialogUI.gameObject.activeSelf);
+        Press(3, 3, 1, 2, 0);
+        Assert.True(QA.taskMan.HasTaskId(300381));
+        Run(0.6f);
+        Assert.True(box.boxOpen.activeSelf && !box.boxClose.activeSelf);
+    }
+
+    [Fact] // J066
+    public void ToolboxOpensAt518()
+    {
+        ToolboxPassword lk = WheelLock<ToolboxPassword>("Toolbox", 3);
+        (lk.boxClose, lk.boxOpen, lk.tipUI) = (Box("Close", lk.transform), Box("Open", lk.transform), Tip(lk.transform));
+        Open(lk);
+
+        Dial(lk, -4, -2, 2);
+        Assert.False(QA.taskMan.HasTaskId(300375));
+        Dial(lk, 0, 0, 1);
+        Assert.True(QA.taskMan.HasTaskId(300375) && gc.dialogUI.gameObject.activeSelf);
+        Run(1.2f);
+        Assert.True(lk.boxOpen.activeSelf && !lk.boxClose.activeSelf && lk.tipUI.gameObject.activeSelf);
+    }
+
+    [Fact] // J082
+    public void PpBoxOpensAt138AndShowsTheInside()
+    {
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterThreePPBox", () =>
+        {
+            PPBox asset = new GameObject("ChapterThreePPBox").AddComponent<PPBox>();
+            asset.gameObject.AddComponent<CanvasGroup>();
+            (asset.boxInside, asset.boxClose) = (new GameObject("Inside"), new GameObject("Close"));
+            asset.boxInside.transform.parent = asset.boxClose.transform.parent = asset.transform;
+            return asset.gameObject;
+        });
+        PPBoxPassword lk = WheelLock<PPBoxPassword>("PPBoxLock", 3);
+        Open(lk);
+
+        Dial(lk, -3, -2, 2);
+        Assert.False(QA.taskMan.HasTaskId(300453));
+        Dial(lk, 0, 0, 1);
+        Run(1f);
+        Assert.True(QA.taskMan.HasTaskId(300453) && !lk.gameObject.activeInHierarchy);
+        KeyValuePair<string, GameObject> top = gc.interfaceUIManager.activePageStack.Peek();
+        PPBox inside = top.Value.GetComponent<PPBox>();
+        Assert.Equal("ChapterThreePPBox", top.Key);
+        Assert.True(inside.boxInside.activeSelf && !inside.boxClose.activeSelf);
+    }
+
+    [Fact] // J099
+    public void KeypadOpensAfterHoldingKey4ForThreeTicksInOneHold()
+    {
+        GameObject page = Page("ChapterThreeXJLocker");
+        XJLocker lk = Add<XJLocker>("Locker", page.transform);
+        (lk.redLight, lk.greenLight, lk.knobTrans) = (New("Red", lk.transform), New("Green", lk.transform), New("Knob", lk.transform).transform);
+        XJLockerNumber key = Add<Image>("Key4", lk.transform).gameObject.AddComponent<XJLockerNumber>();
+        (key.locker, key.index, key.backgroundImage) = (lk, 4, key.GetComponent<Image>());
+        Open(lk);
+
+        ExecuteEvents.Execute(key.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+        Run(3.2f);
+        ExecuteEvents.Execute(key.gameObject, pointer, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(key.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+        Run(3.2f);
+        Assert.False(QA.taskMan.HasTaskId(300421));
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300421), 3f));
+        Assert.True(EngineLoop.RunUntil(() => !page.activeSelf, 4f));
+    }
+}

@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Setting;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class SystemPageTests : IDisposable
+{
+    private readonly GameController controller = TestGame.NewController();
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly QTEUI qte;
+
+    public SystemPageTests()
+    {
+        // The first scene's managers, then GameController.Start loads the saved settings.
+        Fresh(I18NManager.instance);
+        Fresh(ResourceManager.instance);
+        Fresh(SoundManager.instance).musicAudio = Make<AudioSource>();
+        Fresh(ObjectPool.instance);
+        EngineLoop.RegisterAsset("ObjectPool/MusicEffect", () =>
+            new GameObject("MusicEffect").AddComponent<AudioSource>().gameObject.AddComponent<MusicEffect>().gameObject);
+        controller.dragManager = Make<DragManager>();
+        controller.virtualMouseUI = Make<VirtualMouseUI>(null, false);
+        qte = controller.qteUI = Make<QTEUI>();
+        qte.singleClickQTEUI = Make<SingleClickQTEUI>(qte, false);
+        qte.loopClickQTEUI = Make<LoopClickQTEUI>(qte, false);
+        qte.comboClickQTEUI = Make<ComboClickQTEUI>(qte, false);
+        qte.checkClickQTEUI = Make<CheckClickQTEUI>(qte, false);
+        new DataStorageManager().SaveInfo("Setting.es3", "settingInfo", new SettingInfo { languageName = "cn" }.ToString());
+        EngineLoop.Frame(1f / 30f);
+    }
+
+    public void Dispose()
+    {
+        Object.DestroyImmediate(controller.gameObject);
+        foreach (GameObject go in made)
+            if (go != null)
+                Object.DestroyImmediate(go);
+        Time.timeScale = 1f;
+    }
+
+    private T Make<T>(Component parent = null, bool active = true) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(active);
+        if (parent == null)
+            made.Add(go);
+        else
+            go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    private T Fresh<T>(T old) where T : Component
+    {
+        if (old != null)
+            Object.DestroyImmediate(old.gameObject);
+        return Make<T>();
+    }
+
+    private Button Btn(Component parent) => Make<Image>(parent).gameObject.AddComponent<Button>();
+
+    private static void Press(KeyCode key, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Input.SetKey(key, true);
+            EngineLoop.Frame(1f / 30f);
+            Input.SetKey(key, false);
+            EngineLoop.Frame(1f / 30f);
+        }
+    }
+
+    private static void Click(Component c) =>
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    [Fact]
+    public void SingleClickQteFillsByBandsDrainsWhenIdleAndTimesOut()
+    {
+        SingleClickQTEUI single = qte.singleClickQTEUI;
+        single.mobileClickBtn = Btn(single);
+        single.consoleClickImage = Make<Image>(single);
+        SingleClickQTEItem item = Make<SingleClickQTEItem>(single, false);
+        (item.pcClickImage, item.childSliderImage, item.childSliderImageBg) = (Make<Image>(item), Make<Image>(item), Make<Image>(item));
+        single.qteItem = new List<SingleClickQTEItem> { item };
+        var info = new QTEInfo { minusTime = 0.3f, minusPercent = 100f };
+        info.percentInfoList.Add(new QTEPercentInfo { percent = 50, addValue = 10 });
+        info.percentInfoList.Add(new QTEPercentInfo { percent = 100, addValue = 5 });
+        QA.qteMan.qteInfoDict["qte" + SceneManager.GetActiveScene().name + "_100001_200003_001"] = info;
+        int success = 0, clicks = 0, timeouts = 0;
+        void Show(float time) => single.Show(time, Vector3.zero, () => success++, () => clicks++, () => timeouts++);
+
+        single.ConfigData("001");
+        Show(1f);
+        Press(KeyCode.Space);
+        Assert.Equal(15f, single.CurPercent);
+        Assert.True(EngineLoop.RunUntil(() => timeouts == 1, 2f));
+        Assert.True(single.CurPercent < 10f);
+
+        Show(5f);
+        Press(KeyCode.Space, 5);
+        Assert.Equal(67.5f, single.CurPercent); // 4 taps of 15 below 50, then 7.5
+        Press(KeyCode.Space, 5);
+        Assert.Equal((1, 11, 1, false), (success, clicks, timeouts, single.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void LoopClickQteCountsOnlyAlternatingKeys()
+    {
+        LoopClickQTEUI loop = qte.loopClickQTEUI;
+        LoopClickQTEItem item = Make<LoopClickQTEItem>(loop, false);
+        item.type = ClickQTEType.Normal;
+        item.keyGroup = Make<Image>(item).transform;
+        (item.leftImage, item.rightImage) = (Make<Image>(item.keyGroup), Make<Image>(item.keyGroup));
+        item.normalKeyboardSpriteArr = item.pressKeyBoardSpriteArr = item.normalHandleSpriteArr = item.pressHandleSpriteArr = new Sprite[2];
+        (item.progressBarMask, item.progressBarFill) = (Make<Image>(item).rectTransform, Make<Image>(item).rectTransform);
+        loop.qteItemList = new List<LoopClickQTEItem> { item };
+        int success = 0;
+
+        loop.Show(1.4f, 10f, () => success++);
+        Press(KeyCode.A, 30);
+        Assert.Equal(0, success);
+        for (int i = 0; i < 40 && success == 0; i++)
+            Press(i % 2 == 0 ? KeyCode.D : KeyCode.A);
+        Assert.Equal((1, false), (success, loop.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void ComboClickQteNeedsTheSequenceInTime()
+    {
+        ComboClickQTEUI combo = qte.comboClickQTEUI;
+        combo.keyGroup = Make<Image>(combo).transform;
+        var sprites = new List<Sprite> { null, null, null, null };
+        for (int i = 0; i < 2; i++)
+        {
+            ComboClickQTEItem key = Make<ComboClickQTEItem>(combo.keyGroup);
+            key.showImage = key.gameObject.AddComponent<Image>();
+            key.standaloneNormalKeySpriteList = key.standaloneErrorKeySpriteList = sprites;
+            key.consoleNormalKeySpriteList = key.consoleErrorKeySpriteList = sprites;
+        }
+        (combo.timeBarMask, combo.timeBarFill) = (Make<Image>(combo).rectTransform, Make<Image>(combo).rectTransform);
+        int success = 0, fail = 0, clicks = 0;
+        void Show(float time) => combo.Show(new List<KeyCode> { KeyCode.W, KeyCode.A }, time, () => success++, () => fail++, () => clicks++);
+
+        Show(1f);
+        Press(KeyCode.W);
+        Press(KeyCode.A);
+        Assert.Equal((1, 0, 2), (success, fail, clicks));
+        Show(1f);
+        Press(KeyCode.W);
+        Press(KeyCode.S); // wrong key
+        Assert.Equal((1, 1, 3, false), (success, fail, clicks, combo.gameObject.activeSelf));
+        Show(0.5f); // runs out
+        Assert.True(EngineLoop.RunUntil(() => fail == 2, 2f));
+    }
+
+    [Fact]
+    public void CheatConsoleRunsTypedCodesAndEchoesThem()
+    {
+        controller.toolManager.toolInfoDict[1200052] = new ToolInfo { id = 1200052, titleId = "t", quickUsedImageName = "q" };
+        controller.plotBranchMan.Init();
+        if (GameUI.instance != null)
+            Object.DestroyImmediate(GameUI.instance.gameObject);
+        GameUI.instance = Make<GameUI>(null, false);
+        NewToolUI newTool = GameUI.instance.newToolUI = Make<NewToolUI>(null, false);
+        (newTool.itemImage, newTool.nameText) = (Make<Image>(newTool), Make<Text>(newTool));
+        newTool.newItemCg = newTool.gameObject.AddComponent<CanvasGroup>();
+        CheatUI cheat = Make<CheatUI>(null, false);
+        (cheat.input, cheat.scrollRect, cheat.resultText) = (Make<InputField>(cheat), Make<ScrollRect>(cheat), Make<Text>(cheat));
+        cheat.content = Make<Image>(cheat).transform;
+        cheat.itemPrefab = Make<CheatItem>(null, false);
+        cheat.itemPrefab.showText = Make<Text>(cheat.itemPrefab);
+
+        cheat.gameObject.SetActive(true);
+        Assert.True(controller.disablePlayerMove);
+        string[] codes = { "get tool 1200052", "get tool 99", "set speed 3", "set speed 0", "set plot branch isConfess true" };
+        foreach (string code in codes)
+        {
+            cheat.input.text = code;
+            Press(KeyCode.Return);
+        }
+
+        Assert.Equal((1200052, 3f, true), (controller.userInfo.toolIdList.Single(), Time.timeScale, QA.plotBranchMan.info.isConfess));
+        Text[] lines = cheat.content.GetComponentsInChildren<Text>(true);
+        Assert.Equal(codes, lines.Select(t => t.text));
+        Assert.Equal(new[] { true, false, true, false, true }, lines.Select(t => t.color.g > 0.9f));
+        cheat.gameObject.SetActive(false);
+        Assert.False(controller.disablePlayerMove);
+    }
+
+    [Fact]
+    public void LanguagePageSavesAndAppliesOnlyAConfirmedChange()
+    {
+        var colors = new List<Color> { Color.white, Color.black };
+        var sprites = new List<Sprite> { null, null };
+        InfoAlertUI alert = controller.infoAlertUI = Make<InfoAlertUI>(null, false);
+        (alert.titleText, alert.confirmBtnText, alert.cancelBtnText) = (Make<Text>(alert), Make<Text>(alert), Make<Text>(alert));
+        (alert.confirmBtn, alert.cancelBtn, alert.colorList, alert.spList) = (Btn(alert), Btn(alert), colors, sprites);
+        GameDetailSettingLanguageUI page = Make<GameDetailSettingLanguageUI>(null, false);
+        GameDetailSettingSwitchSetting languages = page.languageSetting = Make<GameDetailSettingSwitchSetting>(page);
+        (languages.leftBtn, languages.rightBtn, languages.curValueText) = (Btn(languages), Btn(languages), Make<Text>(languages));
+        (languages.itemList, languages.arrowSpriteList, languages.textColorList) = (new List<string> { "cn", "en", "tw" }, sprites, colors);
+        GameDetailSettingItem row = page.languageParentItem = Make<GameDetailSettingItem>(page);
+        (row.titleText, row.backgroundImage, row.backgroundSpList, row.titleColorList) = (Make<Text>(row), Make<Image>(row), sprites, colors);
+        (row.parentUI, row.childComponent, page.itemList) = (page, languages, new List<GameDetailSettingItem> { row });
+        int published = 0;
+        QA.msgHub.Subscribe<ChangeLanguageMessage>(m => published++);
+        page.gameObject.SetActive(true);
+        EngineLoop.Frame(1f / 30f);
+
+        Click(languages.rightBtn);
+        Assert.Equal("en", languages.GetShowText());
+        page.Confirm();
+        EngineLoop.Frame(1f / 30f);
+        Click(alert.cancelBtn);
+        Assert.Equal((0, "cn", 0), (languages.curIndex, controller.settingInfo.languageName, published));
+
+        row.SelectNext();
+        row.SelectNext();
+        page.Confirm();
+        EngineLoop.Frame(1f / 30f);
+        Click(alert.confirmBtn);
+        Assert.Equal(("tw", "tw", 1, false),
+            (controller.settingInfo.languageName, I18NManager.instance.curLanguage.Name, published, alert.gameObject.activeSelf));
+        Assert.Equal("tw", new DataStorageManager().ParseInfo<SettingInfo>("Setting.es3", "settingInfo").languageName);
+    }
+}
