@@ -106,6 +106,10 @@ public class SystemPageTests : IDisposable
         Assert.Equal(67.5f, single.CurPercent); // 4 taps of 15 below 50, then 7.5
         Press(KeyCode.Space, 5);
         Assert.Equal((1, 11, 1, false), (success, clicks, timeouts, single.gameObject.activeSelf));
+
+        Show(1f);
+        Press(KeyCode.Space);
+        Assert.True(EngineLoop.RunUntil(() => single.CurPercent < 10f, 0.9f)); // drains again after a success
     }
 
     [Fact]
