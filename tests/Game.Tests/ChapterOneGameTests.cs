@@ -1,0 +1,259 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UI.HappyGameConsole;
+using UI.ShipModel;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Chapter-one object pages on the example's GameController prefab.
+public class ChapterOneGameTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+
+    public ChapterOneGameTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New(t.Name).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.cameraEffect) = (new EnvironmentInfo(), new UserInfo(), gc.gameObject.AddComponent<RalnoVik.CameraEffect>());
+        (gc.interfaceUIManager.mask, gc.operatingTipsUI) = (New("Mask", gc.transform).AddComponent<Image>(), Fill(New("Tips", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()));
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+    }
+
+    public void Dispose()
+    {
+        for (int i = made.Count - 1; i >= 0; i--)
+            Object.DestroyImmediate(made[i]);
+    }
+
+    private GameObject New(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    // The component's unset object fields as a saved prefab has them: a UI child each, three for a list.
+    private T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            Type t = f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+            if (f.FieldType == typeof(Material))
+                f.SetValue(c, new Material((Shader)null));
+            else if (f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType))
+            {
+                var list = (IList)Activator.CreateInstance(f.FieldType);
+                for (int i = 0; i < 3 && t.Assembly == typeof(Object).Assembly; i++)
+                    list.Add(Child(t, c));
+                f.SetValue(c, list);
+            }
+            else if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && !(f.GetValue(c) is Object o && o != null))
+                f.SetValue(c, Child(t, c));
+        }
+        return c;
+    }
+
+    private object Child(Type t, Component parent)
+    {
+        GameObject go = New(t.Name, parent.transform);
+        go.AddComponent<Image>();
+        Component k = t == typeof(GameObject) ? null : go.GetComponent(t) != null ? go.GetComponent(t) : go.AddComponent(t);
+        return k == null ? go : k.GetType().Assembly == typeof(GameController).Assembly ? Fill(k) : k;
+    }
+
+    private T Part<T>(Transform parent, int id) where T : ClickableUI
+    {
+        T c = Fill(New(typeof(T).Name, parent).AddComponent<T>());
+        c.id = id;
+        return c;
+    }
+
+    // An interface page as ShowPage leaves it: on the page stack, with its keystroke layer.
+    private Transform Page(string id)
+    {
+        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return page.transform;
+    }
+
+    private static void Open(Transform page)
+    {
+        page.gameObject.SetActive(true);
+        Run(0.1f);
+    }
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    private static bool Has(params int[] tasks) => tasks.All(QA.taskMan.HasTaskId);
+
+    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    private static ArticleBaseInfo Article(int id, params ToolInfo[] props) => QA.articleMan.articleBaseInfoDict[id] =
+        new ArticleBaseInfo { id = id, title = "100001_common_37", interactionProps = props.Select(t => t.id).ToList(), articleSections = new List<ArticleSectionInfo>() };
+
+    private static ToolInfo Tool(int id) => QA.toolMan.toolInfoDict[id] = new ToolInfo { id = id, articleBaseId = id - 400000 };
+
+    [Fact] // J047
+    public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
+    {
+        Transform page = Page("ChapterOneBadGameConsole");
+        (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800960), Part<GameScreen>(page, 800961), Part<GameBatteryBox>(page, 800962));
+        (ToolInfo tape, ToolInfo b1, ToolInfo b2, ToolInfo b3) = (Tool(1200961), Tool(1200962), Tool(1200963), Tool(1200964));
+        Article(note.id);
+        Article(screen.id, tape);
+        Article(box.id, b1, b2, b3);
+        Article(800258); // the mended console
+        gc.envInfo.curSection = 200003;
+        Open(page);
+
+        Click(note);
+        screen.PointerUpOperation(tape);
+        Assert.False(Has(300304) || Has(300313));
+        gc.envInfo.curSection = 200004;
+        Click(note);
+        screen.PointerUpOperation(tape);
+        var state = DataUtil.GetMidMsgInfo<GameConsoleMidMsgInfo>("gameConsole");
+        Assert.True(Has(300304, 300313) && state.handleNote && state.handleGameScreen);
+        Assert.True(EngineLoop.RunUntil(() => screen.scotchTapeCanvasGroup.alpha == 1f, 5f));
+
+        foreach (ToolInfo b in new[] { b1, b2, b3 })
+            box.PointerUpOperation(b);
+        Assert.True(Has(300595) && state.batteryCount == 2 && !box.canClick);
+        Assert.Equal(new List<int> { b1.id, b2.id }, box.batteryList);
+    }
+
+    [Fact] // J050
+    public void ShipModelTakesPartsOnlyAfterGlueAndClosesWithTheThirdPart()
+    {
+        Transform page = Page("ChapterOneShipmodel");
+        ShipModel ship = New("ShipModel", page).AddComponent<ShipModel>();
+        ToolInfo glue = Tool(1200013);
+        ToolInfo[] parts = { Tool(1200971), Tool(1200972), Tool(1200973) };
+        for (int i = 0; i < 3; i++)
+        {
+            ShipModelItem item = Part<ShipModelItem>(ship.transform, 800971 + i);
+            Article(item.id, glue, parts[i]);
+            ship.shipModelItemList.Add(item);
+        }
+        Open(page);
+        List<ShipModelItem> items = ship.shipModelItemList;
+        Dictionary<int, int> state = DataUtil.GetMidMsgInfo<ShipModelItemMidMsgInfo>("shipModel").shipModelItemInfoDict;
+
+        items[0].PointerUpOperation(parts[0]);
+        Run(2f);
+        Assert.True(!state.ContainsKey(items[0].id) && gc.dialogUI.gameObject.activeSelf);
+        QA.dialogUI.AutoFinishDialog();
+        items[1].PointerUpOperation(glue);
+        Run(4f);
+        Assert.All(items, it => Assert.Equal(glue.id, state[it.id]));
+        for (int i = 0; i < 3; i++)
+        {
+            items[i].PointerUpOperation(parts[i]);
+            Run(2f);
+        }
+        Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 3f));
+        QA.dialogUI.AutoFinishDialog();
+        Assert.True(Has(300198) && EngineLoop.RunUntil(() => !page.gameObject.activeInHierarchy, 2f));
+    }
+
+    [Fact] // J051
+    public void PhoneIsAnsweredOnceADayAndThreeWipedPrintsFinishTheWiping()
+    {
+        gc.envInfo.curSection = 200003;
+        Transform page = Page("ChapterOneTelephone");
+        Handset h = Part<Handset>(page, 800980);
+        for (int i = 0; i < 3; i++)
+            h.handPrintList.Add(Fill(New("Print", h.handprintGo.transform).AddComponent<Handprint>()));
+        var answer = new ArticleFeedbackInfo { taskId = 300120, type = ArticleFeedbackType.NONE, conditionIds = new List<string>() };
+        Article(h.id).articleSections.Add(new ArticleSectionInfo { sectionId = 200003, feedbackInfoList = new List<ArticleFeedbackInfo> { answer } });
+        Open(page);
+
+        Assert.False(h.handprintGo.activeSelf);
+        Click(h);
+        answer.taskId = 300121;
+        Click(h);
+        Assert.True(Has(300120) && !Has(300121));
+
+        page.gameObject.SetActive(false);
+        QA.taskMan.AddTaskId(300309);
+        Open(page);
+        Assert.True(h.handprintGo.activeSelf);
+        foreach (int i in new[] { 0, 0, 1 })
+            Click(h.handPrintList[i]);
+        Run(1.5f);
+        Assert.False(Has(300318));
+        Click(h.handPrintList[2]);
+        Assert.True(EngineLoop.RunUntil(() => Has(300318), 2f));
+    }
+
+    [Fact] // J052
+    public void WatchEyeIsBeatenByStoppingEachHandWhileTheEyeIsOpenAndPokingIt()
+    {
+        Transform page = Page("ChapterOneWatchEyeGame");
+        EyeWatchGame g = Fill(New("EyeWatch", page).AddComponent<EyeWatchGame>());
+        g.handTransforms.RemoveAt(2); // two hands
+        Open(page);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 2f));
+            QA.dialogUI.AutoFinishDialog();
+        }
+        Assert.True(EngineLoop.RunUntil(() => g.crownButton.interactable, 8f));
+
+        Click(g.eyeButton); // while the hand turns: only a tip
+        Assert.True(gc.dialogUI.gameObject.activeSelf);
+        QA.dialogUI.AutoFinishDialog();
+        for (int stage = 0; stage < 2; stage++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount == 1f && g.crownButton.interactable, 8f, 0.005f));
+            Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount < 1f, 8f, 0.005f));
+            Click(g.crownButton);
+            Run(0.2f);
+            Click(g.eyeButton);
+            Run(0.1f);
+            Assert.False(Has(300255));
+        }
+        Assert.True(EngineLoop.RunUntil(() => Has(300255), 5f) && EngineLoop.RunUntil(() => !page.gameObject.activeInHierarchy, 5f));
+    }
+
+    [Fact] // J056
+    public void ScoopIsWholeOnlyWithBothPartsAndThenDigsUpThePlant()
+    {
+        Transform page = Page("ChapterOneGreenPlant");
+        Scoop s = Part<Scoop>(page, 800990);
+        GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800991);
+        plant.shovelImage.gameObject.AddComponent<Animation>();
+        (ToolInfo top, ToolInfo bottom) = (Tool(1200050), Tool(1200051));
+        Article(s.id, top, bottom);
+        Article(plant.id);
+        Open(page);
+
+        s.PointerUpOperation(top);
+        Run(3f);
+        Assert.True(Has(300527) && !s.scoopImage.gameObject.activeSelf);
+        s.PointerUpOperation(bottom);
+        Assert.True(EngineLoop.RunUntil(() => Has(300220), 15f));
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("greenPlant").key);
+        Assert.Equal(435f, plant.pepperWoodRT.anchoredPosition.y);
+    }
+}

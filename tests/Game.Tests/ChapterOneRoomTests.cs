@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UI.DiaryUI;
+using UI.TapeRecorder;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Chapter-one room pages on the example's GameController prefab, each inside an interface page.
+public class ChapterOneRoomTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+
+    public ChapterOneRoomTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New(t.Name).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200002);
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+    }
+
+    public void Dispose()
+    {
+        for (int i = made.Count - 1; i >= 0; i--)
+            Object.DestroyImmediate(made[i]);
+    }
+
+    private GameObject New(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    private T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
+
+    private Component Add(Type type, string name, Transform parent) =>
+        type == typeof(Transform) ? New(name, parent).transform : New(name, parent).AddComponent(type);
+
+    // The component's unset object fields as its prefab has them: a child object each.
+    private T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            if (!(f.GetValue(c) is Object o && o != null) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+            {
+                Component child = Add(f.FieldType == typeof(GameObject) ? typeof(Image) : f.FieldType, f.Name, c.transform);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : child);
+            }
+        return c;
+    }
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    // A closed interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
+    private GameObject Page(string id)
+    {
+        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return page;
+    }
+
+    private static void Open(GameObject page)
+    {
+        page.SetActive(true);
+        Run(0.1f);
+    }
+
+    private static void Article(int id, int section, int taskId) => QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo
+    {
+        id = id,
+        title = "t",
+        articleSections = new List<ArticleSectionInfo> { new ArticleSectionInfo { sectionId = section, feedbackInfoList = new List<ArticleFeedbackInfo> { new ArticleFeedbackInfo { type = ArticleFeedbackType.NONE, taskId = taskId, conditionIds = new List<string>() } } } }
+    };
+
+    [Fact] // J039
+    public void BitterGourdIsEatenBiteByBiteAfterTheCooldownAndFlushingCountsADump()
+    {
+        gc.envInfo.curSection = 200006;
+        Article(800207, 200006, 300191);
+        GameObject page = Page("DiningTable");
+        Food food = Add<Food>("Food", page.transform);
+        food.id = 800207;
+        for (int i = 0; i < 2; i++)
+            food.foodImageList.Add(Add<Image>("Bite" + i, food.transform));
+        Open(page);
+        Run(2.1f);
+
+        Click(food);
+        Run(0.1f);
+        Click(food); // within the two-second cooldown: ignored
+        Run(1f);
+        Assert.True(!food.foodImageList[0].gameObject.activeSelf && food.foodImageList[1].gameObject.activeSelf);
+        Assert.False(QA.taskMan.HasTaskId(300191));
+        Run(1.2f);
+        Click(food);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300191), 1f));
+        Assert.Equal(1, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").eatCount);
+
+        ClosestoolUI toilet = Add<ClosestoolUI>("Toilet", page.transform);
+        Run(0.1f);
+        toilet.ToolUpOperation(new ToolInfo { id = 1200056 });
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300251), 1f));
+        Assert.Equal(1, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
+    }
+
+    [Fact] // J040
+    public void DeskLockOpensAt25497AndUnlocksTheDrawer()
+    {
+        ShortDrawer drawer = Fill(Add<ShortDrawer>("ShortDrawer", New("Desk").transform));
+        GameObject page = Page("ChapterOneDeskLock");
+        DeskLockPassword lk = Fill(Add<DeskLockPassword>("Lock", page.transform));
+        lk.barPosition1.localPosition = new Vector3(80f, 0f, 0f);
+        for (int i = 0; i < 5; i++)
+        {
+            PasswordInteract w = Add<PasswordInteract>("Wheel" + i, lk.transform);
+            (w.passwordLock, w.index, w.imageTrans) = (lk, i, Add<Image>("Digits", w.transform).rectTransform);
+            w.imageTrans.sizeDelta = new Vector2(100f, 1200f); // 12 digit slots of 100
+        }
+        Open(page);
+
+        void Dial(params int[] steps) // the wheels' arrow buttons, one step at a time
+        {
+            for (int i = 0; i < steps.Length; i++)
+                for (int s = steps[i]; s != 0; s -= Math.Sign(s), Run(0.3f))
+                    (s > 0 ? (Action)lk.passwordInteractArr[i].MoveUp : lk.passwordInteractArr[i].MoveDown)();
+        }
+        Dial(-6, 5, -4, 3, 0); // 8-0-8-6-8 to 2-5-4-9-8
+        Run(1.2f);
+        Assert.Equal(0f, lk.deskLockBarTrans.localPosition.x);
+        Dial(0, 0, 0, 0, -1);
+        Run(1.2f);
+        Assert.Equal(80f, lk.deskLockBarTrans.localPosition.x);
+        page.SetActive(false);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300186), 1f));
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("shortDrawer").key);
+
+        Click(drawer);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300597), 1f));
+    }
+
+    [Fact] // J045
+    public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
+    {
+        Article(800100, 200002, 300159);
+        EngineLoop.RegisterAsset("Test/RoomOption", () =>
+        {
+            SelectionOptionItem item = new GameObject("Option").AddComponent<SelectionOptionItem>();
+            (item.selfBtn, item.optionText) = (item.gameObject.AddComponent<Button>(), item.gameObject.AddComponent<Text>());
+            return item.gameObject;
+        });
+        (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (Resources.Load<SelectionOptionItem>("Test/RoomOption"), gc.selectionConfirmUI.transform);
+        var tape = QA.toolMan.toolInfoDict[1200007] = new ToolInfo { id = 1200007, articleBaseId = 800101 };
+        GameObject page = Page("TapeRecorder");
+        TapeRecorder rec = Fill(Add<TapeRecorder>("TapeRecorder", page.transform));
+        rec.id = 800100;
+        rec.tapeRecorderConfirmUI.gameObject.SetActive(false);
+        (rec.tipItem.tipPopupItemList, rec.tipItem.enabled) = (new List<TipPopupItem>(), false); // only its labels matter
+        Open(page);
+
+        rec.ToolUpOperation(tape); // lid closed: ignored
+        Assert.False(rec.tapeRecorderConfirmUI.gameObject.activeSelf);
+        Click(rec);
+        Assert.True(rec.openImage.gameObject.activeSelf);
+        Click(rec); // no tape yet: a tip, no test
+        Run(0.5f);
+        Assert.True(gc.dialogUI.gameObject.activeSelf && !rec.switchOnImage.gameObject.activeSelf);
+        gc.dialogUI.AutoFinishDialog();
+
+        rec.ToolUpOperation(tape);
+        Run(0.1f);
+        Click(gc.selectionConfirmUI.transform.GetChild(0).GetComponent<Button>());
+        Run(1.2f);
+        Assert.True(rec.tape.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("tapeRecorder").key);
+        Click(rec);
+        Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 3f));
+        Assert.False(QA.taskMan.HasTaskId(300159));
+        gc.dialogUI.AutoFinishDialog();
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300159), 1f));
+    }
+
+    [Fact] // J046
+    public void DiaryIsWrittenAndOnlyThenConfirmed()
+    {
+        gc.envInfo.curSection = 200004;
+        gc.operatingTipsUI = Add<CanvasGroup>("OperatingTips", gc.transform).gameObject.AddComponent<OperatingTipsUI>();
+        gc.operatingTipsUI.operatingTipsGoList = new List<GameObject>();
+        GameObject page = Page("ChapterOneDiary");
+        DiaryUI diary = Add<DiaryUI>("Diary", page.transform);
+        DiaryPageCurl book = Fill(Add<DiaryPageCurl>("Book", diary.transform));
+        (diary.bookObj, diary.diaryAutoFlip) = (book.gameObject, book.gameObject.AddComponent<DiaryAutoFlip>());
+        Fill(diary).affirmBtn.gameObject.SetActive(false);
+        var pages = new[] { book.LeftNext, book.RightNext };
+        foreach (Image side in pages)
+            Add<Text>("Text", side.transform).rectTransform.sizeDelta = new Vector2(400f, 600f);
+        Open(page);
+
+        Assert.True(diary.startBtn.gameObject.activeSelf);
+        Click(diary.startBtn);
+        Run(0.5f);
+        Click(diary.affirmBtn); // still writing
+        Assert.False(QA.taskMan.HasTaskId(300181));
+        Assert.True(EngineLoop.RunUntil(() => diary.affirmBtn.interactable, 30f));
+        Assert.Contains(pages, p => p.GetComponentInChildren<Text>().text.Length > 0);
+        Click(diary.affirmBtn);
+        Assert.True(QA.taskMan.HasTaskId(300181));
+    }
+}

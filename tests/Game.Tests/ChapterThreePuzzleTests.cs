@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using MobileUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Chapter-three puzzle pages wired as their prefabs are, on fresh managers and the example's GameController prefab.
+public class ChapterThreePuzzleTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+
+    public ChapterThreePuzzleTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New(t.Name).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+        GameObject tips = Add<CanvasGroup>("OperatingTipsUI", gc.transform).gameObject;
+        (gc.operatingTipsUI = tips.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
+    }
+
+    public void Dispose()
+    {
+        for (int i = made.Count - 1; i >= 0; i--)
+            Object.DestroyImmediate(made[i]);
+    }
+
+    private GameObject New(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    private T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
+
+    private Component Add(Type type, string name, Transform parent)
+    {
+        GameObject go = New(name, parent);
+        Component c = go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+        if (c is Selectable s)
+            s.targetGraphic = go.AddComponent<Image>();
+        return c;
+    }
+
+    // The component's unset object fields as a saved prefab has them: a child object each.
+    private T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (f.GetValue(c) is Object o && o != null)
+                continue;
+            if (f.FieldType == typeof(GameObject))
+                f.SetValue(c, New(f.Name, c.transform));
+            else if (typeof(Component).IsAssignableFrom(f.FieldType))
+                f.SetValue(c, Fill(Add(f.FieldType, f.Name, c.transform)));
+        }
+        if (c is HandleSelectGroup g) // three rows of one spot each
+            g.handleSelectUIList = Enumerable.Range(0, 3).Select(_ => Fill(Add<HandleSelectUI>("Row", g.transform))).ToList();
+        if (c is HandleSelectUI row)
+            row.posGoList = new List<GameObject> { row.gameObject };
+        return c;
+    }
+
+    // A hidden interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
+    private GameObject Page(string id)
+    {
+        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return page;
+    }
+
+    private static void Open(GameObject page)
+    {
+        page.SetActive(true);
+        Run(0.1f);
+    }
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    // A clickable object with its article row, which has no feedback in this section.
+    private static T Clickable<T>(T c, int id) where T : ClickableUI
+    {
+        QA.articleMan.articleBaseInfoDict[c.id = id] = new ArticleBaseInfo { id = id, articleSections = new List<ArticleSectionInfo>() };
+        return c;
+    }
+
+    // Saves the puzzle states and reads one back as a loaded game does.
+    private T Reloaded<T>(string key) where T : ToObjectInfo, new()
+    {
+        gc.userInfo.ParseMidMsg();
+        gc.midMsgInfoDict.Clear();
+        return DataUtil.GetMidMsgInfo<T>(key);
+    }
+
+    [Fact] // J085
+    public void YlBagGivesTheSlideAfterItsDialogAndTheBallOnlyOutsideDialogs()
+    {
+        GameObject page = Page("ChapterThreeYLBag");
+        page.AddComponent<YLBag>();
+        var ball = Clickable(Add<YLBagBallUI>("Ball", page.transform), 9301);
+        var slide = Clickable(Add<YLBagSlideUI>("Slide", page.transform), 9302);
+        var line = new DialogContentInfo { content = "x", voiceId = "", faceName = "", name = "", nextId = new List<string>() };
+        QA.dialogMan.dialogInfoDict[500743] = new DialogInfo { id = 500743, startContent = line };
+        Open(page);
+        Click(slide);
+        Click(ball);
+        Assert.True(QA.dialogUI.gameObject.activeSelf && !QA.taskMan.HasTaskId(300439) && !QA.taskMan.HasTaskId(300547));
+        QA.dialogUI.AutoFinishDialog();
+        Click(ball);
+        Assert.True(QA.taskMan.HasTaskId(300439) && QA.taskMan.HasTaskId(300547));
+    }
+
+    [Fact] // J093
+    public void BrakePowersOnOnlyWithTheWiresInOrder1234()
+    {
+        GameObject page = Page("ChapterThreeElectricBrake");
+        ElectricBrake brake = Fill(page.AddComponent<ElectricBrake>());
+        brake.wires = new List<GameObject>();
+        Add<Image>("DoorON", page.transform);
+        New("Lit", New("ElectricBrakeLight").transform).SetActive(false);
+        foreach (string wire in new[] { "2", "1", "3", "" })
+        {
+            var slot = Clickable(Add<WireClickItem>("Slot" + brake.wires.Count, page.transform), 9310 + brake.wires.Count);
+            slot.wirePlace = brake.wirePlace;
+            if (wire != "")
+                New(wire, slot.transform);
+            brake.wires.Add(slot.gameObject);
+        }
+        Clickable(Add<WireRed>("4", page.transform), 9320).wirePlace = brake.wirePlace;
+        var lever = Clickable(Add<ElectricBrakeSwitch>("Lever", page.transform), 9321);
+        (lever.fire = New("Fire", lever.transform)).SetActive(false);
+        Clickable(Add<Image>("Door", page.transform).gameObject.AddComponent<ElectricBrakeDoor>(), 9322);
+        Open(page);
+
+        void Tap(params string[] names)
+        {
+            foreach (string name in names)
+            {
+                Click(page.transform.Find(name));
+                Run(1.1f);
+            }
+        }
+        Tap("Door", "4", "Slot3"); // open the box, the red wire into the empty slot: 2134
+        Click(lever);
+        Assert.True(EngineLoop.RunUntil(() => lever.fire.activeSelf, 1.5f));
+        Run(1.6f);
+        Assert.True(QA.dialogUI.gameObject.activeSelf && !QA.taskMan.HasTaskId(300503));
+        QA.dialogUI.AutoFinishDialog();
+        Tap("Slot0", "Slot1", "Slot0");
+        Assert.True(QA.dialogUI.gameObject.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("clickRedWrie").key);
+        Click(lever);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 2f) && GameObject.Find("Lit") != null);
+    }
+
+    [Fact] // J088
+    public void ScaryNoteTilesOpenAt1012123AndTheAwlIsTaken()
+    {
+        var saved = new ThirdDooldeMidMsg();
+        gc.midMsgInfoDict["thirdDoole"] = saved;
+        GameObject page = Page("ThirdDoodle");
+        ThirdDoodle note = Fill(page.AddComponent<ThirdDoodle>());
+        Clickable(note.awlClickUI, 9330).gameObject.SetActive(false);
+        note.thirdDoodleItemList = new List<ThirdDoodleItem>();
+        for (int i = 0; i < 7; i++)
+        {
+            ThirdDoodleItem tile = Fill(Add<ThirdDoodleItem>("Tile", note.transform));
+            (tile.index, tile.zdsSpriteList, tile.colorTipImage) = (i, new List<Sprite> { null, null, null, null }, null);
+            saved.thirdDooldeItemInfoDict[i] = 0; // every tile starts on picture 0
+            note.thirdDoodleItemList.Add(tile);
+        }
+        Open(page);
+        string code = "1012123";
+        for (int i = 0; i < 7; i++)
+            for (int n = code[i] - '0'; n > 0; n--)
+            {
+                Assert.False(QA.taskMan.HasTaskId(300510));
+                Click(note.thirdDoodleItemList[i]);
+                Run(0.35f);
+            }
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300510), 1f));
+        Assert.True(note.awlClickUI.gameObject.activeSelf && note.tipUI.activeSelf && !note.handleSelectGroup.activeSelf);
+        Run(0.1f);
+        Click(note.thirdDoodleItemList[0]); // solved tiles stay put
+        Click(note.awlClickUI);
+        ThirdDooldeMidMsg loaded = Reloaded<ThirdDooldeMidMsg>("thirdDoole");
+        Assert.True(loaded.isSucceed && loaded.hasAcquireAwl);
+        Assert.Equal(code, string.Concat(loaded.thirdDooldeItemInfoDict.OrderBy(p => p.Key).Select(p => p.Value)));
+    }
+
+    [Fact] // J086
+    public void PhoneNoteUnlocksAt19730317AndItsChatIsSavedAsRead()
+    {
+        GameObject page = Page("ChapterThreeMobile");
+        Mobile phone = Fill(Add<Mobile>("Mobile", page.transform));
+        MobileLockedUI lk = phone.mobileLockedUI;
+        phone.pageList = new List<GameObject> { (phone.noteListObj = phone.mobileNoteUI.gameObject), (phone.detailObj = phone.mobileDetailUI.gameObject), (phone.lockObj = lk.gameObject) };
+        phone.detailIconSprites = lk.headlineIconSpriteList = phone.mobileDetailUI.headlineIconSpriteList = new List<Sprite> { null, null, null };
+        for (int i = 0; i < 3; i++)
+        {
+            MobileNoteItem note = Fill(Add<MobileNoteItem>("Note", phone.noteListObj.transform));
+            (note.index, note.iconSpriteList) = (i, phone.detailIconSprites);
+            note.senderText.gameObject.AddComponent<I18NText>().key = "100004_common_94";
+            phone.mobileNoteUI.mobileNoteItemList.Add(note);
+            phone.noteImageList.Add(note.icon);
+        }
+        lk.mobileKeyList = "01379#".Select(k => Add<Image>(k.ToString(), lk.transform).gameObject.AddComponent<MobileKey>()).ToList();
+        foreach (MobileKey key in lk.mobileKeyList)
+        {
+            key.keyNum = key.name;
+            key.gameObject.AddComponent<CanvasGroup>();
+        }
+        Open(page);
+
+        void Press(string keys)
+        {
+            foreach (char k in keys)
+                ExecuteEvents.Execute(lk.transform.Find(k.ToString()).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        }
+        Click(phone.noteBtn);
+        Click(phone.mobileNoteUI.mobileNoteItemList[2]);
+        Run(0.1f);
+        Assert.True(lk.gameObject.activeSelf && !phone.mobileNoteUI.mobileNoteItemList[2].senderText.gameObject.activeSelf);
+        Press("1973#");
+        Press("1"); // ignored while the error shows
+        Assert.True(lk.tipsText.text == I18NManager.instance.GetText("100004_common_105") && lk.passwordText.text == "");
+        Run(2.1f);
+        Press("19730317#");
+        Assert.True(phone.detailObj.activeSelf && !lk.gameObject.activeSelf && phone.mobileDetailUI.prefabParent.childCount == 21);
+        Assert.Equal(MobileMidMsgReadType.Read, Reloaded<MobileMidMsgInfo>("mobile").noteStateList[2]);
+    }
+}

@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Chapter-two puzzle pages, wired as their prefabs are, on the interface page stack of a fresh game.
+public class ChapterTwoPuzzleTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+
+    public ChapterTwoPuzzleTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager), typeof(EventSystem) })
+            New(null).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask, gc.dragManager.dragImage) = (new EnvironmentInfo(), new UserInfo(), Ui<Image>(gc.transform), Ui<Image>(gc.transform));
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+        ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+    }
+
+    public void Dispose() => made.ForEach(Object.DestroyImmediate);
+
+    private GameObject New(Transform parent, string name = "")
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    private T Ui<T>(Transform parent) where T : Component => (T)Ui(typeof(T), parent);
+
+    private Component Ui(Type type, Transform parent)
+    {
+        GameObject go = New(parent);
+        return go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+    }
+
+    // The component's unset object fields as a saved prefab has them: a child object each.
+    private T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            if (!(f.GetValue(c) is Object o && o != null) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+            {
+                Component child = Fill(Ui(f.FieldType == typeof(GameObject) ? typeof(Image) : f.FieldType, c.transform));
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : child);
+            }
+        return c;
+    }
+
+    // The page component, filled, on a hidden page as ShowPage leaves it; Open shows it.
+    private T OnPage<T>(string id) where T : Component
+    {
+        GameObject page = New(gc.interfaceUIManager.activePageParent, id);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return Fill(Ui<T>(page.transform));
+    }
+
+    private static void Open(Component c)
+    {
+        c.transform.parent.gameObject.SetActive(true);
+        Run(0.1f);
+    }
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    private static bool Has(int task) => QA.taskMan.HasTaskId(task);
+
+    private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
+
+    private static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
+
+    // A tool row, and the article row of the object it is dropped on.
+    private static ToolInfo Tool(int toolId, ClickableUI on)
+    {
+        QA.articleMan.articleBaseInfoDict[on.id] = new ArticleBaseInfo { id = on.id, title = "t", articleSections = new List<ArticleSectionInfo>() };
+        return QA.toolMan.toolInfoDict[toolId] = new ToolInfo { id = toolId, articleBaseId = toolId - 400000 };
+    }
+
+    [Fact] // J060
+    public void SigningTheGuestBookDropsTheMascotHeadAndOpensTheLostAndFound()
+    {
+        Transform mascot = New(null, "ShaoNG_wj_pian_jiXiangWu").transform;
+        GameObject[] parts = { New(mascot, "ShaoNG_wj_pian_jiXiangWu1"), New(mascot, "ShaoNG_wj_pian_jiXiangWu3") };
+        parts[1].SetActive(false);
+        RegisterBook book = OnPage<RegisterBook>("RegisterBook");
+        Open(book);
+
+        Click(book.clickButton);
+        Assert.False(book.clickButton.interactable);
+        Assert.True(EngineLoop.RunUntil(() => Has(300342), 10f));
+        Assert.True(!parts[0].activeSelf && parts[1].activeSelf && book.nameImage.color.a == 1f);
+        LostAndFoundBox box = OnPage<LostAndFoundBox>("LostAndFound");
+        box.glassDoorOpenSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+        Open(box);
+        Assert.True(box.glassDoor.sprite == box.glassDoorOpenSprite && !box.glassClick.gameObject.activeSelf);
+    }
+
+    [Fact] // J061
+    public void ConsoleBoxPowersOnWhenTheWiresAreSwappedInto01234567()
+    {
+        gc.envInfo.curSection = 200011;
+        MagneticBox mb = OnPage<MagneticBox>("MagneticBox");
+        mb.gameObject.AddComponent<Image>();
+        (mb.magneticBoxEmptySlotList, mb.magneticBoxInteractList, mb.blickObjList, mb.wirePosObjList) = (new(), new(), new(), new());
+        for (int i = 0; i < 8; i++)
+        {
+            MagneticBoxInteract wire = Ui<MagneticBoxInteract>(mb.transform);
+            wire.magnetic = mb;
+            mb.wireArr[i] = Fill(wire).transform;
+            wire.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(80f, 80f);
+            mb.magneticBoxInteractList.Add(wire);
+            mb.wirePosObjList.Add(New(mb.transform));
+            mb.wirePosObjList[i].transform.localPosition = Slot(i);
+        }
+        mb.imageDragging.gameObject.SetActive(false);
+        mb.imageSwapping.gameObject.SetActive(false);
+        Open(mb);
+
+        static Vector3 Slot(int i) => new Vector3(100f * i + 100f, 100f, 0f);
+        void Swap(int from, int to) // drags the wire in one slot onto the wire in another
+        {
+            MagneticBoxInteract wire = mb.magneticBoxInteractList.Find(w => w.index == from);
+            Send(wire, ExecuteEvents.pointerDownHandler);
+            Input.SetMousePosition(Slot(to));
+            EngineLoop.Frame(1f / 30f);
+            Send(wire, ExecuteEvents.pointerUpHandler);
+            Run(0.6f);
+        }
+        Swap(0, 9); // dropped on no wire: it goes back
+        Assert.Equal(0, mb.magneticBoxInteractList[0].index);
+        string moves = "104162535465"; // sorts 7,0,5,4,1,3,2,6 but for the last pair
+        for (int i = 0; i < moves.Length; i += 2)
+            Swap(moves[i] - '0', moves[i + 1] - '0');
+        Assert.False(Has(300341) || mb.greenLight.activeSelf);
+        Swap(7, 6);
+        Assert.True(Has(300341) && mb.greenLight.activeSelf && QA.dialogUI.gameObject.activeSelf);
+    }
+
+    [Fact] // J067
+    public void BellRingsOnlyForWeekday3Hour4Minute3InManualModeAndTheBoxMirrorsIt()
+    {
+        BellBox box = OnPage<BellBox>("BellBox");
+        box.timeSpriteList.AddRange(new Sprite[9]);
+        BellBoxBuckle buckle = Ui<BellBoxBuckle>(box.transform);
+        (buckle.boxClose, buckle.id) = (box.boxClose, 800950);
+        buckle.gameObject.AddComponent<CanvasGroup>();
+        Open(box);
+        buckle.ToolUpOperation(Tool(1200950, buckle));
+        Assert.True(EngineLoop.RunUntil(() => Has(300643) && !box.boxClose.activeSelf, 2f));
+        QA.dialogUI.AutoFinishDialog();
+
+        Bell bell = OnPage<Bell>("Bell");
+        bell.timeSpriteList.AddRange(new Sprite[9]);
+        Open(bell);
+        void Press(Button b, int times) => Enumerable.Range(0, times).ToList().ForEach(_ => Click(b));
+        Click(bell.affirmBtn); // auto mode: red blink, and the panel ignores presses meanwhile
+        Click(bell.toggleBtn);
+        Assert.Equal("", bell.modelText.text);
+        Assert.True(EngineLoop.RunUntil(() => !bell.redLightImage.enabled, 1f));
+        Run(1.2f);
+        Click(bell.toggleBtn);
+        Press(bell.weekBtn, 5);
+        Press(bell.hourBtn, 4);
+        Press(bell.minuteBtn, 2);
+        Click(bell.affirmBtn);
+        Run(1.2f);
+        Assert.False(Has(300348));
+        Click(bell.minuteBtn);
+        Click(bell.affirmBtn);
+        Assert.True(Has(300348) && EngineLoop.RunUntil(() => !bell.gameObject.activeInHierarchy, 2f));
+        // The ring's tip then asks for event G6_1 (its own job; here its row waits on a task).
+        gc.eventTriggerController.eventDict["G6_1"] = new EventInfo { id = "G6_1", preTaskIdList = { 1 } };
+        Run(1.3f);
+        QA.dialogUI.AutoFinishDialog();
+        EngineLoop.Frame(1f / 30f);
+        Assert.Equal(I18NManager.instance.GetText("100003_game_14"), box.weekText.text);
+    }
+
+    [Fact] // J069
+    public void TapePlaysOnceNoTapeSegmentsCross()
+    {
+        gc.envInfo.curSection = 200012; // ZYP's tape: six nodes
+        QA.dialogMan.dialogInfoDict[500344] = new DialogInfo { id = 500344 };
+        TapeTangle tape = OnPage<TapeTangle>("ChapterTwoTapeTangle");
+        tape.gameObject.AddComponent<CanvasGroup>();
+        tape.tapeRecorder.AddComponent<CanvasGroup>();
+        (tape.rangeRectTrans.sizeDelta, tape.tapePositionDown.localPosition) = (new Vector2(1280f, 720f), new Vector3(0f, -100f, 0f));
+        (tape.startNodeTrans.localPosition, tape.endNodeTrans.localPosition) = (new Vector3(1000f, 400f, 0f), new Vector3(200f, 400f, 0f));
+        for (int i = 0; i < 8; i++)
+        {
+            Ui<TapeTangleLine>(tape.lineGroup);
+            if (i < 6)
+            {
+                TapeTangleNode node = Ui<Image>(tape.nodeGroup).gameObject.AddComponent<TapeTangleNode>();
+                node.tapeTangle = tape;
+                Fill(node);
+            }
+        }
+        Open(tape);
+        QA.dialogUI.AutoFinishDialog();
+
+        float[] to = { 800, 400, 500, 227, 700, 573, 500, 573, 700, 227, 400, 400 }; // a hexagon in tape order 0-2-3-5-1-4
+        for (int i = 0; i < 6; i++)
+        {
+            Component node = tape.nodeGroup.GetChild(i);
+            Send(node, ExecuteEvents.pointerDownHandler);
+            Input.SetMousePosition(new Vector3(to[2 * i] + Screen.width / 2, to[2 * i + 1] + Screen.height / 2, 0f));
+            EngineLoop.Frame(1f / 30f);
+            Send(node, ExecuteEvents.pointerUpHandler);
+            Assert.Equal(i == 5, !tape.canClick);
+        }
+        QA.dialogUI.AutoFinishDialog();
+        Assert.True(EngineLoop.RunUntil(() => tape.switchOn.activeSelf && !tape.switchOff.activeSelf, 8f));
+        Assert.Equal(tape.tapePositionDown.localPosition, tape.tapeInside.transform.localPosition);
+        Run(1.2f); // the tape's dialog
+        QA.dialogUI.AutoFinishDialog();
+        Assert.True(EngineLoop.RunUntil(() => !tape.gameObject.activeInHierarchy, 5f));
+        Assert.False(DataUtil.GetMidMsgInfo<TapeTangleMidMsgInfo>("tapeTangle").isFirstFinish);
+    }
+
+    [Fact] // J070
+    public void PianoLidSlidesOnlyAfterTheMelody03475()
+    {
+        Piano piano = OnPage<Piano>("Piano");
+        piano.target.localPosition = new Vector3(0f, 300f, 0f);
+        for (int i = 0; i < 9; i++)
+        {
+            piano.pianoKeyItemList.Add(Fill(Ui<PianoKeyItem>(piano.transform)));
+            piano.pianoKeyItemList[i].index = i;
+        }
+        Open(piano);
+
+        void Play(string notes)
+        {
+            foreach (char n in notes)
+                Click(piano.pianoKeyItemList[n - '0']);
+            Run(1.5f);
+        }
+        Play("03476");
+        Assert.False(Has(300558));
+        Play("103475");
+        Assert.True(Has(300558));
+        Assert.Equal(piano.target.localPosition, piano.bezel.transform.localPosition);
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("piano").key);
+    }
+
+    [Fact] // J071
+    public void MusicBoxCrankWorksOnlyWithThreeFiguresAndThenOpensTheBezel()
+    {
+        MusicBox mb = OnPage<MusicBox>("MusicBox");
+        MusicBoxHandle handle = mb.handleClickableUI;
+        (mb.id, handle.id, handle.handleList) = (800960, 800961, new List<Image> { mb.zcyImage, mb.wyImage });
+        Tool(0, handle);
+        for (int i = 0; i < 3; i++)
+            mb.musicBoxCharacters.Add(Ui<MusicBoxCharacter>(mb.transform));
+        Open(mb);
+
+        Click(handle);
+        foreach (int figure in new[] { 1200062, 1200070 })
+            mb.ToolUpOperation(Tool(figure, mb));
+        Click(handle);
+        Run(2f);
+        Assert.False(Has(300560) || Has(300561));
+        mb.ToolUpOperation(Tool(1200074, mb));
+        Assert.True(Has(300560));
+        Click(handle);
+        Assert.True(EngineLoop.RunUntil(() => Has(300523), 15f) && mb.bezelOpen.activeSelf && !mb.bezelClose.activeSelf);
+        Assert.Equal(3, DataUtil.GetMidMsgInfo<MusicBoxMidMsgInfo>("musicBox").puppetIdList.Count);
+    }
+
+    [Fact] // J076
+    public void LightBoxPowersOnOnlyWhenTheLeftVoltageIsTwiceTheRight()
+    {
+        LightBox lb = OnPage<LightBox>("LightBox");
+        List<ElectricSwitchItem> items = lb.electricSwitchItemList;
+        for (int i = 0; i < 5; i++)
+        {
+            items.Add(Fill(Ui<ElectricSwitchItem>(lb.transform)));
+            items[i].index = i;
+            items[i].gameObject.AddComponent<OnDragItem>();
+        }
+        lb.switchInteractionArea.id = 800970;
+        Open(lb);
+        Assert.False(items[2].gameObject.activeSelf);
+
+        lb.switchInteractionArea.ToolUpOperation(Tool(1200970, lb.switchInteractionArea));
+        Run(1.2f);
+        QA.dialogUI.AutoFinishDialog();
+        Click(lb.switchBtn); // 2+2+3 against (1+1)*2
+        Assert.True(lb.redLight.gameObject.activeSelf && !Has(300359));
+        Run(0.6f);
+        Send(items[3], ExecuteEvents.beginDragHandler);
+        Send(items[0], ExecuteEvents.pointerEnterHandler);
+        Send(items[3], ExecuteEvents.endDragHandler);
+        Run(1f);
+        Click(lb.switchBtn); // 1+2+3 against (2+1)*2
+        Assert.True(Has(300359) && lb.greenLight.gameObject.activeSelf);
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("lightBox").key);
+    }
+}

@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Chapter-three puzzle pages, wired as their prefabs are, on an interface page.
+public class LateChapterPuzzleTests : IDisposable
+{
+    private readonly List<GameObject> made = new List<GameObject>();
+    private readonly GameController gc;
+
+    public LateChapterPuzzleTests()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New().AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>(gc.interfaceUIManager.transform));
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+        (gc.operatingTipsUI = Add<CanvasGroup>(gc.transform).gameObject.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
+        (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Add<Image>(gc.storyUI.transform), Add<Image>(gc.storyUI.transform));
+    }
+
+    public void Dispose() => made.ForEach(Object.DestroyImmediate);
+
+    private GameObject New(Transform parent = null, string name = "Go")
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    private T Add<T>(Transform parent) where T : Component => New(parent, typeof(T).Name).AddComponent<T>();
+
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    // The puzzle on a page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
+    private T Page<T>(string id) where T : Component
+    {
+        GameObject page = New(gc.interfaceUIManager.activePageParent, id);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return Add<T>(page.transform);
+    }
+
+    private static void Open(Component c)
+    {
+        c.transform.parent.gameObject.SetActive(true);
+        Run(0.1f);
+    }
+
+    private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
+
+    private static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
+
+    private static bool Closed(Component c) => EngineLoop.RunUntil(() => !c.transform.parent.gameObject.activeSelf, 2f);
+
+    [Fact] // J100
+    public void TrophyStandOpensWhenEveryStarIsTurnedUpright()
+    {
+        TrophyStand ts = Page<TrophyStand>("ChapterThreeTrophyStand");
+        Transform t = ts.transform;
+        (ts.doorImg, ts.doorPos0, ts.doorPos1) = (Add<Image>(t), New(t).transform, New(t).transform);
+        (ts.handleSelectGroup, ts.tipUI, ts.starArr) = (New(t), New(t), new TrophyStandStar[4]);
+        for (int i = 3; i >= 0; i--)
+        {
+            TrophyStandStar s = ts.starArr[i] = Add<TrophyStandStar>(t);
+            (s.trophyStand, s.nextStar) = (ts, i < 3 ? ts.starArr[i + 1] : null);
+        }
+        Open(ts);
+        int before = ts.starArr[1].angleIndex;
+        Click(ts.starArr[0]);
+        Click(ts.starArr[0]); // still turning: ignored
+        Assert.Equal((before + 1) % 5, ts.starArr[1].angleIndex);
+
+        // Each star in turn is turned upright; the next star, dragged along, is fixed next.
+        for (int i = 0; i < 4; i++)
+            while (ts.starArr[i].angleIndex != 0)
+            {
+                Run(0.7f);
+                Assert.False(QA.taskMan.HasTaskId(300502));
+                Click(ts.starArr[i]);
+            }
+        Run(2.5f);
+        Assert.True(QA.taskMan.HasTaskId(300502) && !ts.doorImg.gameObject.activeSelf && ts.tipUI.activeSelf);
+    }
+
+    [Fact] // J101 (clock game)
+    public void ClockGameIsSolvedOnlyWithBothHandsOnTheTarget()
+    {
+        ClockGame cg = Page<ClockGame>("ChapterThreeClockGame");
+        Transform t = cg.transform;
+        (cg.maskImage, cg.tipImage, cg.tipSprite) = (Add<Image>(t), Add<Image>(t), new List<Sprite>(new Sprite[8]));
+        (cg.hourHandTransform, cg.minuteHandTransform) = (New(t).transform, New(t).transform);
+        (cg.hourButton, cg.minuteButton) = (Add<ClockClickButton>(t), Add<ClockClickButton>(t));
+        (cg.hourButton.pointer, cg.minuteButton.pointer) = (Add<Image>(t), Add<Image>(t));
+        Open(cg);
+
+        // The player holds a hand down and lets go when it points where wanted.
+        void Turn(ClockClickButton b, Transform hand, float at)
+        {
+            Send(b, ExecuteEvents.pointerDownHandler);
+            EngineLoop.RunUntil(() => Mathf.Abs(hand.eulerAngles.z - at) < 4f, 10f);
+            Send(b, ExecuteEvents.pointerUpHandler);
+        }
+        int task = (int)TaskList.SendClockEmailToすずの;
+        Turn(cg.hourButton, cg.hourHandTransform, 315f);
+        Turn(cg.minuteButton, cg.minuteHandTransform, 150f);
+        Assert.False(QA.taskMan.HasTaskId(task));
+        Turn(cg.minuteButton, cg.minuteHandTransform, 90f);
+        Assert.True(QA.taskMan.HasTaskId(task) && cg.maskImage.gameObject.activeSelf);
+        gc.dialogUI.AutoFinishDialog(); // tip 100003_game_20
+        Assert.True(Closed(cg));
+    }
+
+    [Fact] // J101 (DVD player)
+    public void DvdShowsThePictureAfterTheThreeChannelCodes()
+    {
+        ChapterThreeDVD dvd = Page<ChapterThreeDVD>(nameof(ChapterThreeDVD));
+        Transform t = dvd.transform;
+        DVDBtn d = dvd.dvdBtn = dvd.dVDBtn = Add<DVDBtn>(t);
+        BlinkLight Light() { BlinkLight l = Add<BlinkLight>(t); (l.blinkLightObj, l.activeBlinkLightObj) = (New(t), New(t)); return l; }
+        (dvd.lightGroup1, dvd.lightGroup2, dvd.lightGroup3, dvd.dvdImageGlitch) = (Light(), Light(), Light(), new Material((Shader)null));
+        (d.nosignalObj, d.snowflakesObj) = (New(t), New(t));
+        (dvd.nosignalObj, dvd.snowflakesObj, dvd.speakAnimator) = (d.nosignalObj, d.snowflakesObj, Add<FrameAnimation2D>(t));
+        (d.tipObj1, d.tipObj2, d.tipObj3, d.tVClose, d.canClick) = (New(t), New(t), New(t), Add<Image>(t), true);
+        (d.topText1, d.topText2, d.topText3, d.tVList) = (Add<Text>(t), Add<Text>(t), Add<Text>(t), new List<GameObject>());
+        (d.leftBtn, d.rightBtn) = (Add<Button>(t), Add<Button>(t));
+        for (int i = 0; i < 5; i++)
+            d.tVList.Add(New(New(t).transform).transform.parent.gameObject);
+        QA.dialogMan.dialogInfoDict[500533] = new DialogInfo();
+        Open(dvd);
+
+        // Left knob steps 1, right knob steps 3; the channel is their sum.
+        void Turn(string knobs)
+        {
+            foreach (char k in knobs)
+            {
+                EngineLoop.RunUntil(() => d.canClick, 3f);
+                Click(k == 'L' ? d.leftBtn : d.rightBtn);
+                Run(1.1f);
+            }
+        }
+        Turn("LLRR"); // 8
+        Assert.Equal(NewDVDStatus.None, dvd.currentstatus);
+        Turn("R"); // 11
+        Turn("LLR"); // 16
+        Turn("RLRLL"); // 5
+        Run(2f);
+        int task = (int)TaskList.LeaveWithに奈の;
+        Assert.False(QA.taskMan.HasTaskId(task));
+        gc.dialogUI.AutoFinishDialog(); // dialog 500533
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(task), 5f) && Closed(dvd));
+    }
+
+    [Fact] // J095 (star linking)
+    public void StarLinksOnlyWhenHeldUntilTheHeartLineIsFull()
+    {
+        StarGroup g = Page<StarGroup>("ChapterThreeNightSky");
+        (g.star, g.heartLineImage) = (Add<Star>(g.transform), Add<Image>(g.transform));
+        g.star.clickTipsImage = Add<Image>(g.transform);
+        (g.star.heartLineImage = g.heartLineImage).fillAmount = 0.5f;
+        Open(g);
+        bool linked = false;
+        g.DrawStar(() => linked = true);
+        Assert.True(g.heartLineImage.fillAmount == 0f && g.star.clickTipsImage.gameObject.activeSelf);
+
+        Send(g.star, ExecuteEvents.pointerDownHandler);
+        Run(3f);
+        Send(g.star, ExecuteEvents.pointerUpHandler);
+        Assert.InRange(g.heartLineImage.fillAmount, 0.1f, 0.4f);
+        Run(6f);
+        Assert.Equal(0f, g.heartLineImage.fillAmount); // let go early: the line drains away
+        Send(g.star, ExecuteEvents.pointerDownHandler);
+        Assert.True(EngineLoop.RunUntil(() => linked, 20f));
+    }
+
+    [Fact] // J103
+    public void LiarTextAppearsAfterThreeStatementsAndClickingItClosesThePages()
+    {
+        ZCYYLTalk talk = Page<ZCYYLTalk>("ChapterThreeTalk");
+        Transform t = talk.transform;
+        (talk.bloodArr, talk.lierText) = (new[] { Add<Image>(t), Add<Image>(t), Add<Image>(t) }, Add<Text>(t));
+        ZCYYLTalkLier lier = talk.lierText.gameObject.AddComponent<ZCYYLTalkLier>();
+        lier.backgroundImage = Add<Image>(t);
+        GameObject word = Add<Text>(t).gameObject;
+        word.AddComponent<ZCYYLTalkWord>();
+        word.SetActive(false);
+        var items = new ZCYYLTalkItem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            ZCYYLTalkItem item = items[i] = Add<ZCYYLTalkItem>(t);
+            (item.talk, item.talkWordPrefab, item.key, item.image) = (talk, word, "k" + i, item.gameObject.AddComponent<Image>());
+            item.horizontalLayoutGroup = item.gameObject.AddComponent<HorizontalLayoutGroup>();
+        }
+        QA.dialogMan.dialogInfoDict[500580] = new DialogInfo();
+        Open(talk);
+
+        Click(items[0]);
+        Click(items[1]);
+        Run(5.5f);
+        Assert.True(talk.bloodArr[1].color.a == 1f && !talk.lierText.gameObject.activeSelf);
+        Click(items[2]);
+        Run(5.5f);
+        Assert.True(talk.lierText.gameObject.activeSelf && talk.lierText.raycastTarget);
+
+        Click(lier);
+        Run(1f);
+        Assert.True(talk.gameObject.activeInHierarchy); // until dialog 500580 ends
+        gc.dialogUI.AutoFinishDialog();
+        Assert.True(Closed(talk) && gc.interfaceUIManager.activePageStack.Count == 0);
+    }
+}

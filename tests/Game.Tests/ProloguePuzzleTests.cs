@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using RalnoVik;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Prologue and chapter-one story pages, each wired as its prefab is, as interface pages of a booted new game.
+public class ProloguePuzzleTests : IDisposable
+{
+    private readonly GameController gc;
+
+    public ProloguePuzzleTests()
+    {
+        if (GameController.manager != null)
+            Object.DestroyImmediate(GameController.manager.gameObject);
+        GameScenes.Register();
+        // A sound faded while it plays must last as the real one does (placeholder clips last 0 s).
+        EngineLoop.RegisterAsset("Music/0 Prologue/Module Production000", () => new AudioClip { length = 8f });
+        GameScenes.LoadFirstScene();
+        Assert.True(EngineLoop.RunUntil(() => GameScenes.TitlePage() != null, 60f));
+        ExecuteEvents.Execute(GameScenes.NewGameButton(GameScenes.TitlePage()).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "001" && GameUI.instance != null, 30f));
+        Read(500039); // the prologue's opening (A0) plays out first
+        foreach (PlayerControl player in Object.FindObjectsOfType<PlayerControl>())
+            player.enabled = false; // the example's player lacks the settings to walk; these pages don't need it
+        Wait(2f);
+        foreach (int id in new[] { 500041, 500150, 500151, 500858, 500859 }) // rows not shipped: one line of the opening's
+            QA.dialogMan.dialogInfoDict.TryAdd(id, new DialogInfo { id = id, startContent = QA.dialogMan.dialogInfoDict[500039].startContent });
+        gc = GameController.manager;
+        gc.cameraEffect = gc.gameObject.AddComponent<CameraEffect>();
+        gc.cameraEffect.maskImage = Ui<Image>(gc.uiCanvas.transform);
+        gc.operatingTipsUI = Ui<CanvasGroup>(gc.uiCanvas.transform).gameObject.AddComponent<OperatingTipsUI>();
+        gc.operatingTipsUI.operatingTipsGoList = new List<GameObject>();
+        gc.interfaceUIManager.mask = Ui<Image>(gc.interfaceUIManager.transform);
+        new GameObject("ChopVegetablesPos");
+    }
+
+    public void Dispose()
+    {
+        foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+            Object.DestroyImmediate(root.gameObject);
+    }
+
+    private static T Ui<T>(Transform parent) where T : Component => (T)Ui(typeof(T), parent);
+
+    private static Component Ui(Type type, Transform parent)
+    {
+        var go = new GameObject(type.Name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        return go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+    }
+
+    // The component's object fields as its prefab sets them: a child object each.
+    private static T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (f.GetValue(c) is Object o && o != null)
+                continue;
+            if (f.FieldType == typeof(GameObject))
+                f.SetValue(c, Ui<Image>(c.transform).gameObject);
+            else if (typeof(Component).IsAssignableFrom(f.FieldType))
+                f.SetValue(c, Fill(Ui(f.FieldType, c.transform)));
+        }
+        return c;
+    }
+
+    // An interface page as ShowPage leaves it on the page stack, not yet shown.
+    private T Page<T>(string id) where T : BaseInterfaceUI
+    {
+        var go = new GameObject(id);
+        go.SetActive(false);
+        go.AddComponent<RectTransform>().SetParent(gc.interfaceUIManager.activePageParent, false);
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, go));
+        return go.AddComponent<T>();
+    }
+
+    private static void Open(Component page)
+    {
+        page.gameObject.SetActive(true);
+        EngineLoop.Frame(1f / 30f);
+    }
+
+    private static void Wait(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    // The TV screen's snow in the room; the pages switch its child.
+    private static GameObject Snow(bool on)
+    {
+        var snow = new GameObject("Snow");
+        snow.transform.SetParent(new GameObject("EventTVScreenSnow").transform, false);
+        snow.SetActive(on);
+        return snow;
+    }
+
+    private static void Article(int id, int taskId = 0) =>
+        QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo { id = id, title = "t", articleSections = new List<ArticleSectionInfo> {
+            new ArticleSectionInfo { sectionId = GameController.manager.envInfo.curSection, feedbackInfoList = new List<ArticleFeedbackInfo> {
+                new ArticleFeedbackInfo { taskId = taskId, conditionIds = new List<string>(), type = ArticleFeedbackType.NONE } } } } };
+
+    // The player reads the next dialog (or tip) to its end.
+    private static void Read(int dialogId = 0)
+    {
+        Assert.True(EngineLoop.RunUntil(() => QA.dialogUI.gameObject.activeSelf, 30f));
+        QA.dialogUI.AutoFinishDialog();
+        if (dialogId > 0)
+            Assert.Contains(dialogId, GameController.manager.envInfo.finishedDialogIdList);
+    }
+
+    [Fact] // J034
+    public void GroupPhotoLosesItsPeopleOnceThenClosesWithBothTasks()
+    {
+        PupuGroupPhoto photo = Fill(Ui<PupuGroupPhoto>(Page<BaseInterfaceUI>("ProloguePuPuGroupPhoto").transform));
+        Sprite Sprite() => UnityEngine.Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        (photo.havePeople, photo.noPeople) = (Sprite(), Sprite());
+        Open(photo.transform.parent);
+        Assert.True(QA.taskMan.HasTaskId(300276) && photo.groupPhoto.sprite == photo.havePeople);
+        Read(500858);
+        Wait(9f);
+        Assert.Same(photo.noPeople, photo.groupPhoto.sprite);
+        Read(500859);
+        Assert.True(QA.taskMan.HasTaskId(300277) && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("pupuGroupPhoto").key);
+        Assert.True(EngineLoop.RunUntil(() => !photo.gameObject.activeInHierarchy, 2f));
+    }
+
+    [Fact] // J032
+    public void LighterOnTheCakeLightsTheCandlesThenTheDinnerEndsWithItsTask()
+    {
+        PrologueDinnerTableUI table = Fill(Page<PrologueDinnerTableUI>("PrologueDinnerTableUI"));
+        Cake cake = Ui<Cake>(table.transform);
+        cake.tableUI = table;
+        Open(table);
+        cake.ToolUpOperation(new ToolInfo { id = 1 });
+        Assert.False(cake.gameObject.activeSelf);
+        Wait(4.5f);
+        Assert.Equal(1f, table.candlelightCanvasGroup2.alpha);
+        Read(500150);
+        Assert.True(table.brokenCake.alpha == 1f && !QA.taskMan.HasTaskId(300274));
+        Read(500151);
+        Assert.True(QA.taskMan.HasTaskId(300274));
+        Assert.Equal((1f, 0f, 1f), (table.normalCakeCanvas.alpha, table.brokenCake.alpha, table.blackCandleGroup.alpha));
+    }
+
+    [Fact] // J033
+    public void TVNewsRunsWithTheDialogThenSwitchesOffAndClosesThePage()
+    {
+        PrologueTVUI tv = Ui<PrologueTVUI>(Page<BaseInterfaceUI>("PrologueTVUI").transform);
+        tv.oldTVMat = new Material((Shader)null);
+        Fill(tv);
+        GameObject snow = Snow(true);
+        Open(tv.transform.parent);
+        Wait(1f);
+        Assert.True(tv.oldTVImage.gameObject.activeSelf && tv.oldTVImage.material != tv.oldTVMat && !QA.taskMan.HasTaskId(300292));
+        Assert.Equal("AreaEffectCanvas", tv.TVNews.transform.parent.name);
+        Read(500041);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300292), 5f));
+        Assert.False(snow.activeSelf);
+        Assert.True(EngineLoop.RunUntil(() => !tv.gameObject.activeInHierarchy, 2f));
+    }
+
+    [Fact] // J036
+    public void RemoteFlipsToItsBatteryBoxAndTwoBatteriesSwitchTheTVOn()
+    {
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
+        RemoteControl remote = Ui<RemoteControl>(Page<BaseInterfaceUI>("RemoteControl").transform);
+        RemoteControlBatteryBox box = remote.remoteControlBatteryBox = Ui<RemoteControlBatteryBox>(remote.transform);
+        box.id = 9301;
+        Article(box.id);
+        box.batteryGoList.AddRange(new[] { Ui<Image>(box.transform).gameObject, Ui<Image>(box.transform).gameObject });
+        Fill(remote);
+        GameObject snow = Snow(false);
+        Open(remote.transform.parent);
+
+        foreach (bool back in new[] { true, false, true }) // flip, flip back, flip
+        {
+            remote.PointerClickDetailOperation();
+            Assert.Equal((back, back), (QA.taskMan.HasTaskId(300581), remote.batteryBoxImage.gameObject.activeSelf));
+        }
+        Assert.Single(box.batteryGoList, b => b.activeSelf); // the opening (A0) leaves one battery in
+        ToolInfo battery = QA.toolMan.toolInfoDict[9401] = new ToolInfo { id = 9401, articleBaseId = 800111 };
+        box.ToolUpOperation(battery);
+        Assert.True(box.batteryGoList.All(b => b.activeSelf) && !QA.taskMan.HasTaskId(300588));
+        box.ToolUpOperation(battery); // a third does not go in
+        Assert.Single(box.batteryList);
+        Read();
+        Assert.True(QA.taskMan.HasTaskId(300588) && snow.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("watchTV").key);
+    }
+
+    [Fact] // J037
+    public void TapRunsOncePerDayAndWipingTheFaceInTheMirrorShowsTheShadow()
+    {
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
+        foreach ((int article, int task) in new[] { (9501, 300132), (800141, 300133), (800105, 300134) })
+            Article(article, task);
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterOneMirror", () =>
+        {
+            BaseInterfaceUI page = Ui<BaseInterfaceUI>(null);
+            Mirror m = Ui<Mirror>(page.transform);
+            m.handList.Add(Fill(Ui<Hand>(m.transform)));
+            m.handList[0].range.rectTransform.sizeDelta = new Vector2(300f, 300f);
+            Fill(m).towel.id = 800141;
+            return page.gameObject;
+        });
+        ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(1920f, 1080f);
+        WashBasin basin = Fill(Ui<WashBasin>(Page<BaseInterfaceUI>("WashBasin").transform));
+        basin.id = 9501;
+        Open(basin.transform.parent);
+
+        basin.PointerClickDetailOperation();
+        Assert.True(QA.taskMan.HasTaskId(300132));
+        QA.taskMan.RemoveTask(300132);
+        basin.PointerClickDetailOperation(); // the tap runs once a day
+        Assert.False(QA.taskMan.HasTaskId(300132));
+        QA.taskMan.AddTaskId(300132);
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<Mirror>() != null, 10f));
+        Mirror mirror = Object.FindObjectOfType<Mirror>();
+        Wait(0.5f);
+        mirror.towel.PointerClickDetailOperation();
+        Assert.True(EngineLoop.RunUntil(() => mirror.closeEyes.gameObject.activeSelf && !mirror.towel.gameObject.activeSelf, 2f));
+        Assert.False(QA.taskMan.HasTaskId(300134)); // the face is not yet wiped
+        for (int i = 0; i < 150 && !QA.taskMan.HasTaskId(300134); i++) // wipe back and forth
+        {
+            Input.SetMousePosition(new Vector3(i % 2 == 0 ? 900f : 1000f, 540f, 0f));
+            EngineLoop.Frame(1f / 30f);
+        }
+        Assert.True(QA.taskMan.HasTaskId(300134));
+        Assert.True(EngineLoop.RunUntil(() => mirror.zchShadow.gameObject.activeSelf, 2f));
+    }
+}
