@@ -11,8 +11,7 @@ public class BootTests
     [Fact]
     public void BootReachesTheTitlePageAndNewGameStartsThePrologue()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
-            Path.Combine(Path.GetTempPath(), "game-tests-boot-" + Environment.ProcessId));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-tests-boot-").FullName);
         var exceptions = new List<string>();
         Application.logMessageReceived += (condition, stack, type) =>
         {

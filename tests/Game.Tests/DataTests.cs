@@ -46,7 +46,7 @@ public class DataTests : IDisposable
     [Fact]
     public void MissingTableFileIsNamed()
     {
-        string assets = Path.Combine(Path.GetTempPath(), "game-tests-assets-" + Environment.ProcessId);
+        string assets = Directory.CreateTempSubdirectory("game-tests-assets-").FullName;
         string data = Path.Combine(assets, "StreamingAssets", "Data");
         Directory.CreateDirectory(data);
         foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "StreamingAssets", "Data")))

@@ -12,8 +12,8 @@ internal static class TestGame
     [ModuleInitializer]
     internal static void UseTempSaveFolder()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+        // A new folder each run, so no save of an earlier run is read.
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-tests-").FullName);
     }
 
     /// <summary>A GameController as its prefab makes it, with a fresh new-game environment.</summary>
