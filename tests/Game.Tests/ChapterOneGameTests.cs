@@ -6,48 +6,15 @@ using System.Reflection;
 using UI.HappyGameConsole;
 using UI.ShipModel;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 // Chapter-one object pages on the example's GameController prefab.
-public class ChapterOneGameTests : IDisposable
+public class ChapterOneGameTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
-
-    public ChapterOneGameTests()
-    {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
-            New(t.Name).AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.cameraEffect) = (new EnvironmentInfo(), new UserInfo(), gc.gameObject.AddComponent<RalnoVik.CameraEffect>());
-        (gc.interfaceUIManager.mask, gc.operatingTipsUI) = (New("Mask", gc.transform).AddComponent<Image>(), Fill(New("Tips", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()));
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
-    }
-
-    public void Dispose()
-    {
-        for (int i = made.Count - 1; i >= 0; i--)
-            Object.DestroyImmediate(made[i]);
-    }
-
-    private GameObject New(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
+    public ChapterOneGameTests() =>
+        (gc.cameraEffect, gc.operatingTipsUI) = (gc.gameObject.AddComponent<RalnoVik.CameraEffect>(), Fill(New("Tips", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()));
 
     // The component's unset object fields as a saved prefab has them: a UI child each, three for a list.
     private T Fill<T>(T c) where T : Component
@@ -85,28 +52,7 @@ public class ChapterOneGameTests : IDisposable
         return c;
     }
 
-    // An interface page as ShowPage leaves it: on the page stack, with its keystroke layer.
-    private Transform Page(string id)
-    {
-        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return page.transform;
-    }
-
-    private static void Open(Transform page)
-    {
-        page.gameObject.SetActive(true);
-        Run(0.1f);
-    }
-
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
-
     private static bool Has(params int[] tasks) => tasks.All(QA.taskMan.HasTaskId);
-
-    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
     private static ArticleBaseInfo Article(int id, params ToolInfo[] props) => QA.articleMan.articleBaseInfoDict[id] =
         new ArticleBaseInfo { id = id, title = "100001_common_37", interactionProps = props.Select(t => t.id).ToList(), articleSections = new List<ArticleSectionInfo>() };
@@ -116,7 +62,7 @@ public class ChapterOneGameTests : IDisposable
     [Fact] // J047
     public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
     {
-        Transform page = Page("ChapterOneBadGameConsole");
+        Transform page = Page("ChapterOneBadGameConsole").transform;
         (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800960), Part<GameScreen>(page, 800961), Part<GameBatteryBox>(page, 800962));
         (ToolInfo tape, ToolInfo b1, ToolInfo b2, ToolInfo b3) = (Tool(1200961), Tool(1200962), Tool(1200963), Tool(1200964));
         Article(note.id);
@@ -124,7 +70,7 @@ public class ChapterOneGameTests : IDisposable
         Article(box.id, b1, b2, b3);
         Article(800258); // the mended console
         gc.envInfo.curSection = 200003;
-        Open(page);
+        Open(page.gameObject);
 
         Click(note);
         screen.PointerUpOperation(tape);
@@ -145,7 +91,7 @@ public class ChapterOneGameTests : IDisposable
     [Fact] // J050
     public void ShipModelTakesPartsOnlyAfterGlueAndClosesWithTheThirdPart()
     {
-        Transform page = Page("ChapterOneShipmodel");
+        Transform page = Page("ChapterOneShipmodel").transform;
         ShipModel ship = New("ShipModel", page).AddComponent<ShipModel>();
         ToolInfo glue = Tool(1200013);
         ToolInfo[] parts = { Tool(1200971), Tool(1200972), Tool(1200973) };
@@ -155,7 +101,7 @@ public class ChapterOneGameTests : IDisposable
             Article(item.id, glue, parts[i]);
             ship.shipModelItemList.Add(item);
         }
-        Open(page);
+        Open(page.gameObject);
         List<ShipModelItem> items = ship.shipModelItemList;
         Dictionary<int, int> state = DataUtil.GetMidMsgInfo<ShipModelItemMidMsgInfo>("shipModel").shipModelItemInfoDict;
 
@@ -180,13 +126,13 @@ public class ChapterOneGameTests : IDisposable
     public void PhoneIsAnsweredOnceADayAndThreeWipedPrintsFinishTheWiping()
     {
         gc.envInfo.curSection = 200003;
-        Transform page = Page("ChapterOneTelephone");
+        Transform page = Page("ChapterOneTelephone").transform;
         Handset h = Part<Handset>(page, 800980);
         for (int i = 0; i < 3; i++)
             h.handPrintList.Add(Fill(New("Print", h.handprintGo.transform).AddComponent<Handprint>()));
         var answer = new ArticleFeedbackInfo { taskId = 300120, type = ArticleFeedbackType.NONE, conditionIds = new List<string>() };
         Article(h.id).articleSections.Add(new ArticleSectionInfo { sectionId = 200003, feedbackInfoList = new List<ArticleFeedbackInfo> { answer } });
-        Open(page);
+        Open(page.gameObject);
 
         Assert.False(h.handprintGo.activeSelf);
         Click(h);
@@ -196,7 +142,7 @@ public class ChapterOneGameTests : IDisposable
 
         page.gameObject.SetActive(false);
         QA.taskMan.AddTaskId(300309);
-        Open(page);
+        Open(page.gameObject);
         Assert.True(h.handprintGo.activeSelf);
         foreach (int i in new[] { 0, 0, 1 })
             Click(h.handPrintList[i]);
@@ -209,10 +155,10 @@ public class ChapterOneGameTests : IDisposable
     [Fact] // J052
     public void WatchEyeIsBeatenByStoppingEachHandWhileTheEyeIsOpenAndPokingIt()
     {
-        Transform page = Page("ChapterOneWatchEyeGame");
+        Transform page = Page("ChapterOneWatchEyeGame").transform;
         EyeWatchGame g = Fill(New("EyeWatch", page).AddComponent<EyeWatchGame>());
         g.handTransforms.RemoveAt(2); // two hands
-        Open(page);
+        Open(page.gameObject);
         for (int i = 0; i < 2; i++)
         {
             Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 2f));
@@ -239,14 +185,14 @@ public class ChapterOneGameTests : IDisposable
     [Fact] // J056
     public void ScoopIsWholeOnlyWithBothPartsAndThenDigsUpThePlant()
     {
-        Transform page = Page("ChapterOneGreenPlant");
+        Transform page = Page("ChapterOneGreenPlant").transform;
         Scoop s = Part<Scoop>(page, 800990);
         GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800991);
         plant.shovelImage.gameObject.AddComponent<Animation>();
         (ToolInfo top, ToolInfo bottom) = (Tool(1200050), Tool(1200051));
         Article(s.id, top, bottom);
         Article(plant.id);
-        Open(page);
+        Open(page.gameObject);
 
         s.PointerUpOperation(top);
         Run(3f);

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UI.FiveBook;
 using UI.Globe;
 using UI.Homework;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,13 +17,7 @@ public class ChapterOnePuzzleTests : IDisposable
 
     public ChapterOnePuzzleTests()
     {
-        if (GameController.manager != null)
-            UnityEngine.Object.DestroyImmediate(GameController.manager.gameObject);
-        GameScenes.Register();
-        GameScenes.LoadFirstScene();
-        Assert.True(EngineLoop.RunUntil(() => GameScenes.TitlePage() != null, 60f));
-        Send(GameScenes.NewGameButton(GameScenes.TitlePage()), ExecuteEvents.pointerClickHandler);
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "001" && GameUI.instance != null, 30f));
+        TestGame.BootNewGame();
         Wait(10f); // the prologue's opening (A0) plays out first
         page = new GameObject("Page");
         page.SetActive(false);
@@ -41,9 +33,7 @@ public class ChapterOnePuzzleTests : IDisposable
         Application.logMessageReceived -= OnLog;
         // Only faults of the page's own code count here, not of the scene around it.
         string[] types = page.GetComponentsInChildren<Component>(true).Select(c => " " + c.GetType().FullName + ".").ToArray();
-        // The booted game goes too, so a later boot starts from nothing.
-        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
-            UnityEngine.Object.DestroyImmediate(root.gameObject);
+        TestGame.DestroyAll();
         Assert.DoesNotContain(errors, e => types.Any(e.Contains));
     }
 
@@ -67,20 +57,7 @@ public class ChapterOnePuzzleTests : IDisposable
 
     private static T Add<T>(Component c) where T : Component => c.gameObject.AddComponent<T>();
 
-    // The component's own object fields as a saved prefab has them set: a child object each.
-    private static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            if (f.GetValue(c) is UnityEngine.Object o && o != null)
-                continue;
-            if (f.FieldType == typeof(GameObject))
-                f.SetValue(c, Ui<Image>(c.transform).gameObject);
-            else if (typeof(Component).IsAssignableFrom(f.FieldType))
-                f.SetValue(c, Fill(Ui(f.FieldType, c.transform)));
-        }
-        return c;
-    }
+    private static T Fill<T>(T c) where T : Component => TestGame.Fill(c, Ui);
 
     private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
         ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);

@@ -4,53 +4,14 @@ using System.Reflection;
 using UI.DiaryUI;
 using UI.TapeRecorder;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 // Chapter-one room pages on the example's GameController prefab, each inside an interface page.
-public class ChapterOneRoomTests : IDisposable
+public class ChapterOneRoomTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
-
-    public ChapterOneRoomTests()
-    {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
-            New(t.Name).AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
-        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200002);
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
-    }
-
-    public void Dispose()
-    {
-        for (int i = made.Count - 1; i >= 0; i--)
-            Object.DestroyImmediate(made[i]);
-    }
-
-    private GameObject New(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
-
-    private T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
-
-    private Component Add(Type type, string name, Transform parent) =>
-        type == typeof(Transform) ? New(name, parent).transform : New(name, parent).AddComponent(type);
+    public ChapterOneRoomTests() => (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200002);
 
     // The component's unset object fields as its prefab has them: a child object each.
     private T Fill<T>(T c) where T : Component
@@ -62,27 +23,6 @@ public class ChapterOneRoomTests : IDisposable
                 f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : child);
             }
         return c;
-    }
-
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
-
-    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-
-    // A closed interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
-    private GameObject Page(string id)
-    {
-        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return page;
-    }
-
-    private static void Open(GameObject page)
-    {
-        page.SetActive(true);
-        Run(0.1f);
     }
 
     private static void Article(int id, int section, int taskId) => QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo

@@ -10,52 +10,15 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Chapter-three puzzle pages wired as their prefabs are, on fresh managers and the example's GameController prefab.
-public class ChapterThreePuzzleTests : IDisposable
+public class ChapterThreePuzzleTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
+    public ChapterThreePuzzleTests() => Tips();
 
-    public ChapterThreePuzzleTests()
+    protected override Component Add(Type type, string name, Transform parent)
     {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
-            New(t.Name).AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
-        GameObject tips = Add<CanvasGroup>("OperatingTipsUI", gc.transform).gameObject;
-        (gc.operatingTipsUI = tips.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
-    }
-
-    public void Dispose()
-    {
-        for (int i = made.Count - 1; i >= 0; i--)
-            Object.DestroyImmediate(made[i]);
-    }
-
-    private GameObject New(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
-
-    private T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
-
-    private Component Add(Type type, string name, Transform parent)
-    {
-        GameObject go = New(name, parent);
-        Component c = go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+        Component c = base.Add(type, name, parent);
         if (c is Selectable s)
-            s.targetGraphic = go.AddComponent<Image>();
+            s.targetGraphic = c.gameObject.AddComponent<Image>();
         return c;
     }
 
@@ -77,27 +40,6 @@ public class ChapterThreePuzzleTests : IDisposable
             row.posGoList = new List<GameObject> { row.gameObject };
         return c;
     }
-
-    // A hidden interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
-    private GameObject Page(string id)
-    {
-        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return page;
-    }
-
-    private static void Open(GameObject page)
-    {
-        page.SetActive(true);
-        Run(0.1f);
-    }
-
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
-
-    private static void Click(Component c) => ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
     // A clickable object with its article row, which has no feedback in this section.
     private static T Clickable<T>(T c, int id) where T : ClickableUI

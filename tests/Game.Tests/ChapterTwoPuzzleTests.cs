@@ -1,92 +1,30 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // Chapter-two puzzle pages, wired as their prefabs are, on the interface page stack of a fresh game.
-public class ChapterTwoPuzzleTests : IDisposable
+public class ChapterTwoPuzzleTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
-
     public ChapterTwoPuzzleTests()
     {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager), typeof(EventSystem) })
-            New(null).AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask, gc.dragManager.dragImage) = (new EnvironmentInfo(), new UserInfo(), Ui<Image>(gc.transform), Ui<Image>(gc.transform));
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
+        New("EventSystem").AddComponent<EventSystem>();
+        gc.dragManager.dragImage = Ui<Image>(gc.transform);
         ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
     }
 
-    public void Dispose() => made.ForEach(Object.DestroyImmediate);
+    private GameObject New(Transform parent, string name = "") => New(name, parent);
 
-    private GameObject New(Transform parent, string name = "")
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
+    private T Ui<T>(Transform parent) where T : Component => Add<T>("", parent);
 
-    private T Ui<T>(Transform parent) where T : Component => (T)Ui(typeof(T), parent);
-
-    private Component Ui(Type type, Transform parent)
-    {
-        GameObject go = New(parent);
-        return go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
-    }
-
-    // The component's unset object fields as a saved prefab has them: a child object each.
-    private T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-            if (!(f.GetValue(c) is Object o && o != null) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-            {
-                Component child = Fill(Ui(f.FieldType == typeof(GameObject) ? typeof(Image) : f.FieldType, c.transform));
-                f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : child);
-            }
-        return c;
-    }
+    private T Fill<T>(T c) where T : Component => TestGame.Fill(c, (t, parent) => Add(t, "", parent));
 
     // The page component, filled, on a hidden page as ShowPage leaves it; Open shows it.
-    private T OnPage<T>(string id) where T : Component
-    {
-        GameObject page = New(gc.interfaceUIManager.activePageParent, id);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return Fill(Ui<T>(page.transform));
-    }
-
-    private static void Open(Component c)
-    {
-        c.transform.parent.gameObject.SetActive(true);
-        Run(0.1f);
-    }
-
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+    private T OnPage<T>(string id) where T : Component => Fill(Ui<T>(Page(id).transform));
 
     private static bool Has(int task) => QA.taskMan.HasTaskId(task);
-
-    private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
-
-    private static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
 
     // A tool row, and the article row of the object it is dropped on.
     private static ToolInfo Tool(int toolId, ClickableUI on)

@@ -1,71 +1,24 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // Chapter-three puzzle pages, wired as their prefabs are, on an interface page.
-public class LateChapterPuzzleTests : IDisposable
+public class LateChapterPuzzleTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
-
     public LateChapterPuzzleTests()
     {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
-            New().AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>(gc.interfaceUIManager.transform));
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
-        (gc.operatingTipsUI = Add<CanvasGroup>(gc.transform).gameObject.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
+        Tips();
         (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Add<Image>(gc.storyUI.transform), Add<Image>(gc.storyUI.transform));
     }
 
-    public void Dispose() => made.ForEach(Object.DestroyImmediate);
+    private GameObject New(Transform parent = null, string name = "Go") => New(name, parent);
 
-    private GameObject New(Transform parent = null, string name = "Go")
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
+    private T Add<T>(Transform parent) where T : Component => Add<T>(typeof(T).Name, parent);
 
-    private T Add<T>(Transform parent) where T : Component => New(parent, typeof(T).Name).AddComponent<T>();
-
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
-
-    // The puzzle on a page as ShowPage leaves it: on the page stack, its keystroke layer pushed.
-    private T Page<T>(string id) where T : Component
-    {
-        GameObject page = New(gc.interfaceUIManager.activePageParent, id);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return Add<T>(page.transform);
-    }
-
-    private static void Open(Component c)
-    {
-        c.transform.parent.gameObject.SetActive(true);
-        Run(0.1f);
-    }
-
-    private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
-
-    private static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
+    // The puzzle on a page as ShowPage leaves it.
+    private T Page<T>(string id) where T : Component => Add<T>(Page(id).transform);
 
     private static bool Closed(Component c) => EngineLoop.RunUntil(() => !c.transform.parent.gameObject.activeSelf, 2f);
 

@@ -4,47 +4,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
-public class LockPuzzleTests : IDisposable
+public class LockPuzzleTests : PageTest
 {
-    private readonly List<GameObject> made = new List<GameObject>();
-    private readonly GameController gc;
     private readonly PointerEventData pointer = new PointerEventData(EventSystem.current);
-
-    // Fresh managers, the example's GameController prefab (plus the page mask) and a GameUI.
-    public LockPuzzleTests()
-    {
-        GameScenes.Register();
-        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
-            if (old != null)
-                Object.DestroyImmediate(old.gameObject);
-        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
-            New(t.Name).AddComponent(t);
-        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
-        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
-        made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), Add<Image>("Mask", gc.interfaceUIManager.transform));
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
-    }
-
-    public void Dispose()
-    {
-        for (int i = made.Count - 1; i >= 0; i--)
-            Object.DestroyImmediate(made[i]);
-    }
-
-    private GameObject New(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>().SetParent(parent, false);
-        if (parent == null)
-            made.Add(go);
-        return go;
-    }
-
-    private T Add<T>(string name, Transform parent) where T : Component => New(name, parent).AddComponent<T>();
 
     private GameObject Box(string name, Transform parent) => Add<CanvasGroup>(name, parent).gameObject;
 
@@ -55,27 +18,7 @@ public class LockPuzzleTests : IDisposable
         return tip;
     }
 
-    private static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
-
-    // An interface page as ShowPage leaves it: on the page stack, its BaseInterfaceUI's keystroke layer pushed.
-    private GameObject Page(string id)
-    {
-        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
-        page.SetActive(false);
-        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
-        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
-        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
-        return page;
-    }
-
-    // The page shows; its buttons get their listeners in Start, on the next frame.
-    private static void Open(Component c)
-    {
-        c.transform.parent.gameObject.SetActive(true);
-        Run(0.1f);
-    }
-
-    private void Click(Component c) => ExecuteEvents.Execute(c.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+    private new void Click(Component c) => ExecuteEvents.Execute(c.gameObject, pointer, ExecuteEvents.pointerClickHandler);
 
     // A wheel lock; each wheel's digit strip is 12 slots of 100.
     private T WheelLock<T>(string id, int wheels) where T : PasswordLock

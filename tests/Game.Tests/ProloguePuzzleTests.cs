@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using RalnoVik;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,15 +15,9 @@ public class ProloguePuzzleTests : IDisposable
 
     public ProloguePuzzleTests()
     {
-        if (GameController.manager != null)
-            Object.DestroyImmediate(GameController.manager.gameObject);
-        GameScenes.Register();
         // A sound faded while it plays must last as the real one does (placeholder clips last 0 s).
         EngineLoop.RegisterAsset("Music/0 Prologue/Module Production000", () => new AudioClip { length = 8f });
-        GameScenes.LoadFirstScene();
-        Assert.True(EngineLoop.RunUntil(() => GameScenes.TitlePage() != null, 60f));
-        ExecuteEvents.Execute(GameScenes.NewGameButton(GameScenes.TitlePage()).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "001" && GameUI.instance != null, 30f));
+        TestGame.BootNewGame();
         Read(500039); // the prologue's opening (A0) plays out first
         foreach (PlayerControl player in Object.FindObjectsOfType<PlayerControl>())
             player.enabled = false; // the example's player lacks the settings to walk; these pages don't need it
@@ -41,11 +33,7 @@ public class ProloguePuzzleTests : IDisposable
         new GameObject("ChopVegetablesPos");
     }
 
-    public void Dispose()
-    {
-        foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
-            Object.DestroyImmediate(root.gameObject);
-    }
+    public void Dispose() => TestGame.DestroyAll();
 
     private static T Ui<T>(Transform parent) where T : Component => (T)Ui(typeof(T), parent);
 
@@ -56,20 +44,7 @@ public class ProloguePuzzleTests : IDisposable
         return go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
     }
 
-    // The component's object fields as its prefab sets them: a child object each.
-    private static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            if (f.GetValue(c) is Object o && o != null)
-                continue;
-            if (f.FieldType == typeof(GameObject))
-                f.SetValue(c, Ui<Image>(c.transform).gameObject);
-            else if (typeof(Component).IsAssignableFrom(f.FieldType))
-                f.SetValue(c, Fill(Ui(f.FieldType, c.transform)));
-        }
-        return c;
-    }
+    private static T Fill<T>(T c) where T : Component => TestGame.Fill(c, Ui);
 
     // An interface page as ShowPage leaves it on the page stack, not yet shown.
     private T Page<T>(string id) where T : BaseInterfaceUI

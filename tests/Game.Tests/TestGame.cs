@@ -1,7 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps one scene graph and one frame loop per process.
@@ -26,5 +31,36 @@ internal static class TestGame
         controller.envInfo = new EnvironmentInfo();
         controller.userInfo = new UserInfo();
         return controller;
+    }
+
+    /// <summary>Boots the example from its first scene and starts a new game, up to room 001 with the HUD.</summary>
+    public static void BootNewGame()
+    {
+        if (GameController.manager != null)
+            UnityEngine.Object.DestroyImmediate(GameController.manager.gameObject);
+        GameScenes.Register();
+        GameScenes.LoadFirstScene();
+        Assert.True(EngineLoop.RunUntil(() => GameScenes.TitlePage() != null, 60f));
+        ExecuteEvents.Execute(GameScenes.NewGameButton(GameScenes.TitlePage()).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "001" && GameUI.instance != null, 30f));
+    }
+
+    /// <summary>Destroys every root object, the booted game too, so a later boot starts from nothing.</summary>
+    public static void DestroyAll()
+    {
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+            UnityEngine.Object.DestroyImmediate(root.gameObject);
+    }
+
+    /// <summary>The component's unset object fields as a saved prefab has them: a child each from make (an Image's object for a GameObject), filled in turn.</summary>
+    public static T Fill<T>(T c, Func<Type, Transform, Component> make) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            if (!(f.GetValue(c) is UnityEngine.Object o && o != null) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+            {
+                Component child = Fill(make(f.FieldType == typeof(GameObject) ? typeof(Image) : f.FieldType, c.transform), make);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : child);
+            }
+        return c;
     }
 }

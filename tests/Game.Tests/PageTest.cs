@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+/// <summary>Fresh managers, the example's GameController prefab (plus the page mask) and a GameUI; each test destroys what it made.</summary>
+public abstract class PageTest : IDisposable
+{
+    protected readonly List<GameObject> made = new List<GameObject>();
+    protected readonly GameController gc;
+
+    protected PageTest()
+    {
+        GameScenes.Register();
+        foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
+            if (old != null)
+                Object.DestroyImmediate(old.gameObject);
+        foreach (Type t in new[] { typeof(ResourceManager), typeof(I18NManager), typeof(ObjectPool), typeof(SoundManager) })
+            New(t.Name).AddComponent(t);
+        SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
+        gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        made.Add(gc.gameObject);
+        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), New("Mask", gc.interfaceUIManager.transform).AddComponent<Image>());
+        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
+        gameUI.rectTransform = (RectTransform)gameUI.transform;
+    }
+
+    public virtual void Dispose()
+    {
+        for (int i = made.Count - 1; i >= 0; i--)
+            Object.DestroyImmediate(made[i]);
+    }
+
+    /// <summary>A UI object; one without a parent is destroyed at the end.</summary>
+    protected GameObject New(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>().SetParent(parent, false);
+        if (parent == null)
+            made.Add(go);
+        return go;
+    }
+
+    protected T Add<T>(string name, Transform parent) where T : Component => (T)Add(typeof(T), name, parent);
+
+    protected virtual Component Add(Type type, string name, Transform parent)
+    {
+        GameObject go = New(name, parent);
+        return go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+    }
+
+    protected static void Run(float seconds) => EngineLoop.RunUntil(() => false, seconds);
+
+    protected static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
+
+    protected static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
+
+    /// <summary>A hidden interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.</summary>
+    protected GameObject Page(string id)
+    {
+        GameObject page = New(id, gc.interfaceUIManager.activePageParent);
+        page.SetActive(false);
+        BaseInterfaceUI ui = page.AddComponent<BaseInterfaceUI>();
+        (ui.enabled, ui.layer) = (false, QA.keystrokeMan.PushNewKeystorkeLayer(id));
+        gc.interfaceUIManager.activePageStack.Push(new KeyValuePair<string, GameObject>(id, page));
+        return page;
+    }
+
+    /// <summary>Shows the page; its buttons get their listeners in Start, on the next frame.</summary>
+    protected static void Open(GameObject page)
+    {
+        page.SetActive(true);
+        Run(0.1f);
+    }
+
+    /// <summary>Shows the page the component is on.</summary>
+    protected static void Open(Component c) => Open(c.transform.parent.gameObject);
+
+    /// <summary>The game's OperatingTipsUI, with no tips.</summary>
+    protected void Tips() =>
+        (gc.operatingTipsUI = New("OperatingTipsUI", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
+}
