@@ -13,6 +13,8 @@ public abstract class PageTest : IDisposable
 
     protected PageTest()
     {
+        // xunit runs the classes in a varying order: each test starts the game's random numbers afresh.
+        UnityEngine.Random.InitState(0);
         GameScenes.Register();
         foreach (Component old in new Component[] { GameController.manager, SoundManager.instance, ObjectPool.instance, ResourceManager.instance, I18NManager.instance, GameUI.instance })
             if (old != null)

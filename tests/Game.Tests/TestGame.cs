@@ -36,6 +36,7 @@ internal static class TestGame
     /// <summary>Boots the example from its first scene and starts a new game, up to room 001 with the HUD.</summary>
     public static void BootNewGame()
     {
+        UnityEngine.Random.InitState(0);
         if (GameController.manager != null)
             UnityEngine.Object.DestroyImmediate(GameController.manager.gameObject);
         GameScenes.Register();
