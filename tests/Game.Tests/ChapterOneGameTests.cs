@@ -88,6 +88,24 @@ public class ChapterOneGameTests : PageTest
         Assert.Equal(new List<int> { b1.id, b2.id }, box.batteryList);
     }
 
+    [Fact] // J048
+    public void PooyanArcadeStartsItsFirstStageFromTheShippedStages()
+    {
+        Pooyan.PooyanGameController game = Fill(New("PooyanGameUI", Page("PooyanGameUI").transform).AddComponent<Pooyan.PooyanGameController>());
+        New("Count", game.chickHPObj.transform).AddComponent<Text>();
+        game.chickObj.gameObject.AddComponent<BoxCollider2D>();
+        Open(game.transform.parent.gameObject);
+        var faults = new List<string>();
+        Application.LogCallback log = (c, st, t) => { if (t == LogType.Exception) faults.Add(c); };
+        Application.logMessageReceived += log;
+
+        Click(game.startBtn);
+        Application.logMessageReceived -= log;
+        Assert.Empty(faults);
+        Assert.True(game.pooyanGameObj.activeSelf && !game.pooyanMenuObj.activeSelf);
+        Assert.Equal((1, 1, "32"), (game.curStage, game.curStageInfo.stage, game.foxCountText.text)); // 26 + 6 foxes a stage
+    }
+
     [Fact] // J050
     public void ShipModelTakesPartsOnlyAfterGlueAndClosesWithTheThirdPart()
     {

@@ -102,6 +102,12 @@ public class ChapterOnePuzzleTests : IDisposable
         Assert.False(QA.taskMan.HasTaskId(300128));
         Swipe(700f, 480f);
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300128), 3f));
+
+        // Closing the torn page asks for the day's next event, B12, from the shipped rows.
+        var events = new List<string>();
+        QA.msgHub.Subscribe<CurEventMessage>(m => events.Add(m.curEventId));
+        page.SetActive(false);
+        Assert.True(EngineLoop.RunUntil(() => events.Contains("B12"), 2f));
     }
 
     [Fact]

@@ -35,9 +35,13 @@ public class ChapterOneRoomTests : PageTest
     [Fact] // J039
     public void BitterGourdIsEatenBiteByBiteAfterTheCooldownAndFlushingCountsADump()
     {
-        gc.envInfo.curSection = 200006;
-        Article(800207, 200006, 300191);
+        gc.envInfo.curSection = 200005;
+        gc.eventTriggerController.Init();
+        var events = new List<string>();
+        QA.msgHub.Subscribe<CurEventMessage>(m => events.Add(m.curEventId));
+        Article(800207, 200005, 300191);
         GameObject page = Page("DiningTable");
+        Add<DiningTable>("DiningTable", page.transform);
         Food food = Add<Food>("Food", page.transform);
         food.id = 800207;
         for (int i = 0; i < 2; i++)
@@ -55,12 +59,17 @@ public class ChapterOneRoomTests : PageTest
         Click(food);
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300191), 1f));
         Assert.Equal(1, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").eatCount);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300250), 1.5f)); // the table's breakfast, through E13
 
         ClosestoolUI toilet = Add<ClosestoolUI>("Toilet", page.transform);
         Run(0.1f);
         toilet.ToolUpOperation(new ToolInfo { id = 1200056 });
+        Assert.True(EngineLoop.RunUntil(() => events.Count == 2, 2f)); // the flush closes the page: both events play
+        Assert.Equal(new[] { "E13", "E15" }, events);
+        gc.envInfo.curSection = 200006; // the next day's flush has its own task
+        toilet.ToolUpOperation(new ToolInfo { id = 1200056 });
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300251), 1f));
-        Assert.Equal(1, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
+        Assert.Equal(2, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
     }
 
     [Fact] // J040

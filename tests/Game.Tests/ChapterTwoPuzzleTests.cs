@@ -125,8 +125,8 @@ public class ChapterTwoPuzzleTests : PageTest
         Click(bell.minuteBtn);
         Click(bell.affirmBtn);
         Assert.True(Has(300348) && EngineLoop.RunUntil(() => !bell.gameObject.activeInHierarchy, 2f));
-        // The ring's tip then asks for event G6_1 (its own job; here its row waits on a task).
-        gc.eventTriggerController.eventDict["G6_1"] = new EventInfo { id = "G6_1", preTaskIdList = { 1 } };
+        // The ring's tip then asks for event G6_1, which the shipped rows let play once 300348 is done.
+        gc.eventTriggerController.Init();
         Run(1.3f);
         QA.dialogUI.AutoFinishDialog();
         EngineLoop.Frame(1f / 30f);

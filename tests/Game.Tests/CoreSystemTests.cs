@@ -193,6 +193,22 @@ public class CoreSystemTests : IDisposable
         Assert.Equal(KillType.Success, ending(true, true));
     }
 
+    [Fact] // J025
+    public void MomFollowsOnlyInsideHerWindowOfTheDay()
+    {
+        controller.npcManager.Init();
+        controller.eventTriggerController.Init();
+        (controller.envInfo.curChapter, controller.envInfo.curSection) = (100002, 200001);
+        Assert.False(QA.npcMan.ShouldShow("mom"));
+        QA.taskMan.AddTaskId(controller.eventTriggerController.eventDict["B4"].finishTaskId); // she comes out of the kitchen
+        Assert.True(QA.npcMan.ShouldShow("mom"));
+        controller.envInfo.curSection = 200005;
+        Assert.False(QA.npcMan.ShouldShow("mom"));
+        controller.envInfo.curSection = 200001;
+        QA.taskMan.AddTaskId(300137); // breakfast eaten
+        Assert.False(QA.npcMan.ShouldShow("mom"));
+    }
+
     [Fact]
     public void MusicAndEffectsPlayFadeAndStopAtTheSettingsVolumes()
     {

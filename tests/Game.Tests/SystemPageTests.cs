@@ -87,18 +87,19 @@ public class SystemPageTests : IDisposable
         SingleClickQTEItem item = Make<SingleClickQTEItem>(single, false);
         (item.pcClickImage, item.childSliderImage, item.childSliderImageBg) = (Make<Image>(item), Make<Image>(item), Make<Image>(item));
         single.qteItem = new List<SingleClickQTEItem> { item };
-        var info = new QTEInfo { minusTime = 0.3f, minusPercent = 100f };
-        info.percentInfoList.Add(new QTEPercentInfo { percent = 50, addValue = 10 });
-        info.percentInfoList.Add(new QTEPercentInfo { percent = 100, addValue = 5 });
-        QA.qteMan.qteInfoDict["qte" + SceneManager.GetActiveScene().name + "_100001_200003_001"] = info;
+        // The prologue corridor's first door (A9), with its shipped row, in the room it is played in.
+        made.ForEach(Object.DontDestroyOnLoad);
+        SceneManager.LoadScene("002-Corridor");
+        EngineLoop.Frame(1f / 30f);
+        QA.qteMan.Init();
         int success = 0, clicks = 0, timeouts = 0;
         void Show(float time) => single.Show(time, Vector3.zero, () => success++, () => clicks++, () => timeouts++);
 
         single.ConfigData("001");
-        Show(1f);
+        Show(2f);
         Press(KeyCode.Space);
         Assert.Equal(15f, single.CurPercent);
-        Assert.True(EngineLoop.RunUntil(() => timeouts == 1, 2f));
+        Assert.True(EngineLoop.RunUntil(() => timeouts == 1, 3f));
         Assert.True(single.CurPercent < 10f);
 
         Show(5f);
@@ -107,9 +108,9 @@ public class SystemPageTests : IDisposable
         Press(KeyCode.Space, 5);
         Assert.Equal((1, 11, 1, false), (success, clicks, timeouts, single.gameObject.activeSelf));
 
-        Show(1f);
+        Show(3f);
         Press(KeyCode.Space);
-        Assert.True(EngineLoop.RunUntil(() => single.CurPercent < 10f, 0.9f)); // drains again after a success
+        Assert.True(EngineLoop.RunUntil(() => single.CurPercent < 10f, 2f)); // drains again after a success
     }
 
     [Fact]
