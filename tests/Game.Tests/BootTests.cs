@@ -37,6 +37,7 @@ public class BootTests
         Assert.True(EngineLoop.RunUntil(() => events.Count > 0, 30f));
         Assert.Equal("001", SceneManager.GetActiveScene().name);
         Assert.Equal("A0", events[0]);
+        Assert.True(SoundManager.instance.IsEffectPlaying("Music/0 Prologue/Water droplet")); // room 001's ambience
         Assert.Equal(200003, GameController.manager.envInfo.curSection);
         Assert.Empty(exceptions);
     }
