@@ -63,12 +63,10 @@ public class ChapterOneGameTests : PageTest
     public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
     {
         Transform page = Page("ChapterOneBadGameConsole").transform;
-        (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800960), Part<GameScreen>(page, 800961), Part<GameBatteryBox>(page, 800962));
-        (ToolInfo tape, ToolInfo b1, ToolInfo b2, ToolInfo b3) = (Tool(1200961), Tool(1200962), Tool(1200963), Tool(1200964));
+        (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800960), Part<GameScreen>(page, 800961), Part<GameBatteryBox>(page, 800206));
+        (ToolInfo tape, ToolInfo b1, ToolInfo b2) = (Tool(1200961), QA.toolMan.toolInfoDict[1200009], QA.toolMan.toolInfoDict[1200010]);
         Article(note.id);
         Article(screen.id, tape);
-        Article(box.id, b1, b2, b3);
-        Article(800258); // the mended console
         gc.envInfo.curSection = 200003;
         Open(page.gameObject);
 
@@ -82,7 +80,7 @@ public class ChapterOneGameTests : PageTest
         Assert.True(Has(300304, 300313) && state.handleNote && state.handleGameScreen);
         Assert.True(EngineLoop.RunUntil(() => screen.scotchTapeCanvasGroup.alpha == 1f, 5f));
 
-        foreach (ToolInfo b in new[] { b1, b2, b3 })
+        foreach (ToolInfo b in new[] { b1, b2, b1 })
             box.PointerUpOperation(b);
         Assert.True(Has(300595) && state.batteryCount == 2 && !box.canClick);
         Assert.Equal(new List<int> { b1.id, b2.id }, box.batteryList);
@@ -93,7 +91,7 @@ public class ChapterOneGameTests : PageTest
     {
         Transform page = Page("ChapterOneShipmodel").transform;
         ShipModel ship = New("ShipModel", page).AddComponent<ShipModel>();
-        ToolInfo glue = Tool(1200013);
+        ToolInfo glue = QA.toolMan.toolInfoDict[1200013];
         ToolInfo[] parts = { Tool(1200971), Tool(1200972), Tool(1200973) };
         for (int i = 0; i < 3; i++)
         {
@@ -189,7 +187,7 @@ public class ChapterOneGameTests : PageTest
         Scoop s = Part<Scoop>(page, 800990);
         GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800991);
         plant.shovelImage.gameObject.AddComponent<Animation>();
-        (ToolInfo top, ToolInfo bottom) = (Tool(1200050), Tool(1200051));
+        (ToolInfo top, ToolInfo bottom) = (QA.toolMan.toolInfoDict[1200050], QA.toolMan.toolInfoDict[1200051]);
         Article(s.id, top, bottom);
         Article(plant.id);
         Open(page.gameObject);

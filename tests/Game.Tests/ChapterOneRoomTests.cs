@@ -25,18 +25,10 @@ public class ChapterOneRoomTests : PageTest
         return c;
     }
 
-    private static void Article(int id, int section, int taskId) => QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo
-    {
-        id = id,
-        title = "t",
-        articleSections = new List<ArticleSectionInfo> { new ArticleSectionInfo { sectionId = section, feedbackInfoList = new List<ArticleFeedbackInfo> { new ArticleFeedbackInfo { type = ArticleFeedbackType.NONE, taskId = taskId, conditionIds = new List<string>() } } } }
-    };
-
     [Fact] // J039
     public void BitterGourdIsEatenBiteByBiteAfterTheCooldownAndFlushingCountsADump()
     {
         gc.envInfo.curSection = 200006;
-        Article(800207, 200006, 300191);
         GameObject page = Page("DiningTable");
         Food food = Add<Food>("Food", page.transform);
         food.id = 800207;
@@ -50,10 +42,10 @@ public class ChapterOneRoomTests : PageTest
         Click(food); // within the two-second cooldown: ignored
         Run(1f);
         Assert.True(!food.foodImageList[0].gameObject.activeSelf && food.foodImageList[1].gameObject.activeSelf);
-        Assert.False(QA.taskMan.HasTaskId(300191));
+        Assert.False(QA.taskMan.HasTaskId(300228));
         Run(1.2f);
         Click(food);
-        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300191), 1f));
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300228), 1f));
         Assert.Equal(1, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").eatCount);
 
         ClosestoolUI toilet = Add<ClosestoolUI>("Toilet", page.transform);
@@ -101,7 +93,6 @@ public class ChapterOneRoomTests : PageTest
     [Fact] // J045
     public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
     {
-        Article(800100, 200002, 300159);
         EngineLoop.RegisterAsset("Test/RoomOption", () =>
         {
             SelectionOptionItem item = new GameObject("Option").AddComponent<SelectionOptionItem>();
@@ -109,15 +100,15 @@ public class ChapterOneRoomTests : PageTest
             return item.gameObject;
         });
         (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (Resources.Load<SelectionOptionItem>("Test/RoomOption"), gc.selectionConfirmUI.transform);
-        var tape = QA.toolMan.toolInfoDict[1200007] = new ToolInfo { id = 1200007, articleBaseId = 800101 };
+        ToolInfo tape = QA.toolMan.toolInfoDict[1200007];
         GameObject page = Page("TapeRecorder");
         TapeRecorder rec = Fill(Add<TapeRecorder>("TapeRecorder", page.transform));
-        rec.id = 800100;
+        rec.id = 800095;
         rec.tapeRecorderConfirmUI.gameObject.SetActive(false);
         (rec.tipItem.tipPopupItemList, rec.tipItem.enabled) = (new List<TipPopupItem>(), false); // only its labels matter
         Open(page);
 
-        rec.ToolUpOperation(tape); // lid closed: ignored
+        rec.PointerUpOperation(tape); // lid closed: ignored
         Assert.False(rec.tapeRecorderConfirmUI.gameObject.activeSelf);
         Click(rec);
         Assert.True(rec.openImage.gameObject.activeSelf);
@@ -126,7 +117,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(gc.dialogUI.gameObject.activeSelf && !rec.switchOnImage.gameObject.activeSelf);
         gc.dialogUI.AutoFinishDialog();
 
-        rec.ToolUpOperation(tape);
+        rec.PointerUpOperation(tape);
         Run(0.1f);
         Click(gc.selectionConfirmUI.transform.GetChild(0).GetComponent<Button>());
         Run(1.2f);
@@ -163,5 +154,31 @@ public class ChapterOneRoomTests : PageTest
         Assert.Contains(pages, p => p.GetComponentInChildren<Text>().text.Length > 0);
         Click(diary.affirmBtn);
         Assert.True(QA.taskMan.HasTaskId(300181));
+    }
+
+    [Fact] // J105
+    public void HearthGivesItsToolOnDaysFourAndFiveAndLightsAfterTwoToFourClicks()
+    {
+        gc.envInfo.curSection = 200005;
+        GameUI.instance.newToolUI = Fill(Add<NewToolUI>("NewToolUI", GameUI.instance.transform));
+        HearthObject stove = New("Hearth").AddComponent<HearthObject>();
+        stove.id = 800245;
+        stove.PointerClickDetailOperation();
+        Assert.True(QA.taskMan.HasTaskId(300285) && DataUtil.HasTool(1200048));
+
+        gc.envInfo.curSection = 200006;
+        GameObject page = Page("Hearth");
+        Hearth hearth = Fill(Add<Hearth>("Hearth", page.transform));
+        hearth.id = 800245;
+        Open(page);
+        Click(hearth);
+        Assert.False(QA.taskMan.HasTaskId(300216));
+        for (int i = 0; i < 3 && !QA.taskMan.HasTaskId(300216); i++)
+        {
+            Run(1f);
+            Click(hearth);
+        }
+        Assert.True(QA.taskMan.HasTaskId(300216));
+        Assert.True(EngineLoop.RunUntil(() => hearth.fire.activeSelf, 2f));
     }
 }

@@ -208,17 +208,18 @@ public class ChapterTwoPuzzleTests : PageTest
         MusicBoxHandle handle = mb.handleClickableUI;
         (mb.id, handle.id, handle.handleList) = (800960, 800961, new List<Image> { mb.zcyImage, mb.wyImage });
         Tool(0, handle);
+        Tool(0, mb);
         for (int i = 0; i < 3; i++)
             mb.musicBoxCharacters.Add(Ui<MusicBoxCharacter>(mb.transform));
         Open(mb);
 
         Click(handle);
         foreach (int figure in new[] { 1200062, 1200070 })
-            mb.ToolUpOperation(Tool(figure, mb));
+            mb.ToolUpOperation(QA.toolMan.toolInfoDict[figure]);
         Click(handle);
         Run(2f);
         Assert.False(Has(300560) || Has(300561));
-        mb.ToolUpOperation(Tool(1200074, mb));
+        mb.ToolUpOperation(QA.toolMan.toolInfoDict[1200074]);
         Assert.True(Has(300560));
         Click(handle);
         Assert.True(EngineLoop.RunUntil(() => Has(300523), 15f) && mb.bezelOpen.activeSelf && !mb.bezelClose.activeSelf);

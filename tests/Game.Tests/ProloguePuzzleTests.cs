@@ -73,11 +73,6 @@ public class ProloguePuzzleTests : IDisposable
         return snow;
     }
 
-    private static void Article(int id, int taskId = 0) =>
-        QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo { id = id, title = "t", articleSections = new List<ArticleSectionInfo> {
-            new ArticleSectionInfo { sectionId = GameController.manager.envInfo.curSection, feedbackInfoList = new List<ArticleFeedbackInfo> {
-                new ArticleFeedbackInfo { taskId = taskId, conditionIds = new List<string>(), type = ArticleFeedbackType.NONE } } } } };
-
     // The player reads the next dialog (or tip) to its end.
     private static void Read(int dialogId = 0)
     {
@@ -144,8 +139,7 @@ public class ProloguePuzzleTests : IDisposable
         (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
         RemoteControl remote = Ui<RemoteControl>(Page<BaseInterfaceUI>("RemoteControl").transform);
         RemoteControlBatteryBox box = remote.remoteControlBatteryBox = Ui<RemoteControlBatteryBox>(remote.transform);
-        box.id = 9301;
-        Article(box.id);
+        box.id = 800111;
         box.batteryGoList.AddRange(new[] { Ui<Image>(box.transform).gameObject, Ui<Image>(box.transform).gameObject });
         Fill(remote);
         GameObject snow = Snow(false);
@@ -157,11 +151,12 @@ public class ProloguePuzzleTests : IDisposable
             Assert.Equal((back, back), (QA.taskMan.HasTaskId(300581), remote.batteryBoxImage.gameObject.activeSelf));
         }
         Assert.Single(box.batteryGoList, b => b.activeSelf); // the opening (A0) leaves one battery in
-        ToolInfo battery = QA.toolMan.toolInfoDict[9401] = new ToolInfo { id = 9401, articleBaseId = 800111 };
-        box.ToolUpOperation(battery);
+        box.PointerUpOperation(QA.toolMan.toolInfoDict[1200007]); // the tape does not fit
+        Assert.Single(box.batteryGoList, b => b.activeSelf);
+        box.PointerUpOperation(QA.toolMan.toolInfoDict[1200010]);
         Assert.True(box.batteryGoList.All(b => b.activeSelf) && !QA.taskMan.HasTaskId(300588));
-        box.ToolUpOperation(battery); // a third does not go in
-        Assert.Single(box.batteryList);
+        box.PointerUpOperation(QA.toolMan.toolInfoDict[1200009]); // a third does not go in
+        Assert.Equal(new List<int> { 1200009, 1200010 }, box.batteryList);
         Read();
         Assert.True(QA.taskMan.HasTaskId(300588) && snow.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("watchTV").key);
     }
@@ -170,20 +165,18 @@ public class ProloguePuzzleTests : IDisposable
     public void TapRunsOncePerDayAndWipingTheFaceInTheMirrorShowsTheShadow()
     {
         (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
-        foreach ((int article, int task) in new[] { (9501, 300132), (800141, 300133), (800105, 300134) })
-            Article(article, task);
         EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterOneMirror", () =>
         {
             BaseInterfaceUI page = Ui<BaseInterfaceUI>(null);
             Mirror m = Ui<Mirror>(page.transform);
             m.handList.Add(Fill(Ui<Hand>(m.transform)));
             m.handList[0].range.rectTransform.sizeDelta = new Vector2(300f, 300f);
-            Fill(m).towel.id = 800141;
+            Fill(m).towel.id = 800105;
             return page.gameObject;
         });
         ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(1920f, 1080f);
         WashBasin basin = Fill(Ui<WashBasin>(Page<BaseInterfaceUI>("WashBasin").transform));
-        basin.id = 9501;
+        basin.id = 800141;
         Open(basin.transform.parent);
 
         basin.PointerClickDetailOperation();
@@ -197,13 +190,13 @@ public class ProloguePuzzleTests : IDisposable
         Wait(0.5f);
         mirror.towel.PointerClickDetailOperation();
         Assert.True(EngineLoop.RunUntil(() => mirror.closeEyes.gameObject.activeSelf && !mirror.towel.gameObject.activeSelf, 2f));
-        Assert.False(QA.taskMan.HasTaskId(300134)); // the face is not yet wiped
-        for (int i = 0; i < 150 && !QA.taskMan.HasTaskId(300134); i++) // wipe back and forth
+        Assert.False(QA.taskMan.HasTaskId(300133)); // the face is not yet wiped
+        for (int i = 0; i < 150 && !QA.taskMan.HasTaskId(300133); i++) // wipe back and forth
         {
             Input.SetMousePosition(new Vector3(i % 2 == 0 ? 900f : 1000f, 540f, 0f));
             EngineLoop.Frame(1f / 30f);
         }
-        Assert.True(QA.taskMan.HasTaskId(300134));
+        Assert.True(QA.taskMan.HasTaskId(300133));
         Assert.True(EngineLoop.RunUntil(() => mirror.zchShadow.gameObject.activeSelf, 2f));
     }
 }

@@ -165,7 +165,8 @@ public class SystemPageTests : IDisposable
     [Fact]
     public void CheatConsoleRunsTypedCodesAndEchoesThem()
     {
-        controller.toolManager.toolInfoDict[1200052] = new ToolInfo { id = 1200052, titleId = "t", quickUsedImageName = "q" };
+        PelmeVio.DataClass.BinaryDataManager.Instance.InitData();
+        controller.toolManager.Init();
         controller.plotBranchMan.Init();
         if (GameUI.instance != null)
             Object.DestroyImmediate(GameUI.instance.gameObject);
@@ -181,14 +182,14 @@ public class SystemPageTests : IDisposable
 
         cheat.gameObject.SetActive(true);
         Assert.True(controller.disablePlayerMove);
-        string[] codes = { "get tool 1200052", "get tool 99", "set speed 3", "set speed 0", "set plot branch isConfess true" };
+        string[] codes = { "get tool 1200085", "get tool 99", "set speed 3", "set speed 0", "set plot branch isConfess true" };
         foreach (string code in codes)
         {
             cheat.input.text = code;
             Press(KeyCode.Return);
         }
 
-        Assert.Equal((1200052, 3f, true), (controller.userInfo.toolIdList.Single(), Time.timeScale, QA.plotBranchMan.info.isConfess));
+        Assert.Equal((1200085, 3f, true), (controller.userInfo.toolIdList.Single(), Time.timeScale, QA.plotBranchMan.info.isConfess));
         Text[] lines = cheat.content.GetComponentsInChildren<Text>(true);
         Assert.Equal(codes, lines.Select(t => t.text));
         Assert.Equal(new[] { true, false, true, false, true }, lines.Select(t => t.color.g > 0.9f));
