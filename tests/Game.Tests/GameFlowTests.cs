@@ -4,6 +4,7 @@ using PelmeVio.DataClass;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class GameFlowTests : IDisposable
@@ -18,6 +19,7 @@ public class GameFlowTests : IDisposable
         GameScenes.Register();
         EngineLoop.RegisterScene("FlowRoomA", BuildRoom);
         EngineLoop.RegisterScene("FlowRoomB", BuildRoom);
+        EngineLoop.RegisterScene("201", BuildRoom);
         SceneManager.LoadScene("FlowRoomA");
         EngineLoop.Frame(1f / 30f);
         BinaryDataManager.Instance.InitData();
@@ -112,11 +114,46 @@ public class GameFlowTests : IDisposable
         controller.ReadGame("3", out user, out env);
         Assert.False(user.hasInfo || env.hasInfo);
 
-        controller.taskManager.autoSaveTaskList.Add(300124);
-        QA.taskMan.AddTaskId(300124);
+        controller.archivePointManager.Init();
+        controller.taskManager.Init();
+        // 300376: the shipped checkpoint of section 200004, the task its first event adds.
+        QA.taskMan.AddTaskId(300376);
         controller.ReadGame("autoSave", out user, out env);
-        Assert.Equal(new[] { 300118, 300124 }, env.curTaskIdList);
+        Assert.Equal(new[] { 300118, 300376 }, env.curTaskIdList);
         controller.DeleteSave("autoSave");
+    }
+
+    [Fact]
+    public void SaveInAChapterTwoRoomIsListedWithItsRoomChapterAndSection()
+    {
+        SceneManager.LoadScene("201");
+        EngineLoop.Frame(1f / 30f);
+        PlayerControl.instance = Make("Player").AddComponent<PlayerControl>();
+        (controller.envInfo.curChapter, controller.envInfo.curSection) = (100003, 200011);
+        controller.SaveGame("2");
+        I18NManager.instance.ChangeLang("en");
+
+        GameObject slot = Make("SaveAndReadItem");
+        slot.SetActive(false);
+        SaveAndReadItem item = TestGame.Fill(slot.AddComponent<SaveAndReadItem>(), (type, parent) =>
+        {
+            GameObject go = Make(type.Name);
+            go.transform.SetParent(parent);
+            Image image = go.AddComponent<Image>();
+            Component part = type == typeof(Image) ? image : go.AddComponent(type);
+            if (part is Button button)
+                button.targetGraphic = image;
+            return part;
+        });
+        item.key = "2";
+        item.saveItemSpriteList = item.outlineSpriteList = item.trashCanSelectSpriteList = new List<Sprite> { null, null };
+        slot.SetActive(true);
+        // Start gives the slot its save name, so the slot shows the save from the next frame.
+        EngineLoop.Frame(1f / 30f);
+
+        Assert.Equal("<color=#BABABA>Room title (201)</color>", item.saveNameText.text);
+        Assert.Equal("<color=#BABABA>Chapter title (100003)  Section title (200011)</color>", item.saveChapterText.text);
+        controller.DeleteSave("2");
     }
 
     [Fact]
