@@ -1,7 +1,11 @@
 // The engine's part for the start: the scenes and prefabs on the boot path, built in code with the objects their scripts look up.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using RalnoVik;
 using Spine.Unity;
+using UB.Simple2dWeatherEffects.Standard;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
@@ -32,6 +36,7 @@ public static class GameScenes
         EngineLoop.RegisterAsset("Prefab/Event/Event001_100001_200003", EventPrefab);
         EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/TeachingUI", TeachingUIPrefab);
         EngineLoop.RegisterAsset("ShowIconItem/Ringing", RingingIconPrefab);
+        EngineLoop.RegisterAsset("QTE/Prefab/ComboClickQTEItem", () => Parts(Ui<ComboClickQTEItem>("ComboClickQTEItem", null), 4).gameObject);
     }
 
     /// <summary>Loads the first scene; it is built at the start of the next frame.</summary>
@@ -81,14 +86,52 @@ public static class GameScenes
     }
 
     // A uGUI object; a Text gets the font a Text made in the editor has.
-    private static T Ui<T>(string name, Transform parent, bool active = true) where T : Component
+    private static T Ui<T>(string name, Transform parent, bool active = true) where T : Component => (T)Add(Go(name, parent, typeof(RectTransform)), typeof(T), active);
+
+    private static Component Add(GameObject go, Type type, bool active = true)
     {
-        GameObject go = Go(name, parent, typeof(RectTransform));
         go.SetActive(active);
-        T c = go.AddComponent<T>();
+        Component c = go.GetComponent(type) ?? go.AddComponent(type);
         if (c is Text text)
             text.font = Font;
         return c;
+    }
+
+    // What a saved prefab holds for a script's unset fields: a part for each object field (a child, or for a prefab
+    // field an asset of its own) with its own parts, and blank art in each empty list of sprites or colours, two
+    // entries (normal and selected, or keyboard and gamepad) unless the script reads more.
+    private static T Parts<T>(T c, int art = 2) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type t = f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType;
+            object v = f.GetValue(c);
+            Type e = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : null;
+            if (f.DeclaringType.Assembly != typeof(GameController).Assembly || v is UnityEngine.Object o && o != null)
+                continue;
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                Transform parent = f.Name.EndsWith("Prefab") ? null : c.transform;
+                Component part = Add(parent == null || parent is RectTransform ? Go(f.Name, parent, typeof(RectTransform)) : Go(f.Name, parent), t);
+                f.SetValue(c, t == f.FieldType ? part : part.gameObject);
+                if (t.Assembly == typeof(GameController).Assembly)
+                    Parts(part);
+            }
+            else if (v is null or IList { Count: 0 } && (e == typeof(Sprite) || e == typeof(Texture2D) || e == typeof(Color)))
+            {
+                Array blank = Array.CreateInstance(e, art);
+                for (int i = 0; i < art; i++)
+                    blank.SetValue(e == typeof(Color) ? (i == 0 ? new Color(0.5f, 0.5f, 0.5f, 1f) : Color.white) : Blank(e, f.Name + i), i);
+                f.SetValue(c, t.IsArray ? blank : Activator.CreateInstance(t, blank));
+            }
+        }
+        return c;
+    }
+
+    private static object Blank(Type type, string name)
+    {
+        var texture = new Texture2D(64, 64) { name = name };
+        return type == typeof(Texture2D) ? texture : Sprite.Create(texture, new Rect(0f, 0f, 64f, 64f), Vector2.zero);
     }
 
     private static readonly Font Font = new Font { name = "Arial" };
@@ -123,20 +166,27 @@ public static class GameScenes
     }
 
     // StartScene and the rooms: the configer, the cameras the scripts find by name and the event system for uGUI input.
-    private static void BuildRoom(bool isStartScene)
+    private static Camera BuildRoom(bool isStartScene)
     {
         GameObject mainCamera = Root("Main Camera");
         mainCamera.tag = "MainCamera";
-        mainCamera.AddComponent<Camera>();
         mainCamera.AddComponent<AudioListener>();
         Root("UICamera").AddComponent<Camera>();
         Root("EventSystem").AddComponent<EventSystem>();
         Root("GameBaseConfiger").AddComponent<GameBaseConfiger>().isStartScene = isStartScene;
+        return mainCamera.AddComponent<Camera>();
     }
 
     private static void Build001()
     {
-        BuildRoom(false);
+        // The room camera carries the fog effects the fox's scenes change.
+        Camera mainCamera = BuildRoom(false);
+        mainCamera.gameObject.AddComponent<VolumetricFog>();
+        mainCamera.gameObject.AddComponent<D2FogsNoiseTexPE>();
+        CameraManager cameras = Root("CameraManager").AddComponent<CameraManager>();
+        cameras.mainCamera = mainCamera;
+        cameras.blurCamera = Go("BlurCamera", cameras.transform, typeof(Camera)).GetComponent<Camera>();
+        cameras.blurCamera.gameObject.SetActive(false);
         SceneSetting setting = Root("SceneSetting").AddComponent<SceneSetting>();
         CameraSetting cam = setting.cameraSetting = setting.gameObject.AddComponent<CameraSetting>();
         cam.leftTrans = At("Left", setting.transform, -10f, 0f, 0f);
@@ -145,7 +195,6 @@ public static class GameScenes
         cam.bottomTrans = At("Bottom", setting.transform, 0f, 0f, -10f);
         (cam.minFov, cam.maxFov, cam.fovChangeSpeed, cam.distanceToPlayer) = (30f, 40f, 1f, 10f);
         (cam.cameraFollowSpeed, cam.cameraChangeDistanceSpeed, cam.rotateSpeed) = (5f, 5f, 5f);
-        Root("CameraManager").AddComponent<CameraManager>();
         BirthPlace birth = Root("BirthPlace").AddComponent<BirthPlace>();
         birth.birthPlaceGo = At("Pos", birth.transform, 0f, 0.5f, 0f).gameObject;
         birth.cameraPosGo = At("CameraPos", birth.transform, 0f, 3f, -10f).gameObject;
@@ -159,9 +208,13 @@ public static class GameScenes
 
     private static GameObject GameControllerPrefab()
     {
-        GameController gc = Go("GameController", null).AddComponent<GameController>();
+        GameController gc = Go("GameController", null, typeof(SteamAchi), typeof(CameraEffect)).AddComponent<GameController>();
         Transform t = gc.transform;
-        gc.commonDataManager = Go("CommonDataManager", t).AddComponent<CommonDataManager>();
+        (gc.steamAchi, gc.cameraEffect) = (gc.GetComponent<SteamAchi>(), gc.GetComponent<CameraEffect>());
+        gc.baseSetting = gc.gameObject.AddComponent<BaseSetting>();
+        (gc.baseSetting.playerWalkSpeedH, gc.baseSetting.playerWalkSpeedV, gc.baseSetting.playerWalkSpeedHV) = (3f, 2f, 3f);
+        (gc.baseSetting.playerRunSpeedH, gc.baseSetting.playerRunSpeedV, gc.baseSetting.playerRunSpeedHV) = (6f, 4f, 6f);
+        gc.commonDataManager = Parts(Go("CommonDataManager", t).AddComponent<CommonDataManager>());
         gc.dragManager = Go("DragManager", t).AddComponent<DragManager>();
         gc.showIconManager = Go("ShowIconManager", t).AddComponent<ShowIconManager>();
         gc.uiCanvas = Ui<Canvas>("UICanvas", t);
@@ -171,8 +224,11 @@ public static class GameScenes
         gc.interfaceUIManager = Ui<InterfaceUIManager>("InterfaceUI", ui);
         gc.interfaceUIManager.activePageParent = Ui<RectTransform>("ActivePages", gc.interfaceUIManager.transform);
         gc.interfaceUIManager.unactivePageParent = Ui<RectTransform>("UnactivePages", gc.interfaceUIManager.transform);
+        gc.interfaceUIManager.mask = Mask("Mask", gc.interfaceUIManager.transform);
+        gc.cameraEffect.maskImage = Mask("CameraEffectMask", ui);
+        gc.dragManager.dragImage = Ui<Image>("DragImage", ui, false);
         gc.dialogUI = Ui<DialogUI>("DialogUI", ui, false);
-        gc.storyUI = Ui<StoryUI>("StoryUI", ui, false);
+        gc.storyUI = Parts(Ui<StoryUI>("StoryUI", ui, false));
         gc.titleUI = Ui<TitleUI>("TitleUI", ui, false);
         gc.titleUI.cg = gc.titleUI.gameObject.AddComponent<CanvasGroup>();
         foreach (TitleType type in Enum.GetValues<TitleType>())
@@ -185,24 +241,61 @@ public static class GameScenes
         dialog.dialogText = Ui<Text>("DialogText", dialog.transform);
         dialog.leftAvatarUI = Avatar("LeftAvatar", dialog.transform);
         dialog.rightAvatarUI = Avatar("RightAvatar", dialog.transform);
-        gc.detailPageUI = Ui<DetailPageUI>("DetailPageUI", ui, false);
+        gc.detailPageUI = Parts(Ui<DetailPageUI>("DetailPageUI", ui, false));
         gc.selectionConfirmUI = Ui<SelectionConfirmUI>("SelectionConfirmUI", ui, false);
-        gc.gameEndUI = Ui<GameEndUI>("GameEndUI", ui, false);
+        SelectionOptionItem option = gc.selectionConfirmUI.selectionOptionItemPrefab = Ui<SelectionOptionItem>("SelectionOptionItem", null);
+        (option.selfBtn, option.optionText) = (option.gameObject.AddComponent<Button>(), Ui<Text>("Text", option.transform));
+        option.changeTextColor = option.gameObject.AddComponent<ChangeStyle>();
+        (option.changeTextColor.optionText, option.changeTextColor.bgImage) = (option.optionText, option.gameObject.AddComponent<Image>());
+        Parts(option.changeTextColor);
+        Parts(gc.selectionConfirmUI);
+        gc.gameEndUI = Parts(Ui<GameEndUI>("GameEndUI", ui, false));
+        gc.infoAlertUI = Parts(Ui<InfoAlertUI>("InfoAlertUI", ui, false));
+        gc.sceneDateUI = Parts(Ui<SceneDateUI>("SceneDateUI", ui, false));
+        gc.lieTipUI = Parts(Ui<LieTipUI>("LieTipUI", ui, false));
+        gc.lieTipUI.titleText.gameObject.AddComponent<CanvasGroup>();
+        gc.lieTipUI.contentText.gameObject.AddComponent<CanvasGroup>();
+        gc.posterChangeSceneUI = Parts(Ui<PosterChangeSceneUI>("PosterChangeSceneUI", ui, false));
+        gc.operatingTipsUI = Ui<CanvasGroup>("OperatingTipsUI", ui).gameObject.AddComponent<OperatingTipsUI>();
+        foreach (OperatingMode mode in Enum.GetValues<OperatingMode>())
+            gc.operatingTipsUI.operatingTipsGoList.Add(Ui<Image>(mode.ToString(), gc.operatingTipsUI.transform).gameObject);
         gc.qteUI = Ui<QTEUI>("QTEUI", ui);
-        gc.qteUI.singleClickQTEUI = Ui<SingleClickQTEUI>("SingleClickQTEUI", gc.qteUI.transform, false);
+        gc.qteUI.singleClickQTEUI = Parts(Ui<SingleClickQTEUI>("SingleClickQTEUI", gc.qteUI.transform, false));
         gc.qteUI.loopClickQTEUI = Ui<LoopClickQTEUI>("LoopClickQTEUI", gc.qteUI.transform, false);
-        gc.qteUI.comboClickQTEUI = Ui<ComboClickQTEUI>("ComboClickQTEUI", gc.qteUI.transform, false);
-        gc.qteUI.checkClickQTEUI = Ui<CheckClickQTEUI>("CheckClickQTEUI", gc.qteUI.transform, false);
+        foreach (ClickQTEType type in Enum.GetValues<ClickQTEType>())
+        {
+            // One item a kind of QTE, shown by the page when a QTE of that kind starts.
+            SingleClickQTEItem single = Parts(Ui<SingleClickQTEItem>(type.ToString(), gc.qteUI.singleClickQTEUI.transform, false));
+            single.type = type;
+            gc.qteUI.singleClickQTEUI.qteItem.Add(single);
+            LoopClickQTEItem loop = Ui<LoopClickQTEItem>(type.ToString(), gc.qteUI.loopClickQTEUI.transform, false);
+            loop.type = type;
+            loop.keyGroup = Ui<RectTransform>("Keys", loop.transform);
+            (loop.leftImage, loop.rightImage) = (Ui<Image>("Left", loop.keyGroup), Ui<Image>("Right", loop.keyGroup));
+            gc.qteUI.loopClickQTEUI.qteItemList.Add(Parts(loop));
+        }
+        gc.qteUI.comboClickQTEUI = Parts(Ui<ComboClickQTEUI>("ComboClickQTEUI", gc.qteUI.transform, false));
+        // The heart's progress sprites: one a miss, up to the five misses the game allows.
+        gc.qteUI.checkClickQTEUI = Parts(Ui<CheckClickQTEUI>("CheckClickQTEUI", gc.qteUI.transform, false), 5);
         gc.eventHelpUI = Ui<EventHelpUI>("EventHelpUI", ui);
         gc.eventHelpUI.leftTelephoneGo = Ui<Image>("LeftTelephone", gc.eventHelpUI.transform, false).gameObject;
         gc.eventHelpUI.rightTelephoneGo = Ui<Image>("RightTelephone", gc.eventHelpUI.transform, false).gameObject;
         gc.virtualMouseUI = Ui<VirtualMouseUI>("VirtualMouseUI", ui);
         gc.virtualMouseUI.mouseImage = Ui<Image>("Mouse", gc.virtualMouseUI.transform, false);
+        Ui<Image>("Pointer", gc.virtualMouseUI.mouseImage.transform);
         gc.sceneLoadingUI = Ui<SceneLoadingUI>("SceneLoadingUI", ui);
         gc.sceneLoadingUI.image = gc.sceneLoadingUI.gameObject.AddComponent<Image>();
         gc.sceneLoadingUI.cg = gc.sceneLoadingUI.gameObject.AddComponent<CanvasGroup>();
         gc.sceneLoadingUI.cg.alpha = 0f;
         return gc.gameObject;
+    }
+
+    // A full-screen cover, clear until a page change or an effect fades it in.
+    private static Image Mask(string name, Transform parent)
+    {
+        Image mask = Ui<Image>(name, parent);
+        (mask.color, mask.raycastTarget) = (Color.clear, false);
+        return mask;
     }
 
     private static DialogAvatarUI Avatar(string name, Transform parent)
@@ -269,6 +362,11 @@ public static class GameScenes
         page.toolUI.horizontalLayoutGroup = Ui<HorizontalLayoutGroup>("Tools", page.toolUI.transform);
         page.toolUI.scrollRect = Ui<ScrollRect>("Scroll", page.toolUI.transform);
         page.toolUI.toolParent = page.toolUI.horizontalLayoutGroup.transform;
+        page.rectTransform = (RectTransform)t;
+        Parts(Parts(page).toolUI).toolItemPrefab.gameObject.AddComponent<OnDragItem>();
+        // The panels show themselves when a tool, a task or an ending comes.
+        foreach (Component panel in new Component[] { page.taskUI, page.newToolUI, page.thanksUI, page.toBeContntinued, page.endingSong })
+            panel.gameObject.SetActive(false);
         return page.gameObject;
     }
 
@@ -289,7 +387,7 @@ public static class GameScenes
     private static GameObject FoxPrefab()
     {
         Fox fox = Go("StupidFox", null).AddComponent<Fox>();
-        fox.runtimeSkeletonAnimation = Go("Fox", fox.transform).AddComponent<SkeletonAnimation>();
+        fox.runtimeSkeletonAnimation = Skeleton("Fox", fox.transform).GetComponent<SkeletonAnimation>();
         return fox.gameObject;
     }
 
@@ -297,13 +395,13 @@ public static class GameScenes
     {
         PlayerControl player = Go("PlayerControl", null, typeof(Rigidbody), typeof(CapsuleCollider), typeof(NavMeshAgent)).AddComponent<PlayerControl>();
         Transform t = player.transform;
-        player.selfRigid = player.GetComponent<Rigidbody>();
+        (player.selfRigid, player.selfCollider) = (player.GetComponent<Rigidbody>(), player.GetComponent<CapsuleCollider>());
         player.navMeshAgent = player.GetComponent<NavMeshAgent>();
         player.cameraTarget = Go("CameraTarget", t).transform;
         player.playerAnimControl = Go("Anim", t).AddComponent<PlayerAnimControl>();
         player.playerAnimControl.playerModel = Skeleton("Model", player.playerAnimControl.transform);
         player.playerAnimControl.runtimeSkeletonAnimation = player.playerAnimControl.playerModel.GetComponent<SkeletonAnimation>();
-        return player.gameObject;
+        return Parts(player).gameObject;
     }
 
     private static GameObject EventPrefab()

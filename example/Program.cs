@@ -1,4 +1,4 @@
-// The start: plays the engine's part, boots the game from its first scene to a new game and prints what the game does.
+// The start: plays the engine's part, boots the game from its first scene to a new game, walks a few steps and prints what the game does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,7 +42,8 @@ public static class Program
             && Click(GameScenes.NewGameButton(GameScenes.TitlePage()).gameObject)
             && Stage("scene 001", 30f, () => SceneManager.GetActiveScene().name == "001" && PlayerControl.instance != null && PlayerControl.instance.initFinish)
             && Stage("the first event", 30f, () => firstEvent != null)
-            && Stage("the first task", 120f, () => { ReadDialog(); return firstTask != 0; });
+            && Stage("the first task", 120f, () => { ReadDialog(); return firstTask != 0; })
+            && Walk(KeyCode.D, 1f);
         Console.WriteLine("chapter " + GameController.manager?.envInfo?.curChapter + ", section " + GameController.manager?.envInfo?.curSection
             + ", tasks [" + string.Join(", ", GameController.manager?.envInfo?.curTaskIdList ?? new List<int>()) + "]");
         Console.WriteLine("errors logged: " + errors);
@@ -78,7 +79,10 @@ public static class Program
         foreach (var page in gc.normalUIManager.pagesDict)
         {
             if (page.Value == null || !page.Value.gameObject.activeInHierarchy)
-                shown.Remove(page.Value);
+            {
+                if (shown.Remove(page.Value))
+                    Say("page hidden: " + page.Key);
+            }
             else if (shown.Add(page.Value))
                 Say("page shown: " + page.Key);
         }
@@ -98,6 +102,31 @@ public static class Program
         Click(dialog.nextBtn.gameObject);
         nextClick = Time.unscaledTime + 3f;
     }
+
+    // What a player does next: reads the tip page, clicks it away, then holds a walking key for a moment and lets go.
+    private static bool Walk(KeyCode key, float seconds)
+    {
+        Run(3f);
+        Hold(KeyCode.Mouse0, 0.1f);
+        bool ok = Stage("the tip page to close", 5f, () => !GameController.manager.normalUIManager.GetPage(NormalUIType.TeachingUI).gameObject.activeInHierarchy);
+        Vector3 from = PlayerControl.instance.transform.position;
+        Hold(key, seconds);
+        Run(0.5f);
+        Vector3 to = PlayerControl.instance.transform.position;
+        Say(string.Create(CultureInfo.InvariantCulture, $"player walked from ({from.x:0.00}, {from.z:0.00}) to ({to.x:0.00}, {to.z:0.00})"));
+        return ok && to != from;
+    }
+
+    private static void Hold(KeyCode key, float seconds)
+    {
+        Say(string.Create(CultureInfo.InvariantCulture, $"hold: {key} for {seconds:0.0}s"));
+        Input.SetKey(key, true);
+        Run(seconds);
+        Input.SetKey(key, false);
+    }
+
+    // Runs frames for a while, printing what changes.
+    private static void Run(float seconds) => EngineLoop.RunUntil(() => { Observe(); return false; }, seconds);
 
     // What a player does: points at the button, then clicks it.
     private static bool Click(GameObject target)

@@ -9,7 +9,7 @@ using Xunit;
 public class BootTests
 {
     [Fact]
-    public void BootReachesTheTitlePageAndNewGameStartsThePrologue()
+    public void BootReachesTheTitlePageAndNewGameStartsThePrologueWhereThePlayerWalks()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-tests-boot-").FullName);
         var exceptions = new List<string>();
@@ -38,6 +38,20 @@ public class BootTests
         Assert.Equal("001", SceneManager.GetActiveScene().name);
         Assert.Equal("A0", events[0]);
         Assert.Equal(200003, GameController.manager.envInfo.curSection);
+
+        // Once the first dialog is clicked through, a walking key held for a second moves the player.
+        DialogUI dialog = GameController.manager.dialogUI;
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            if (dialog.gameObject.activeInHierarchy && dialog.nextBtn.IsInteractable())
+                ExecuteEvents.Execute(dialog.nextBtn.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+            return PlayerControl.instance.CanControlMove;
+        }, 60f));
+        Vector3 start = PlayerControl.instance.transform.position;
+        Input.SetKey(KeyCode.D, true);
+        EngineLoop.RunUntil(() => false, 1f);
+        Input.SetKey(KeyCode.D, false);
+        Assert.InRange(PlayerControl.instance.transform.position.x - start.x, 1f, 3f);
         Assert.Empty(exceptions);
     }
 }
