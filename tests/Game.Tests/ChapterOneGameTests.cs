@@ -13,9 +13,6 @@ using Object = UnityEngine.Object;
 // Chapter-one object pages on the example's GameController prefab.
 public class ChapterOneGameTests : PageTest
 {
-    public ChapterOneGameTests() =>
-        (gc.cameraEffect, gc.operatingTipsUI) = (gc.gameObject.AddComponent<RalnoVik.CameraEffect>(), Fill(New("Tips", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()));
-
     // The component's unset object fields as a saved prefab has them: a UI child each, three for a list.
     private T Fill<T>(T c) where T : Component
     {

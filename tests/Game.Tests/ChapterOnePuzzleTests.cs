@@ -253,7 +253,6 @@ public class ChapterOnePuzzleTests : IDisposable
     [Fact]
     public void GlobeDrawerOpensOnlyWithEachBlockInItsOwnSlot()
     {
-        QA.dragMan.dragImage = Ui<Image>(GameController.manager.uiCanvas.transform);
         Globe g = Fill(Ui<Globe>(page.transform));
         g.target.localPosition = new Vector3(0f, -300f, 0f);
         var sprites = new List<Sprite>();

@@ -102,13 +102,6 @@ public class ChapterOneRoomTests : PageTest
     public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
     {
         Article(800100, 200002, 300159);
-        EngineLoop.RegisterAsset("Test/RoomOption", () =>
-        {
-            SelectionOptionItem item = new GameObject("Option").AddComponent<SelectionOptionItem>();
-            (item.selfBtn, item.optionText) = (item.gameObject.AddComponent<Button>(), item.gameObject.AddComponent<Text>());
-            return item.gameObject;
-        });
-        (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (Resources.Load<SelectionOptionItem>("Test/RoomOption"), gc.selectionConfirmUI.transform);
         var tape = QA.toolMan.toolInfoDict[1200007] = new ToolInfo { id = 1200007, articleBaseId = 800101 };
         GameObject page = Page("TapeRecorder");
         TapeRecorder rec = Fill(Add<TapeRecorder>("TapeRecorder", page.transform));
@@ -128,7 +121,7 @@ public class ChapterOneRoomTests : PageTest
 
         rec.ToolUpOperation(tape);
         Run(0.1f);
-        Click(gc.selectionConfirmUI.transform.GetChild(0).GetComponent<Button>());
+        Click(gc.selectionConfirmUI.prefabParent.GetChild(0).GetComponent<Button>());
         Run(1.2f);
         Assert.True(rec.tape.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("tapeRecorder").key);
         Click(rec);
@@ -142,8 +135,6 @@ public class ChapterOneRoomTests : PageTest
     public void DiaryIsWrittenAndOnlyThenConfirmed()
     {
         gc.envInfo.curSection = 200004;
-        gc.operatingTipsUI = Add<CanvasGroup>("OperatingTips", gc.transform).gameObject.AddComponent<OperatingTipsUI>();
-        gc.operatingTipsUI.operatingTipsGoList = new List<GameObject>();
         GameObject page = Page("ChapterOneDiary");
         DiaryUI diary = Add<DiaryUI>("Diary", page.transform);
         DiaryPageCurl book = Fill(Add<DiaryPageCurl>("Book", diary.transform));

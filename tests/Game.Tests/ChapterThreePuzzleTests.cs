@@ -12,8 +12,6 @@ using Object = UnityEngine.Object;
 // Chapter-three puzzle pages wired as their prefabs are, on fresh managers and the example's GameController prefab.
 public class ChapterThreePuzzleTests : PageTest
 {
-    public ChapterThreePuzzleTests() => Tips();
-
     protected override Component Add(Type type, string name, Transform parent)
     {
         Component c = base.Add(type, name, parent);

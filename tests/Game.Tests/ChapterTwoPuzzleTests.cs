@@ -11,7 +11,6 @@ public class ChapterTwoPuzzleTests : PageTest
     public ChapterTwoPuzzleTests()
     {
         New("EventSystem").AddComponent<EventSystem>();
-        gc.dragManager.dragImage = Ui<Image>(gc.transform);
         ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
     }
 

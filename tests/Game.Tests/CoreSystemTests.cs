@@ -31,23 +31,13 @@ public class CoreSystemTests : IDisposable
         sound = Fresh<SoundManager>(SoundManager.instance);
         sound.musicAudio = sound.gameObject.AddComponent<AudioSource>();
         Kill(GameController.manager);
+        Kill(GameUI.instance);
         controller = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
         made.Add(controller.gameObject);
         controller.envInfo = new EnvironmentInfo();
         controller.userInfo = new UserInfo();
         EngineLoop.Frame(1f / 30f); // Start reads the settings.
-
-        // GameUI stays inactive (its prefab needs the whole HUD); its panels are live objects.
-        gameUI = Make<GameUI>(false);
-        GameUI.instance = gameUI;
-        gameUI.toolUI = Make<ToolUI>(false);
-        gameUI.newToolUI = Make<NewToolUI>(false);
-        gameUI.newToolUI.nameText = Make<Text>();
-        gameUI.newToolUI.itemImage = Make<Image>();
-        gameUI.newToolUI.newItemCg = Make<CanvasGroup>();
-        gameUI.taskUI = Make<TaskUI>(false);
-        gameUI.taskUI.descText = Make<Text>();
-        gameUI.taskUI.cg = Make<CanvasGroup>();
+        gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), controller.normalUIManager.transform).GetComponent<GameUI>();
     }
 
     public void Dispose()
@@ -153,24 +143,14 @@ public class CoreSystemTests : IDisposable
         PlotBranchInfo info = QA.plotBranchMan.info;
         Assert.True(info.isConfess && info.isRealDrug && !info.isCopyCard);
 
-        // The option row prefab the choice panel's prefab holds.
-        EngineLoop.RegisterAsset("Test/SelectionOptionItem", () =>
-        {
-            SelectionOptionItem item = new GameObject("Option").AddComponent<SelectionOptionItem>();
-            item.selfBtn = item.gameObject.AddComponent<Button>();
-            item.optionText = item.gameObject.AddComponent<Text>();
-            return item.gameObject;
-        });
         SelectionConfirmUI choice = controller.selectionConfirmUI;
-        choice.selectionOptionItemPrefab = Resources.Load<SelectionOptionItem>("Test/SelectionOptionItem");
-        choice.prefabParent = choice.transform;
         RetroactiveIsCard card = Make<RetroactiveIsCard>();
         card.newCard = Make<Transform>().gameObject;
         card.oldCard = Make<Transform>(false).gameObject;
 
         card.PointerClickDetailOperation();
         EngineLoop.Frame(1f / 30f);
-        GameObject copy = choice.transform.GetChild(0).gameObject;
+        GameObject copy = choice.prefabParent.GetChild(0).gameObject;
         ExecuteEvents.Execute(copy, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
         Assert.True(card.isClick && info.isCopyCard && card.oldCard.activeSelf && !choice.gameObject.activeSelf);

@@ -7,12 +7,6 @@ using Xunit;
 // Chapter-three puzzle pages, wired as their prefabs are, on an interface page.
 public class LateChapterPuzzleTests : PageTest
 {
-    public LateChapterPuzzleTests()
-    {
-        Tips();
-        (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Add<Image>(gc.storyUI.transform), Add<Image>(gc.storyUI.transform));
-    }
-
     private GameObject New(Transform parent = null, string name = "Go") => New(name, parent);
 
     private T Add<T>(Transform parent) where T : Component => Add<T>(typeof(T).Name, parent);

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-/// <summary>Fresh managers, the example's GameController prefab (plus the page mask) and a GameUI; each test destroys what it made.</summary>
+/// <summary>Fresh managers, the example's GameController and GameUI prefabs; each test destroys what it made.</summary>
 public abstract class PageTest : IDisposable
 {
     protected readonly List<GameObject> made = new List<GameObject>();
@@ -24,9 +23,8 @@ public abstract class PageTest : IDisposable
         SoundManager.instance.musicAudio = SoundManager.instance.gameObject.AddComponent<AudioSource>();
         gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
         made.Add(gc.gameObject);
-        (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), New("Mask", gc.interfaceUIManager.transform).AddComponent<Image>());
-        GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
-        gameUI.rectTransform = (RectTransform)gameUI.transform;
+        (gc.envInfo, gc.userInfo) = (new EnvironmentInfo(), new UserInfo());
+        Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform);
     }
 
     public virtual void Dispose()
@@ -80,8 +78,4 @@ public abstract class PageTest : IDisposable
 
     /// <summary>Shows the page the component is on.</summary>
     protected static void Open(Component c) => Open(c.transform.parent.gameObject);
-
-    /// <summary>The game's OperatingTipsUI, with no tips.</summary>
-    protected void Tips() =>
-        (gc.operatingTipsUI = New("OperatingTipsUI", gc.transform).AddComponent<CanvasGroup>().gameObject.AddComponent<OperatingTipsUI>()).operatingTipsGoList = new List<GameObject>();
 }

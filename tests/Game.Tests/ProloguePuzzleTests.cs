@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RalnoVik;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -19,17 +18,10 @@ public class ProloguePuzzleTests : IDisposable
         EngineLoop.RegisterAsset("Music/0 Prologue/Module Production000", () => new AudioClip { length = 8f });
         TestGame.BootNewGame();
         Read(500039); // the prologue's opening (A0) plays out first
-        foreach (PlayerControl player in Object.FindObjectsOfType<PlayerControl>())
-            player.enabled = false; // the example's player lacks the settings to walk; these pages don't need it
         Wait(2f);
         foreach (int id in new[] { 500041, 500150, 500151, 500858, 500859 }) // rows not shipped: one line of the opening's
             QA.dialogMan.dialogInfoDict.TryAdd(id, new DialogInfo { id = id, startContent = QA.dialogMan.dialogInfoDict[500039].startContent });
         gc = GameController.manager;
-        gc.cameraEffect = gc.gameObject.AddComponent<CameraEffect>();
-        gc.cameraEffect.maskImage = Ui<Image>(gc.uiCanvas.transform);
-        gc.operatingTipsUI = Ui<CanvasGroup>(gc.uiCanvas.transform).gameObject.AddComponent<OperatingTipsUI>();
-        gc.operatingTipsUI.operatingTipsGoList = new List<GameObject>();
-        gc.interfaceUIManager.mask = Ui<Image>(gc.interfaceUIManager.transform);
         new GameObject("ChopVegetablesPos");
     }
 

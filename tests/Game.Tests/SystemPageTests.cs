@@ -11,26 +11,21 @@ using Object = UnityEngine.Object;
 
 public class SystemPageTests : IDisposable
 {
-    private readonly GameController controller = TestGame.NewController();
+    private readonly GameController controller;
     private readonly List<GameObject> made = new List<GameObject>();
     private readonly QTEUI qte;
 
     public SystemPageTests()
     {
-        // The first scene's managers, then GameController.Start loads the saved settings.
+        // The first scene's managers and the example's GameController prefab, whose Start loads the saved settings.
+        GameScenes.Register();
         Fresh(I18NManager.instance);
         Fresh(ResourceManager.instance);
         Fresh(SoundManager.instance).musicAudio = Make<AudioSource>();
         Fresh(ObjectPool.instance);
-        EngineLoop.RegisterAsset("ObjectPool/MusicEffect", () =>
-            new GameObject("MusicEffect").AddComponent<AudioSource>().gameObject.AddComponent<MusicEffect>().gameObject);
-        controller.dragManager = Make<DragManager>();
-        controller.virtualMouseUI = Make<VirtualMouseUI>(null, false);
-        qte = controller.qteUI = Make<QTEUI>();
-        qte.singleClickQTEUI = Make<SingleClickQTEUI>(qte, false);
-        qte.loopClickQTEUI = Make<LoopClickQTEUI>(qte, false);
-        qte.comboClickQTEUI = Make<ComboClickQTEUI>(qte, false);
-        qte.checkClickQTEUI = Make<CheckClickQTEUI>(qte, false);
+        Kill(GameController.manager);
+        controller = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
+        (controller.envInfo, controller.userInfo, qte) = (new EnvironmentInfo(), new UserInfo(), controller.qteUI);
         new DataStorageManager().SaveInfo("Setting.es3", "settingInfo", new SettingInfo { languageName = "cn" }.ToString());
         EngineLoop.Frame(1f / 30f);
     }
@@ -55,10 +50,15 @@ public class SystemPageTests : IDisposable
         return go.AddComponent<T>();
     }
 
-    private T Fresh<T>(T old) where T : Component
+    private static void Kill(Component old)
     {
         if (old != null)
             Object.DestroyImmediate(old.gameObject);
+    }
+
+    private T Fresh<T>(T old) where T : Component
+    {
+        Kill(old);
         return Make<T>();
     }
 
@@ -82,11 +82,6 @@ public class SystemPageTests : IDisposable
     public void SingleClickQteFillsByBandsDrainsWhenIdleAndTimesOut()
     {
         SingleClickQTEUI single = qte.singleClickQTEUI;
-        single.mobileClickBtn = Btn(single);
-        single.consoleClickImage = Make<Image>(single);
-        SingleClickQTEItem item = Make<SingleClickQTEItem>(single, false);
-        (item.pcClickImage, item.childSliderImage, item.childSliderImageBg) = (Make<Image>(item), Make<Image>(item), Make<Image>(item));
-        single.qteItem = new List<SingleClickQTEItem> { item };
         var info = new QTEInfo { minusTime = 0.3f, minusPercent = 100f };
         info.percentInfoList.Add(new QTEPercentInfo { percent = 50, addValue = 10 });
         info.percentInfoList.Add(new QTEPercentInfo { percent = 100, addValue = 5 });
@@ -116,13 +111,6 @@ public class SystemPageTests : IDisposable
     public void LoopClickQteCountsOnlyAlternatingKeys()
     {
         LoopClickQTEUI loop = qte.loopClickQTEUI;
-        LoopClickQTEItem item = Make<LoopClickQTEItem>(loop, false);
-        item.type = ClickQTEType.Normal;
-        item.keyGroup = Make<Image>(item).transform;
-        (item.leftImage, item.rightImage) = (Make<Image>(item.keyGroup), Make<Image>(item.keyGroup));
-        item.normalKeyboardSpriteArr = item.pressKeyBoardSpriteArr = item.normalHandleSpriteArr = item.pressHandleSpriteArr = new Sprite[2];
-        (item.progressBarMask, item.progressBarFill) = (Make<Image>(item).rectTransform, Make<Image>(item).rectTransform);
-        loop.qteItemList = new List<LoopClickQTEItem> { item };
         int success = 0;
 
         loop.Show(1.4f, 10f, () => success++);
@@ -137,16 +125,6 @@ public class SystemPageTests : IDisposable
     public void ComboClickQteNeedsTheSequenceInTime()
     {
         ComboClickQTEUI combo = qte.comboClickQTEUI;
-        combo.keyGroup = Make<Image>(combo).transform;
-        var sprites = new List<Sprite> { null, null, null, null };
-        for (int i = 0; i < 2; i++)
-        {
-            ComboClickQTEItem key = Make<ComboClickQTEItem>(combo.keyGroup);
-            key.showImage = key.gameObject.AddComponent<Image>();
-            key.standaloneNormalKeySpriteList = key.standaloneErrorKeySpriteList = sprites;
-            key.consoleNormalKeySpriteList = key.consoleErrorKeySpriteList = sprites;
-        }
-        (combo.timeBarMask, combo.timeBarFill) = (Make<Image>(combo).rectTransform, Make<Image>(combo).rectTransform);
         int success = 0, fail = 0, clicks = 0;
         void Show(float time) => combo.Show(new List<KeyCode> { KeyCode.W, KeyCode.A }, time, () => success++, () => fail++, () => clicks++);
 
@@ -167,12 +145,8 @@ public class SystemPageTests : IDisposable
     {
         controller.toolManager.toolInfoDict[1200052] = new ToolInfo { id = 1200052, titleId = "t", quickUsedImageName = "q" };
         controller.plotBranchMan.Init();
-        if (GameUI.instance != null)
-            Object.DestroyImmediate(GameUI.instance.gameObject);
-        GameUI.instance = Make<GameUI>(null, false);
-        NewToolUI newTool = GameUI.instance.newToolUI = Make<NewToolUI>(null, false);
-        (newTool.itemImage, newTool.nameText) = (Make<Image>(newTool), Make<Text>(newTool));
-        newTool.newItemCg = newTool.gameObject.AddComponent<CanvasGroup>();
+        Kill(GameUI.instance);
+        Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), controller.normalUIManager.transform);
         CheatUI cheat = Make<CheatUI>(null, false);
         (cheat.input, cheat.scrollRect, cheat.resultText) = (Make<InputField>(cheat), Make<ScrollRect>(cheat), Make<Text>(cheat));
         cheat.content = Make<Image>(cheat).transform;
@@ -201,9 +175,7 @@ public class SystemPageTests : IDisposable
     {
         var colors = new List<Color> { Color.white, Color.black };
         var sprites = new List<Sprite> { null, null };
-        InfoAlertUI alert = controller.infoAlertUI = Make<InfoAlertUI>(null, false);
-        (alert.titleText, alert.confirmBtnText, alert.cancelBtnText) = (Make<Text>(alert), Make<Text>(alert), Make<Text>(alert));
-        (alert.confirmBtn, alert.cancelBtn, alert.colorList, alert.spList) = (Btn(alert), Btn(alert), colors, sprites);
+        InfoAlertUI alert = controller.infoAlertUI;
         GameDetailSettingLanguageUI page = Make<GameDetailSettingLanguageUI>(null, false);
         GameDetailSettingSwitchSetting languages = page.languageSetting = Make<GameDetailSettingSwitchSetting>(page);
         (languages.leftBtn, languages.rightBtn, languages.curValueText) = (Btn(languages), Btn(languages), Make<Text>(languages));
