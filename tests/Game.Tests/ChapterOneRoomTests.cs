@@ -93,13 +93,6 @@ public class ChapterOneRoomTests : PageTest
     [Fact] // J045
     public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
     {
-        EngineLoop.RegisterAsset("Test/RoomOption", () =>
-        {
-            SelectionOptionItem item = new GameObject("Option").AddComponent<SelectionOptionItem>();
-            (item.selfBtn, item.optionText) = (item.gameObject.AddComponent<Button>(), item.gameObject.AddComponent<Text>());
-            return item.gameObject;
-        });
-        (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (Resources.Load<SelectionOptionItem>("Test/RoomOption"), gc.selectionConfirmUI.transform);
         ToolInfo tape = QA.toolMan.toolInfoDict[1200007];
         GameObject page = Page("TapeRecorder");
         TapeRecorder rec = Fill(Add<TapeRecorder>("TapeRecorder", page.transform));
@@ -119,7 +112,7 @@ public class ChapterOneRoomTests : PageTest
 
         rec.PointerUpOperation(tape);
         Run(0.1f);
-        Click(gc.selectionConfirmUI.transform.GetChild(0).GetComponent<Button>());
+        Click(gc.selectionConfirmUI.prefabParent.GetChild(0).GetComponent<Button>());
         Run(1.2f);
         Assert.True(rec.tape.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("tapeRecorder").key);
         Click(rec);
@@ -133,8 +126,6 @@ public class ChapterOneRoomTests : PageTest
     public void DiaryIsWrittenAndOnlyThenConfirmed()
     {
         gc.envInfo.curSection = 200004;
-        gc.operatingTipsUI = Add<CanvasGroup>("OperatingTips", gc.transform).gameObject.AddComponent<OperatingTipsUI>();
-        gc.operatingTipsUI.operatingTipsGoList = new List<GameObject>();
         GameObject page = Page("ChapterOneDiary");
         DiaryUI diary = Add<DiaryUI>("Diary", page.transform);
         DiaryPageCurl book = Fill(Add<DiaryPageCurl>("Book", diary.transform));
