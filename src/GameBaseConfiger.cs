@@ -212,7 +212,7 @@ public class GameBaseConfiger : MonoBehaviour {
                     for (int i = 0; i < iconInfoList.Count; i++) {
                         var targetGo = GameObject.Find(iconInfoList[i].targetName);
                         if (targetGo != null) {
-                            QA.showIconMan.AddIconItem(iconInfoList[i].prefabName, targetGo);
+                            QA.showIconMan.AddIconItem(iconInfoList[i].prefabName, targetGo, false);
                         }
                     }
                 });
