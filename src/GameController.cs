@@ -376,6 +376,13 @@ public class GameController : MonoBehaviour
                 Application.OpenURL("file://"+persistentDataPath);
             }
         }
+
+        // Ctrl+Alt+9 opens the cheat console; Esc hides it (CheatUI.Update).
+        if (Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.LeftAlt) &&
+            Input.GetKeyDown(KeyCode.Alpha9))
+        {
+            normalUIManager.ShowPage(NormalUIType.CheatUI);
+        }
         
         QA.keystrokeMan.CheckInput();
     }

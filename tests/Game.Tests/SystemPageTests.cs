@@ -179,21 +179,29 @@ public class SystemPageTests : IDisposable
         cheat.itemPrefab = Make<CheatItem>(null, false);
         cheat.itemPrefab.showText = Make<Text>(cheat.itemPrefab);
 
-        cheat.gameObject.SetActive(true);
-        Assert.True(controller.disablePlayerMove);
-        string[] codes = { "get tool 1200052", "get tool 99", "set speed 3", "set speed 0", "set plot branch isConfess true" };
+        // Ctrl+Alt+9 shows the page through NormalUIManager, from its prefab.
+        controller.normalUIManager = Make<NormalUIManager>();
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/CheatUI", () => cheat.gameObject);
+        Input.SetKey(KeyCode.LeftControl, true);
+        Input.SetKey(KeyCode.LeftAlt, true);
+        Press(KeyCode.Alpha9);
+        Input.SetKey(KeyCode.LeftControl, false);
+        Input.SetKey(KeyCode.LeftAlt, false);
+        cheat = (CheatUI)controller.normalUIManager.GetPage(NormalUIType.CheatUI);
+        Assert.True(cheat.gameObject.activeSelf && controller.disablePlayerMove);
+        string[] codes = { "get tool 1200052", "get tool 99", "set speed 2", "set speed 0", "set plot branch isConfess true" };
         foreach (string code in codes)
         {
             cheat.input.text = code;
             Press(KeyCode.Return);
         }
 
-        Assert.Equal((1200052, 3f, true), (controller.userInfo.toolIdList.Single(), Time.timeScale, QA.plotBranchMan.info.isConfess));
+        Assert.Equal((1200052, 2f, true), (controller.userInfo.toolIdList.Single(), Time.timeScale, QA.plotBranchMan.info.isConfess));
         Text[] lines = cheat.content.GetComponentsInChildren<Text>(true);
         Assert.Equal(codes, lines.Select(t => t.text));
         Assert.Equal(new[] { true, false, true, false, true }, lines.Select(t => t.color.g > 0.9f));
-        cheat.gameObject.SetActive(false);
-        Assert.False(controller.disablePlayerMove);
+        Press(KeyCode.Escape);
+        Assert.False(cheat.gameObject.activeSelf || controller.disablePlayerMove);
     }
 
     [Fact]
