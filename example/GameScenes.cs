@@ -299,8 +299,9 @@ public static class GameScenes
         Transform t = player.transform;
         player.selfRigid = player.GetComponent<Rigidbody>();
         player.navMeshAgent = player.GetComponent<NavMeshAgent>();
+        player.GetComponent<CapsuleCollider>().center = new Vector3(0f, 0.6f, 0f); // feet 0.4 below the pivot: a birth place 0.5 up stands on the floor
         player.cameraTarget = Go("CameraTarget", t).transform;
-        player.playerAnimControl = Go("Anim", t).AddComponent<PlayerAnimControl>();
+        player.playerAnimControl = player.gameObject.AddComponent<PlayerAnimControl>();
         player.playerAnimControl.playerModel = Skeleton("Model", player.playerAnimControl.transform);
         player.playerAnimControl.runtimeSkeletonAnimation = player.playerAnimControl.playerModel.GetComponent<SkeletonAnimation>();
         return player.gameObject;

@@ -86,6 +86,34 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity { get; set; } = true;
+        private float fallSpeed;
+
+        // One physics step of falling: gravity (while useGravity) speeds the body up, and it keeps its speed until the
+        // bottom of its collider's box rests on the top of a solid (enabled, non-trigger) collider under it; it is not
+        // pushed out of one it already overlaps.
+        internal void Fall(float deltaTime)
+        {
+            if (!useGravity && fallSpeed == 0f)
+            {
+                return;
+            }
+            Collider own = GetComponent<Collider>();
+            float bottom = own != null ? own.WorldBounds.min.y : transform.position.y;
+            fallSpeed += useGravity ? 9.81f * deltaTime : 0f;
+            float drop = fallSpeed * deltaTime;
+            Vector3 p = transform.position;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                Bounds b = c.WorldBounds;
+                if (c.enabled && !c.isTrigger && c.gameObject != gameObject && p.x >= b.min.x && p.x <= b.max.x
+                    && p.z >= b.min.z && p.z <= b.max.z && b.min.y <= bottom && b.max.y >= bottom - drop)
+                {
+                    drop = MathF.Max(0f, bottom - b.max.y);
+                    fallSpeed = 0f;
+                }
+            }
+            transform.position = p + Vector3.down * drop;
+        }
     }
 
     public class Rigidbody2D : Component
@@ -130,10 +158,14 @@ namespace UnityEngine
 
         private static List<(Component a, Component b)> touching = new List<(Component, Component)>();
 
-        // The physics step (the loop runs it after FixedUpdate): trigger messages (…2D for 2D colliders) for pairs of
+        // The physics step (the loop runs it after FixedUpdate): the bodies fall, then trigger messages (…2D for 2D colliders) for pairs of
         // enabled colliders whose boxes start, keep or stop overlapping, when one is a trigger and one side has a body.
         internal static void Step()
         {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                body.Fall(Time.deltaTime);
+            }
             var all = new List<Component>(Object.FindObjectsOfType<Collider>());
             all.AddRange(Object.FindObjectsOfType<Collider2D>());
             var now = new List<(Component a, Component b)>();
