@@ -261,8 +261,8 @@ public class KeystrokeManager
         //GameController.manager.operatingMode 输入方式检测不要放在指令检测下！
         if (Input.anyKeyDown && !QA.dragMan.isDragging)
         {
-            // A gamepad control or a left/right mouse click marks Standalone; any other key down
-            // marks Console.
+            // A keyboard key or a left/right mouse click marks Standalone; any other key down (a
+            // gamepad button) marks Console.
             if (InputManager.AnyKeyIsPressed || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
             {
                 GameController.manager.operatingMode = OperatingMode.Standalone;

@@ -82,9 +82,10 @@ namespace InControl
         public static ReadOnlyCollection<InputDevice> Devices { get; } = devices.AsReadOnly();
         public static InputDevice ActiveDevice => devices.Count > 0 ? devices[devices.Count - 1] : InputDevice.Null;
 
+        // As InControl's keyboard detection: a keyboard key held in the engine's Input (not a mouse button or gamepad control).
         public static bool AnyKeyIsPressed
         {
-            get { return devices.Exists(d => d.Controls.Any(c => c != null && c.IsPressed)); }
+            get { return Enum.GetValues<KeyCode>().Any(k => k > KeyCode.None && k < KeyCode.Mouse0 && Input.GetKey(k)); }
         }
 
         // Host-facing: plug in and pull out devices.

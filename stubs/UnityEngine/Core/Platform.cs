@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -146,7 +147,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
+        // Unity counts a gamepad button as a key: a control of an attached InControl device going down counts too.
+        public static bool anyKeyDown => down.Count > 0 || InControl.InputManager.Devices.Any(d => d.Controls.Any(c => c != null && c.WasPressed));
 
         // An axis the host set wins; else Horizontal/Vertical follow the arrow and WASD keys, as Unity's defaults do.
         public static float GetAxisRaw(string axisName)
