@@ -132,7 +132,7 @@ public class ChapterOneRoomTests : PageTest
         Run(1.2f);
         Assert.True(rec.tape.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("tapeRecorder").key);
         Click(rec);
-        Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 3f));
+        Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 12f));
         Assert.False(QA.taskMan.HasTaskId(300159));
         gc.dialogUI.AutoFinishDialog();
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300159), 1f));

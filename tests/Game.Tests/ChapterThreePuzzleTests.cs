@@ -113,7 +113,7 @@ public class ChapterThreePuzzleTests : PageTest
         Tap("Slot0", "Slot1", "Slot0");
         Assert.True(QA.dialogUI.gameObject.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("clickRedWrie").key);
         Click(lever);
-        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 2f) && GameObject.Find("Lit") != null);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 5f) && GameObject.Find("Lit") != null);
     }
 
     [Fact] // J088

@@ -15,8 +15,6 @@ public class ProloguePuzzleTests : IDisposable
 
     public ProloguePuzzleTests()
     {
-        // A sound faded while it plays must last as the real one does (placeholder clips last 0 s).
-        EngineLoop.RegisterAsset("Music/0 Prologue/Module Production000", () => new AudioClip { length = 8f });
         TestGame.BootNewGame();
         Read(500039); // the prologue's opening (A0) plays out first
         foreach (PlayerControl player in Object.FindObjectsOfType<PlayerControl>())

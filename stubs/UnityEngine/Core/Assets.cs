@@ -121,6 +121,7 @@ namespace UnityEngine
     {
         private static readonly HashSet<string> TextExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
         private static readonly Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>();
+        private static readonly AssetBundle art = new AssetBundle();
 
         private static string Root => Path.Combine(Application.dataPath, "Resources");
 
@@ -130,6 +131,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            // Art (not a prefab, not text) gives a blank placeholder, as the bundles do; prefabs are the host's to register.
+            if (systemTypeInstance != typeof(GameObject) && !typeof(Component).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+                return art.LoadAsset(path, systemTypeInstance);
             Object o = AssetRegistry.Get(path, systemTypeInstance);
             if (o != null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
                 return o;

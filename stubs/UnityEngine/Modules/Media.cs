@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        // Placeholder clips have length 0; a host may give one a length.
-        public float length { get; set; }
+        // Every placeholder clip is silent and lasts a nominal 3 s, long enough for the game's fades on it; a host may give one another length.
+        public float length { get; set; } = 3f;
     }
 
     public class AudioListener : Behaviour

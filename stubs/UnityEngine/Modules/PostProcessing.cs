@@ -71,12 +71,19 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessProfile : ScriptableObject
     {
         private readonly List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
+        private bool hostGiven;
 
-        // Null when the profile lacks that effect.
-        public T GetSetting<T>() where T : PostProcessEffectSettings => settings.Find(s => s.GetType() == typeof(T)) as T;
+        // Null when a profile the host gave effects lacks that effect; a blank placeholder answers every effect with default settings.
+        public T GetSetting<T>() where T : PostProcessEffectSettings => settings.Find(s => s.GetType() == typeof(T)) as T ?? (hostGiven ? null : Add<T>());
 
-        // Host-facing: placeholder profiles start empty; a host gives them the effects a scene's profile holds.
+        // Host-facing: placeholder profiles start blank; a host gives them the effects a scene's profile holds.
         public T AddSettings<T>() where T : PostProcessEffectSettings
+        {
+            hostGiven = true;
+            return Add<T>();
+        }
+
+        private T Add<T>() where T : PostProcessEffectSettings
         {
             T s = (T)Activator.CreateInstance(typeof(T));
             settings.Add(s);
