@@ -1,50 +1,59 @@
-// Stand-in for Steamworks.NET (SteamUserStats, SteamFriends) and its SteamManager sample script, written from the game's calls; not the library's code.
+// Stand-in for Steamworks.NET (SteamUserStats, SteamFriends) and its SteamManager sample script, written from the game's calls; not the library's code. It plays a running Steam client: achievements and stats are kept for the run and the overlay records the page it was asked to open.
+using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>No Steam client runs here, so Steam is never initialised.</summary>
+/// <summary>A Steam client runs, so Steam is initialised.</summary>
 public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized { get; private set; }
+    public static bool Initialized => true;
 }
 
 namespace Steamworks
 {
-    /// <summary>Without a Steam client every call fails: false, no value, nothing stored.</summary>
+    /// <summary>Achievements and stats set during the run read back; every name counts as one of the game's.</summary>
     public static class SteamUserStats
     {
+        static readonly HashSet<string> achievements = new HashSet<string>();
+        static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
+
         public static bool SetAchievement(string pchName)
         {
-            return false;
+            achievements.Add(pchName);
+            return true;
         }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = false;
-            return false;
+            pbAchieved = achievements.Contains(pchName);
+            return true;
         }
 
         public static bool GetStat(string pchName, out int pData)
         {
-            pData = 0;
-            return false;
+            stats.TryGetValue(pchName, out pData);
+            return true;
         }
 
         public static bool SetStat(string pchName, int nData)
         {
-            return false;
+            stats[pchName] = nData;
+            return true;
         }
 
         public static bool StoreStats()
         {
-            return false;
+            return true;
         }
     }
 
     public static class SteamFriends
     {
-        /// <summary>There is no overlay without a Steam client; the page is not opened.</summary>
+        /// <summary>Host-facing: the last page the overlay was asked to open.</summary>
+        public static string OverlayWebPage { get; private set; }
+
         public static void ActivateGameOverlayToWebPage(string pchURL)
         {
+            OverlayWebPage = pchURL;
         }
     }
 }
