@@ -1,0 +1,52 @@
+using InControl;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+
+// The input mode, the room's post-processing and the achievements, on the example's GameController.
+public class InputAndAchievementTests : PageTest
+{
+    [Fact] // J022
+    public void AGamepadButtonSwitchesToConsoleAndAKeyboardKeyBackToStandalone()
+    {
+        var pad = new InputDevice("Gamepad");
+        InputManager.AttachDevice(pad);
+        try
+        {
+            pad.GetControl(InputControlType.Action1).SetValue(1f);
+            Run(0.1f);
+            Assert.Equal(OperatingMode.Console, gc.operatingMode);
+            pad.GetControl(InputControlType.Action1).SetValue(0f);
+            Input.SetKey(KeyCode.W, true);
+            Run(0.1f);
+            Assert.Equal(OperatingMode.Standalone, gc.operatingMode);
+        }
+        finally
+        {
+            Input.SetKey(KeyCode.W, false);
+            InputManager.DetachDevice(pad);
+        }
+    }
+
+    [Fact] // J006
+    public void ARoomWithTheSceneProfileGetsTheEffectsOfTheGraphicsLevel()
+    {
+        (GameObject.Find("Main Camera") ?? New("Main Camera")).AddComponent<PostProcessLayer>(); // a booted game's room may have left its camera
+        GameObject room = New("PostProcess");
+        PostProcessVolume volume = room.AddComponent<PostProcessVolume>();
+        gc.settingInfo.graphicsLevel = 1;
+        room.AddComponent<AddPostProcessVolume>().Init();
+        PostProcessProfile profile = volume.profile;
+        Assert.True(profile.GetSetting<Vignette>().active && profile.GetSetting<DepthOfField>().active);
+        Assert.False(profile.GetSetting<Bloom>().active || profile.GetSetting<MotionBlur>().active);
+    }
+
+    [Fact] // achievements
+    public void AnUnlockedAchievementReadsBackFromSteam()
+    {
+        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>(); // as the GameController prefab holds it
+        Assert.False(gc.steamAchi.GetAchievement("The Diary"));
+        gc.steamAchi.UnlockAchievements("The Diary");
+        Assert.True(gc.steamAchi.GetAchievement("The Diary"));
+    }
+}
