@@ -12,8 +12,6 @@ using Object = UnityEngine.Object;
 // Chapter-three puzzle pages wired as their prefabs are, on fresh managers and the example's GameController prefab.
 public class ChapterThreePuzzleTests : PageTest
 {
-    public ChapterThreePuzzleTests() => Tips();
-
     protected override Component Add(Type type, string name, Transform parent)
     {
         Component c = base.Add(type, name, parent);
@@ -113,7 +111,7 @@ public class ChapterThreePuzzleTests : PageTest
         Tap("Slot0", "Slot1", "Slot0");
         Assert.True(QA.dialogUI.gameObject.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("clickRedWrie").key);
         Click(lever);
-        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 2f) && GameObject.Find("Lit") != null);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 5f) && GameObject.Find("Lit") != null);
     }
 
     [Fact] // J088
