@@ -63,8 +63,6 @@ public class ChapterThreePuzzleTests : PageTest
         page.AddComponent<YLBag>();
         var ball = Clickable(Add<YLBagBallUI>("Ball", page.transform), 9301);
         var slide = Clickable(Add<YLBagSlideUI>("Slide", page.transform), 9302);
-        var line = new DialogContentInfo { content = "x", voiceId = "", faceName = "", name = "", nextId = new List<string>() };
-        QA.dialogMan.dialogInfoDict[500743] = new DialogInfo { id = 500743, startContent = line };
         Open(page);
         Click(slide);
         Click(ball);

@@ -137,7 +137,6 @@ public class ChapterTwoPuzzleTests : PageTest
     public void TapePlaysOnceNoTapeSegmentsCross()
     {
         gc.envInfo.curSection = 200012; // ZYP's tape: six nodes
-        QA.dialogMan.dialogInfoDict[500344] = new DialogInfo { id = 500344 };
         TapeTangle tape = OnPage<TapeTangle>("ChapterTwoTapeTangle");
         tape.gameObject.AddComponent<CanvasGroup>();
         tape.tapeRecorder.AddComponent<CanvasGroup>();

@@ -95,7 +95,6 @@ public class LateChapterPuzzleTests : PageTest
         (d.leftBtn, d.rightBtn) = (Add<Button>(t), Add<Button>(t));
         for (int i = 0; i < 5; i++)
             d.tVList.Add(New(New(t).transform).transform.parent.gameObject);
-        QA.dialogMan.dialogInfoDict[500533] = new DialogInfo();
         Open(dvd);
 
         // Left knob steps 1, right knob steps 3; the channel is their sum.
@@ -160,7 +159,6 @@ public class LateChapterPuzzleTests : PageTest
             (item.talk, item.talkWordPrefab, item.key, item.image) = (talk, word, "k" + i, item.gameObject.AddComponent<Image>());
             item.horizontalLayoutGroup = item.gameObject.AddComponent<HorizontalLayoutGroup>();
         }
-        QA.dialogMan.dialogInfoDict[500580] = new DialogInfo();
         Open(talk);
 
         Click(items[0]);

@@ -25,6 +25,10 @@ public abstract class PageTest : IDisposable
         gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
         made.Add(gc.gameObject);
         (gc.envInfo, gc.userInfo, gc.interfaceUIManager.mask) = (new EnvironmentInfo(), new UserInfo(), New("Mask", gc.interfaceUIManager.transform).AddComponent<Image>());
+        // The shipped dialogs and texts, as GameController.Init loads them.
+        PelmeVio.DataClass.BinaryDataManager.Instance.InitData();
+        gc.dialogManager.Init();
+        I18NManager.instance.Init();
         GameUI gameUI = Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform).GetComponent<GameUI>();
         gameUI.rectTransform = (RectTransform)gameUI.transform;
     }

@@ -22,8 +22,6 @@ public class ProloguePuzzleTests : IDisposable
         foreach (PlayerControl player in Object.FindObjectsOfType<PlayerControl>())
             player.enabled = false; // the example's player lacks the settings to walk; these pages don't need it
         Wait(2f);
-        foreach (int id in new[] { 500041, 500150, 500151, 500858, 500859 }) // rows not shipped: one line of the opening's
-            QA.dialogMan.dialogInfoDict.TryAdd(id, new DialogInfo { id = id, startContent = QA.dialogMan.dialogInfoDict[500039].startContent });
         gc = GameController.manager;
         gc.cameraEffect = gc.gameObject.AddComponent<CameraEffect>();
         gc.cameraEffect.maskImage = Ui<Image>(gc.uiCanvas.transform);
