@@ -253,4 +253,43 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(Has(300359) && lb.greenLight.gameObject.activeSelf);
         Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("lightBox").key);
     }
+
+    [Fact] // J078
+    public void TheaterPlaysItsFourActsOnceTheTapeIsIn()
+    {
+        // The third act fades its music in while it plays (placeholder clips last 0 s).
+        EngineLoop.RegisterAsset("Music/2 ChapterTwo/Section 3/Pads", () => new AudioClip { length = 8f });
+        Tips();
+        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>();
+        (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Ui<Image>(gc.storyUI.transform), Ui<Image>(gc.storyUI.transform));
+        TheaterUp up = OnPage<TheaterUp>("ChapterTwoTheater");
+        Transform t = up.transform;
+        for (int i = 0; i < 7; i++)
+        {
+            up.stagePosList.Add(New(t).transform);
+            if (i < 5)
+                up.screenCardList.Add(New(t));
+            if (i < 3)
+                up.stageBgList.Add(New(t));
+        }
+        TheaterBottom bottom = Ui<TheaterBottom>(t);
+        bottom.scrollRect = up.scrollRect = up.theaterScrollView.gameObject.AddComponent<ScrollRect>();
+        Fill(bottom);
+        TheaterTapeInteraction slot = Fill(Ui<TheaterTapeInteraction>(t));
+        slot.theaterTapeItemList = new List<TheaterTapeItem> { Fill(Ui<TheaterTapeItem>(t)) };
+        slot.id = 800500;
+        Open(up);
+
+        slot.ToolUpOperation(Tool(1200500, slot));
+        using var faults = new Faults();
+        Assert.True(EngineLoop.RunUntil(() => Has(300567), 5f));
+        Click(bottom.openBtn);
+        Assert.True(EngineLoop.RunUntil(() => !up.moveArrowsObj.activeSelf, 5f)); // the acts begin
+        Assert.True(Play(() => up.moveArrowsObj.activeSelf, 400f)); // and give the arrows back after the fourth
+        Assert.False(Has(300389));
+        gc.interfaceUIManager.HidePage("ChapterTwoTheater");
+        Assert.True(EngineLoop.RunUntil(() => Has(300389), 2f));
+        Assert.Contains(500407, gc.envInfo.finishedDialogIdList);
+        Assert.Empty(faults);
+    }
 }

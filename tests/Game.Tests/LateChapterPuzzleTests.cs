@@ -175,4 +175,29 @@ public class LateChapterPuzzleTests : PageTest
         gc.dialogUI.AutoFinishDialog();
         Assert.True(Closed(talk) && gc.interfaceUIManager.activePageStack.Count == 0);
     }
+
+    [Fact] // J113
+    public void TouchFaceKeepsTheChoiceToConfessOrKeepSilent()
+    {
+        using var faults = new Faults();
+        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>();
+        QA.plotBranchMan.Init();
+        GameObject player = New(null, "Player");
+        player.SetActive(false);
+        PlayerControl.instance = player.AddComponent<PlayerControl>();
+        PlayerControl.instance.playerAnimControl = player.AddComponent<PlayerAnimControl>();
+        SelectionOptionItem option = Add<SelectionOptionItem>(gc.transform);
+        (option.selfBtn, option.optionText) = (option.gameObject.AddComponent<Button>(), option.gameObject.AddComponent<Text>());
+        (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (option, gc.selectionConfirmUI.transform);
+        foreach (int choice in new[] { 1, 0 }) // confess, then keep silent
+        {
+            ChapterFourTouchFace face = TestGame.Fill(Page<ChapterFourTouchFace>("ChapterFourZCY"), (t, p) => Add(t, t.Name, p));
+            Open(face);
+            Assert.True(Play(() => !face.gameObject.activeInHierarchy, 60f, choice));
+            Assert.Equal(choice == 1, QA.plotBranchMan.info.isConfess);
+            Assert.Equal(choice == 1, DataUtil.GetMidMsgInfo<PlotBranchInfoMidMsgInfo>("plotBranch").plotBranchInfo.isConfess);
+            Assert.Contains(500657, gc.envInfo.finishedDialogIdList);
+        }
+        Assert.Empty(faults);
+    }
 }

@@ -64,6 +64,17 @@ public abstract class PageTest : IDisposable
 
     protected static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
 
+    /// <summary>Runs until done, reading each dialog as the player does (a press ends a line's typing, the next one goes on)
+    /// and taking option choices[n] at a dialog's n-th choice.</summary>
+    protected bool Play(Func<bool> done, float seconds, params int[] choices) => EngineLoop.RunUntil(() =>
+    {
+        if (gc.selectionConfirmUI.gameObject.activeSelf)
+            Click(gc.selectionConfirmUI.prefabParent.GetChild(choices[QA.dialogUI.selectionIdList.Count]).GetComponent<Button>());
+        else if (QA.dialogUI.gameObject.activeSelf)
+            Click(QA.dialogUI.nextBtn);
+        return done();
+    }, seconds);
+
     /// <summary>A hidden interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.</summary>
     protected GameObject Page(string id)
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RalnoVik;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -76,11 +77,15 @@ public class ProloguePuzzleTests : IDisposable
             new ArticleSectionInfo { sectionId = GameController.manager.envInfo.curSection, feedbackInfoList = new List<ArticleFeedbackInfo> {
                 new ArticleFeedbackInfo { taskId = taskId, conditionIds = new List<string>(), type = ArticleFeedbackType.NONE } } } } };
 
-    // The player reads the next dialog (or tip) to its end.
+    // The player reads the next dialog (or tip) to its end: a press ends a line's typing, the next one goes on.
     private static void Read(int dialogId = 0)
     {
         Assert.True(EngineLoop.RunUntil(() => QA.dialogUI.gameObject.activeSelf, 30f));
-        QA.dialogUI.AutoFinishDialog();
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            ExecuteEvents.Execute(QA.dialogUI.nextBtn.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            return !QA.dialogUI.gameObject.activeSelf;
+        }, 30f));
         if (dialogId > 0)
             Assert.Contains(dialogId, GameController.manager.envInfo.finishedDialogIdList);
     }
@@ -104,6 +109,7 @@ public class ProloguePuzzleTests : IDisposable
     [Fact] // J032
     public void LighterOnTheCakeLightsTheCandlesThenTheDinnerEndsWithItsTask()
     {
+        using var faults = new Faults();
         PrologueDinnerTableUI table = Fill(Page<PrologueDinnerTableUI>("PrologueDinnerTableUI"));
         Cake cake = Ui<Cake>(table.transform);
         cake.tableUI = table;
@@ -117,23 +123,30 @@ public class ProloguePuzzleTests : IDisposable
         Read(500151);
         Assert.True(QA.taskMan.HasTaskId(300274));
         Assert.Equal((1f, 0f, 1f), (table.normalCakeCanvas.alpha, table.brokenCake.alpha, table.blackCandleGroup.alpha));
+        Assert.Empty(faults);
     }
 
     [Fact] // J033
     public void TVNewsRunsWithTheDialogThenSwitchesOffAndClosesThePage()
     {
+        using var faults = new Faults();
         PrologueTVUI tv = Ui<PrologueTVUI>(Page<BaseInterfaceUI>("PrologueTVUI").transform);
         tv.oldTVMat = new Material((Shader)null);
         Fill(tv);
+        GameObject news = Ui<Image>(tv.TVNews.transform).gameObject;
+        news.SetActive(false);
+        tv.TVNews.TVnewsList.Add(news);
         GameObject snow = Snow(true);
         Open(tv.transform.parent);
         Wait(1f);
         Assert.True(tv.oldTVImage.gameObject.activeSelf && tv.oldTVImage.material != tv.oldTVMat && !QA.taskMan.HasTaskId(300292));
         Assert.Equal("AreaEffectCanvas", tv.TVNews.transform.parent.name);
         Read(500041);
+        Assert.True(news.activeSelf); // the news line of the dialog brings up the item
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300292), 5f));
         Assert.False(snow.activeSelf);
         Assert.True(EngineLoop.RunUntil(() => !tv.gameObject.activeInHierarchy, 2f));
+        Assert.Empty(faults);
     }
 
     [Fact] // J036

@@ -65,3 +65,17 @@ internal static class TestGame
         return c;
     }
 }
+
+/// <summary>The exceptions and missing text keys ("Error Key") logged while it lives.</summary>
+internal sealed class Faults : System.Collections.Generic.List<string>, IDisposable
+{
+    public Faults() => Application.logMessageReceived += Log;
+
+    public void Dispose() => Application.logMessageReceived -= Log;
+
+    private void Log(string text, string stack, LogType type)
+    {
+        if (type == LogType.Exception || text.StartsWith("Error Key"))
+            Add(text);
+    }
+}
