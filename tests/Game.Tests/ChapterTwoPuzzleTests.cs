@@ -11,7 +11,6 @@ public class ChapterTwoPuzzleTests : PageTest
     public ChapterTwoPuzzleTests()
     {
         New("EventSystem").AddComponent<EventSystem>();
-        gc.dragManager.dragImage = Ui<Image>(gc.transform);
         ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
     }
 
@@ -207,17 +206,18 @@ public class ChapterTwoPuzzleTests : PageTest
         MusicBoxHandle handle = mb.handleClickableUI;
         (mb.id, handle.id, handle.handleList) = (800960, 800961, new List<Image> { mb.zcyImage, mb.wyImage });
         Tool(0, handle);
+        Tool(0, mb);
         for (int i = 0; i < 3; i++)
             mb.musicBoxCharacters.Add(Ui<MusicBoxCharacter>(mb.transform));
         Open(mb);
 
         Click(handle);
         foreach (int figure in new[] { 1200062, 1200070 })
-            mb.ToolUpOperation(Tool(figure, mb));
+            mb.ToolUpOperation(QA.toolMan.toolInfoDict[figure]);
         Click(handle);
         Run(2f);
         Assert.False(Has(300560) || Has(300561));
-        mb.ToolUpOperation(Tool(1200074, mb));
+        mb.ToolUpOperation(QA.toolMan.toolInfoDict[1200074]);
         Assert.True(Has(300560));
         Click(handle);
         Assert.True(EngineLoop.RunUntil(() => Has(300523), 15f) && mb.bezelOpen.activeSelf && !mb.bezelClose.activeSelf);
@@ -257,11 +257,6 @@ public class ChapterTwoPuzzleTests : PageTest
     [Fact] // J078
     public void TheaterPlaysItsFourActsOnceTheTapeIsIn()
     {
-        // The third act fades its music in while it plays (placeholder clips last 0 s).
-        EngineLoop.RegisterAsset("Music/2 ChapterTwo/Section 3/Pads", () => new AudioClip { length = 8f });
-        Tips();
-        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>();
-        (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Ui<Image>(gc.storyUI.transform), Ui<Image>(gc.storyUI.transform));
         TheaterUp up = OnPage<TheaterUp>("ChapterTwoTheater");
         Transform t = up.transform;
         for (int i = 0; i < 7; i++)

@@ -7,12 +7,6 @@ using Xunit;
 // Chapter-three puzzle pages, wired as their prefabs are, on an interface page.
 public class LateChapterPuzzleTests : PageTest
 {
-    public LateChapterPuzzleTests()
-    {
-        Tips();
-        (gc.storyUI.topImage, gc.storyUI.bottomImage) = (Add<Image>(gc.storyUI.transform), Add<Image>(gc.storyUI.transform));
-    }
-
     private GameObject New(Transform parent = null, string name = "Go") => New(name, parent);
 
     private T Add<T>(Transform parent) where T : Component => Add<T>(typeof(T).Name, parent);
@@ -180,15 +174,11 @@ public class LateChapterPuzzleTests : PageTest
     public void TouchFaceKeepsTheChoiceToConfessOrKeepSilent()
     {
         using var faults = new Faults();
-        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>();
         QA.plotBranchMan.Init();
         GameObject player = New(null, "Player");
         player.SetActive(false);
         PlayerControl.instance = player.AddComponent<PlayerControl>();
         PlayerControl.instance.playerAnimControl = player.AddComponent<PlayerAnimControl>();
-        SelectionOptionItem option = Add<SelectionOptionItem>(gc.transform);
-        (option.selfBtn, option.optionText) = (option.gameObject.AddComponent<Button>(), option.gameObject.AddComponent<Text>());
-        (gc.selectionConfirmUI.selectionOptionItemPrefab, gc.selectionConfirmUI.prefabParent) = (option, gc.selectionConfirmUI.transform);
         foreach (int choice in new[] { 1, 0 }) // confess, then keep silent
         {
             ChapterFourTouchFace face = TestGame.Fill(Page<ChapterFourTouchFace>("ChapterFourZCY"), (t, p) => Add(t, t.Name, p));
