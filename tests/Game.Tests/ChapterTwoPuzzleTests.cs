@@ -136,7 +136,6 @@ public class ChapterTwoPuzzleTests : PageTest
     public void TapePlaysOnceNoTapeSegmentsCross()
     {
         gc.envInfo.curSection = 200012; // ZYP's tape: six nodes
-        QA.dialogMan.dialogInfoDict[500344] = new DialogInfo { id = 500344 };
         TapeTangle tape = OnPage<TapeTangle>("ChapterTwoTapeTangle");
         tape.gameObject.AddComponent<CanvasGroup>();
         tape.tapeRecorder.AddComponent<CanvasGroup>();
@@ -253,5 +252,39 @@ public class ChapterTwoPuzzleTests : PageTest
         Click(lb.switchBtn); // 1+2+3 against (2+1)*2
         Assert.True(Has(300359) && lb.greenLight.gameObject.activeSelf);
         Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("lightBox").key);
+    }
+
+    [Fact] // J078
+    public void TheaterPlaysItsFourActsOnceTheTapeIsIn()
+    {
+        TheaterUp up = OnPage<TheaterUp>("ChapterTwoTheater");
+        Transform t = up.transform;
+        for (int i = 0; i < 7; i++)
+        {
+            up.stagePosList.Add(New(t).transform);
+            if (i < 5)
+                up.screenCardList.Add(New(t));
+            if (i < 3)
+                up.stageBgList.Add(New(t));
+        }
+        TheaterBottom bottom = Ui<TheaterBottom>(t);
+        bottom.scrollRect = up.scrollRect = up.theaterScrollView.gameObject.AddComponent<ScrollRect>();
+        Fill(bottom);
+        TheaterTapeInteraction slot = Fill(Ui<TheaterTapeInteraction>(t));
+        slot.theaterTapeItemList = new List<TheaterTapeItem> { Fill(Ui<TheaterTapeItem>(t)) };
+        slot.id = 800500;
+        Open(up);
+
+        slot.ToolUpOperation(Tool(1200500, slot));
+        using var faults = new Faults();
+        Assert.True(EngineLoop.RunUntil(() => Has(300567), 5f));
+        Click(bottom.openBtn);
+        Assert.True(EngineLoop.RunUntil(() => !up.moveArrowsObj.activeSelf, 5f)); // the acts begin
+        Assert.True(Play(() => up.moveArrowsObj.activeSelf, 400f)); // and give the arrows back after the fourth
+        Assert.False(Has(300389));
+        gc.interfaceUIManager.HidePage("ChapterTwoTheater");
+        Assert.True(EngineLoop.RunUntil(() => Has(300389), 2f));
+        Assert.Contains(500407, gc.envInfo.finishedDialogIdList);
+        Assert.Empty(faults);
     }
 }

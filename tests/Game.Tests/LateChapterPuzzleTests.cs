@@ -89,7 +89,6 @@ public class LateChapterPuzzleTests : PageTest
         (d.leftBtn, d.rightBtn) = (Add<Button>(t), Add<Button>(t));
         for (int i = 0; i < 5; i++)
             d.tVList.Add(New(New(t).transform).transform.parent.gameObject);
-        QA.dialogMan.dialogInfoDict[500533] = new DialogInfo();
         Open(dvd);
 
         // Left knob steps 1, right knob steps 3; the channel is their sum.
@@ -154,7 +153,6 @@ public class LateChapterPuzzleTests : PageTest
             (item.talk, item.talkWordPrefab, item.key, item.image) = (talk, word, "k" + i, item.gameObject.AddComponent<Image>());
             item.horizontalLayoutGroup = item.gameObject.AddComponent<HorizontalLayoutGroup>();
         }
-        QA.dialogMan.dialogInfoDict[500580] = new DialogInfo();
         Open(talk);
 
         Click(items[0]);
@@ -170,5 +168,26 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(talk.gameObject.activeInHierarchy); // until dialog 500580 ends
         gc.dialogUI.AutoFinishDialog();
         Assert.True(Closed(talk) && gc.interfaceUIManager.activePageStack.Count == 0);
+    }
+
+    [Fact] // J113
+    public void TouchFaceKeepsTheChoiceToConfessOrKeepSilent()
+    {
+        using var faults = new Faults();
+        QA.plotBranchMan.Init();
+        GameObject player = New(null, "Player");
+        player.SetActive(false);
+        PlayerControl.instance = player.AddComponent<PlayerControl>();
+        PlayerControl.instance.playerAnimControl = player.AddComponent<PlayerAnimControl>();
+        foreach (int choice in new[] { 1, 0 }) // confess, then keep silent
+        {
+            ChapterFourTouchFace face = TestGame.Fill(Page<ChapterFourTouchFace>("ChapterFourZCY"), (t, p) => Add(t, t.Name, p));
+            Open(face);
+            Assert.True(Play(() => !face.gameObject.activeInHierarchy, 60f, choice));
+            Assert.Equal(choice == 1, QA.plotBranchMan.info.isConfess);
+            Assert.Equal(choice == 1, DataUtil.GetMidMsgInfo<PlotBranchInfoMidMsgInfo>("plotBranch").plotBranchInfo.isConfess);
+            Assert.Contains(500657, gc.envInfo.finishedDialogIdList);
+        }
+        Assert.Empty(faults);
     }
 }

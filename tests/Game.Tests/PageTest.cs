@@ -24,9 +24,10 @@ public abstract class PageTest : IDisposable
         gc = Object.Instantiate(Resources.Load<GameObject>("Prefab/Local/GameController")).GetComponent<GameController>();
         made.Add(gc.gameObject);
         (gc.envInfo, gc.userInfo) = (new EnvironmentInfo(), new UserInfo());
-        // The object and tool rows as GameController.Init reads them from the shipped tables.
+        // The object, tool and dialog rows and the texts as GameController.Init reads them from the shipped tables.
         PelmeVio.DataClass.BinaryDataManager.Instance.InitData();
         gc.articleManager.Init();
+        gc.dialogManager.Init();
         gc.toolManager.Init();
         I18NManager.instance.Init();
         Object.Instantiate(Resources.Load<GameObject>("Prefab/Pages/NormalUI/GameUI"), gc.normalUIManager.transform);
@@ -62,6 +63,17 @@ public abstract class PageTest : IDisposable
         ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
 
     protected static void Click(Component c) => Send(c, ExecuteEvents.pointerClickHandler);
+
+    /// <summary>Runs until done, reading each dialog as the player does (a press ends a line's typing, the next one goes on)
+    /// and taking option choices[n] at a dialog's n-th choice.</summary>
+    protected bool Play(Func<bool> done, float seconds, params int[] choices) => EngineLoop.RunUntil(() =>
+    {
+        if (gc.selectionConfirmUI.gameObject.activeSelf)
+            Click(gc.selectionConfirmUI.prefabParent.GetChild(choices[QA.dialogUI.selectionIdList.Count]).GetComponent<UnityEngine.UI.Button>());
+        else if (QA.dialogUI.gameObject.activeSelf)
+            Click(QA.dialogUI.nextBtn);
+        return done();
+    }, seconds);
 
     /// <summary>A hidden interface page as ShowPage leaves it: on the page stack, its keystroke layer pushed.</summary>
     protected GameObject Page(string id)
