@@ -167,7 +167,7 @@ public class GameFlowTests : IDisposable
         EngineLoop.RunUntil(() => false, 0.5f);
         Assert.Empty(events);
 
-        QA.taskMan.AddTaskId(390000);
+        QA.taskMan.AddTaskId(300125);
         controller.interfaceUIManager.isShowingPage = true;
         QA.eventTriggerCtrl.HandleEventWithId("A3");
         EngineLoop.RunUntil(() => false, 0.5f);
