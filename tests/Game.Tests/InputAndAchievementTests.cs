@@ -44,7 +44,6 @@ public class InputAndAchievementTests : PageTest
     [Fact] // achievements
     public void AnUnlockedAchievementReadsBackFromSteam()
     {
-        gc.steamAchi = gc.gameObject.AddComponent<SteamAchi>(); // as the GameController prefab holds it
         Assert.False(gc.steamAchi.GetAchievement("The Diary"));
         gc.steamAchi.UnlockAchievements("The Diary");
         Assert.True(gc.steamAchi.GetAchievement("The Diary"));
