@@ -41,13 +41,7 @@ public class BootTests
         Assert.Equal(200003, GameController.manager.envInfo.curSection);
 
         // Once the first dialog is clicked through, a walking key held for a second moves the player.
-        DialogUI dialog = GameController.manager.dialogUI;
-        Assert.True(EngineLoop.RunUntil(() =>
-        {
-            if (dialog.gameObject.activeInHierarchy && dialog.nextBtn.IsInteractable())
-                ExecuteEvents.Execute(dialog.nextBtn.gameObject, pointer, ExecuteEvents.pointerClickHandler);
-            return PlayerControl.instance.CanControlMove;
-        }, 60f));
+        Assert.True(TestGame.ReadDialogsUntil(() => PlayerControl.instance.CanControlMove, 60f));
         Vector3 start = PlayerControl.instance.transform.position;
         Input.SetKey(KeyCode.D, true);
         EngineLoop.RunUntil(() => false, 1f);

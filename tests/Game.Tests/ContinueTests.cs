@@ -11,14 +11,8 @@ public class ContinueTests
     public void ContinueRestoresTheSavedTasksPlayerAndRingingIcon()
     {
         TestGame.BootNewGame();
-        DialogUI dialog = GameController.manager.dialogUI;
         // The prologue's first event rings the clock, then its dialog gives the first task.
-        Assert.True(EngineLoop.RunUntil(() =>
-        {
-            if (dialog.gameObject.activeInHierarchy && dialog.nextBtn.IsInteractable())
-                ExecuteEvents.Execute(dialog.nextBtn.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            return GameController.manager.envInfo.curTaskIdList.Contains(390000) && PlayerControl.instance.gameObject.activeSelf;
-        }, 120f));
+        Assert.True(TestGame.ReadDialogsUntil(() => GameController.manager.envInfo.curTaskIdList.Contains(390000) && PlayerControl.instance.gameObject.activeSelf, 120f));
         GameController.manager.SaveGame("autoSave"); // as a checkpoint task does (TaskManager.AddTaskId)
         Vector3 position = PlayerControl.instance.transform.position;
         List<int> tasks = GameController.manager.envInfo.curTaskIdList.ToList();

@@ -46,6 +46,18 @@ internal static class TestGame
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "001" && GameUI.instance != null, 30f));
     }
 
+    /// <summary>Runs frames until done, clicking Next on each dialog line as the player does.</summary>
+    public static bool ReadDialogsUntil(Func<bool> done, float maxSeconds)
+    {
+        DialogUI dialog = GameController.manager.dialogUI;
+        return EngineLoop.RunUntil(() =>
+        {
+            if (dialog.gameObject.activeInHierarchy && dialog.nextBtn.IsInteractable())
+                ExecuteEvents.Execute(dialog.nextBtn.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            return done();
+        }, maxSeconds);
+    }
+
     /// <summary>Destroys every root object, the booted game too, so a later boot starts from nothing.</summary>
     public static void DestroyAll()
     {
