@@ -202,6 +202,7 @@ public static class GameScenes
         floor.layer = 15;
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 0.2f, 40f);
         Root("RingingClock").transform.position = new Vector3(-2f, 1f, 2f);
+        Root("ChopVegetablesPos").transform.position = new Vector3(8f, 1f, 2f);
         GameObject interaction = Root("InteractionParent");
         Go("Interaction", interaction.transform).SetActive(false);
     }
@@ -242,6 +243,7 @@ public static class GameScenes
         dialog.leftAvatarUI = Avatar("LeftAvatar", dialog.transform);
         dialog.rightAvatarUI = Avatar("RightAvatar", dialog.transform);
         gc.detailPageUI = Parts(Ui<DetailPageUI>("DetailPageUI", ui, false));
+        Ui<Button>("MobileCloseBtn", gc.detailPageUI.transform);
         gc.selectionConfirmUI = Ui<SelectionConfirmUI>("SelectionConfirmUI", ui, false);
         SelectionOptionItem option = gc.selectionConfirmUI.selectionOptionItemPrefab = Ui<SelectionOptionItem>("SelectionOptionItem", null);
         (option.selfBtn, option.optionText) = (option.gameObject.AddComponent<Button>(), Ui<Text>("Text", option.transform));
@@ -251,6 +253,8 @@ public static class GameScenes
         Parts(gc.selectionConfirmUI);
         gc.gameEndUI = Parts(Ui<GameEndUI>("GameEndUI", ui, false));
         gc.infoAlertUI = Parts(Ui<InfoAlertUI>("InfoAlertUI", ui, false));
+        foreach (Button b in new[] { gc.infoAlertUI.confirmBtn, gc.infoAlertUI.cancelBtn })
+            b.image = b.gameObject.AddComponent<Image>();
         gc.sceneDateUI = Parts(Ui<SceneDateUI>("SceneDateUI", ui, false));
         gc.lieTipUI = Parts(Ui<LieTipUI>("LieTipUI", ui, false));
         gc.lieTipUI.titleText.gameObject.AddComponent<CanvasGroup>();
@@ -282,6 +286,7 @@ public static class GameScenes
         gc.eventHelpUI.rightTelephoneGo = Ui<Image>("RightTelephone", gc.eventHelpUI.transform, false).gameObject;
         gc.virtualMouseUI = Ui<VirtualMouseUI>("VirtualMouseUI", ui);
         gc.virtualMouseUI.mouseImage = Ui<Image>("Mouse", gc.virtualMouseUI.transform, false);
+        gc.virtualMouseUI.speed = 1000f;
         Ui<Image>("Pointer", gc.virtualMouseUI.mouseImage.transform);
         gc.sceneLoadingUI = Ui<SceneLoadingUI>("SceneLoadingUI", ui);
         gc.sceneLoadingUI.image = gc.sceneLoadingUI.gameObject.AddComponent<Image>();
@@ -364,6 +369,11 @@ public static class GameScenes
         page.toolUI.toolParent = page.toolUI.horizontalLayoutGroup.transform;
         page.rectTransform = (RectTransform)t;
         Parts(Parts(page).toolUI).toolItemPrefab.gameObject.AddComponent<OnDragItem>();
+        page.endingSong.videoPlayer.targetTexture = new RenderTexture(1920, 1080, 0);
+        // The E / Action1 prompts over the objects the player stands at.
+        PromptPointUI prompt = Ui<PromptPointUI>("PromptPointUI", t);
+        prompt.cg = prompt.gameObject.AddComponent<CanvasGroup>();
+        prompt.promptPoint = Parts(Ui<PromptPointItem>("PromptPointItem", null)).gameObject;
         // The panels show themselves when a tool, a task or an ending comes.
         foreach (Component panel in new Component[] { page.taskUI, page.newToolUI, page.thanksUI, page.toBeContntinued, page.endingSong })
             panel.gameObject.SetActive(false);
@@ -373,7 +383,9 @@ public static class GameScenes
     private static GameObject TeachingUIPrefab()
     {
         TeachingUI page = Ui<TeachingUI>("TeachingUI", null);
-        page.goList = new List<GameObject> { Ui<Image>("Operation", page.transform, false).gameObject };
+        page.goList = new List<GameObject>();
+        foreach (string type in new[] { "Operation", "Read", "Save", "Cake", "Composition", "RemoteControl", "Tableware", "ToiletGhost", "WashFace" })
+            page.goList.Add(Ui<Image>(type, page.transform, false).gameObject);
         return page.gameObject;
     }
 
@@ -395,6 +407,10 @@ public static class GameScenes
     {
         PlayerControl player = Go("PlayerControl", null, typeof(Rigidbody), typeof(CapsuleCollider), typeof(NavMeshAgent)).AddComponent<PlayerControl>();
         Transform t = player.transform;
+        player.gameObject.tag = "PrimaryPlayer";
+        // The trigger in front of the player that collects the objects he can use.
+        BoxCollider contact = Go("PlayerContactObj", t, typeof(PlayerContactObj)).AddComponent<BoxCollider>();
+        (contact.isTrigger, contact.center, contact.size) = (true, new Vector3(0.5f, 0.6f, 0f), new Vector3(2f, 2f, 2f));
         (player.selfRigid, player.selfCollider) = (player.GetComponent<Rigidbody>(), player.GetComponent<CapsuleCollider>());
         player.navMeshAgent = player.GetComponent<NavMeshAgent>();
         player.GetComponent<CapsuleCollider>().center = new Vector3(0f, 0.6f, 0f); // feet 0.4 below the pivot: a birth place 0.5 up stands on the floor
@@ -409,6 +425,7 @@ public static class GameScenes
     {
         EventObjectCollection events = Go("Event001_100001_200003", null).AddComponent<EventObjectCollection>();
         events.assignSkeletonData = events.gameObject.AddComponent<AssignSkeletonData>();
+        events.gameObject.AddComponent<FinishTask200003Event>();
         events.eventTriggerGroup = Go("EventTriggers", events.transform);
         events.eventTriggerGroup.SetActive(false);
         GameObject a0 = Go("EventA0", events.eventTriggerGroup.transform, typeof(BoxCollider));

@@ -568,9 +568,11 @@ public class EventTriggerDetailController_100002_200006 : EventTriggerBaseDetail
                 QA.showIconMan.RemoveShowIconItem(watchPos);
 
                 EventStealWatchZCH.instance.stopUpdate = true;
-                // This object is found without a null check, unlike in F10, which may already have
-                // hidden it.
-                GameObject.Find("ZhuCY_cf_tieTu1_shouBiao").gameObject.SetActiveFast(false);
+                GameObject watchDecorationF13 = GameObject.Find("ZhuCY_cf_tieTu1_shouBiao");
+                if (watchDecorationF13 != null)
+                {
+                    watchDecorationF13.SetActiveFast(false);
+                }
                 EventStealWatchZCY.instance.gameObject.SetActiveFast(false);
 
                 Vector3 eventStealWatchZCYBirthPlace = GameObject.Find("EventStealWatchZCYBirthPlace").transform.position;

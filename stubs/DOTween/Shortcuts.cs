@@ -12,6 +12,7 @@ namespace DG.Tweening
         internal static T On<T>(this T t, object target) where T : Tween
         {
             t.target = target;
+            t.targeted = true;
             return t;
         }
 

@@ -24,7 +24,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal int loops = 1, loopIndex, born = UnityEngine.Time.frameCount;
         internal float duration, delay, delayElapsed, elapsed;
-        internal bool unscaled, active = true, playing = true, started, complete;
+        internal bool unscaled, active = true, playing = true, started, complete, targeted;
         internal Sequence owner;
 
         internal Tween()
@@ -67,6 +67,13 @@ namespace DG.Tweening
         {
             if (!started)
             {
+                // Safe mode: a shortcut tween whose target is null or destroyed is killed when it starts.
+                if (targeted && (target == null || target is UnityEngine.Object o && o == null))
+                {
+                    UnityEngine.Debug.LogWarning("DOTween: the tween's target is null or destroyed; the tween is killed");
+                    Kill(false);
+                    return;
+                }
                 started = true;
                 Setup();
             }

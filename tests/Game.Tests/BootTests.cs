@@ -6,8 +6,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class BootTests
+public class BootTests : IDisposable
 {
+    // The booted game goes with the test, so no later test meets its player.
+    public void Dispose() => TestGame.DestroyAll();
+
     [Fact]
     public void BootReachesTheTitlePageAndNewGameStartsThePrologueWhereThePlayerWalks()
     {
@@ -48,5 +51,35 @@ public class BootTests
         Input.SetKey(KeyCode.D, false);
         Assert.InRange(PlayerControl.instance.transform.position.x - start.x, 1f, 3f);
         Assert.Empty(exceptions);
+    }
+
+    [Fact] // J013
+    public void ThePlayerWalksUpToAnObjectInRoom001AndPressingEShowsItsText()
+    {
+        using var faults = new Faults();
+        TestGame.BootNewGame();
+        Assert.True(TestGame.ReadDialogsUntil(() => GameController.manager.envInfo.curTaskIdList.Contains(390000) && PlayerControl.instance.CanControlMove, 60f));
+        EngineLoop.RunUntil(() => false, 1.5f);
+        Input.SetKey(KeyCode.Mouse0, true); // the tip page goes
+        EngineLoop.Frame(1f / 30f);
+        Input.SetKey(KeyCode.Mouse0, false);
+        Vector3 start = PlayerControl.instance.transform.position;
+        GameObject pupu = new GameObject("PuPu");
+        pupu.transform.position = start + new Vector3(4f, 0f, 0f);
+        pupu.AddComponent<BoxCollider>();
+        ClickableObject clickable = pupu.AddComponent<ClickableObject>();
+        (clickable.id, clickable.clickPosGo) = (800229, new GameObject("ClickPos"));
+        clickable.clickPosGo.transform.SetParent(pupu.transform, false);
+
+        Input.SetKey(KeyCode.D, true);
+        bool reached = EngineLoop.RunUntil(() => PlayerControl.instance.contactObjList.Count > 0, 3f);
+        Input.SetKey(KeyCode.D, false);
+        Assert.True(reached);
+        Input.SetKey(KeyCode.E, true);
+        EngineLoop.Frame(1f / 30f);
+        Input.SetKey(KeyCode.E, false);
+        string text = I18NManager.instance.GetText("feedback_800229");
+        Assert.True(EngineLoop.RunUntil(() => GameController.manager.dialogUI.dialogText.text == text, 5f));
+        Assert.Empty(faults);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -5,8 +6,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class ContinueTests
+public class ContinueTests : IDisposable
 {
+    // The booted game goes with the test, so no later test meets its player.
+    public void Dispose() => TestGame.DestroyAll();
+
     [Fact]
     public void ContinueRestoresTheSavedTasksPlayerAndRingingIcon()
     {

@@ -179,6 +179,35 @@ public class SystemPageTests : IDisposable
         Assert.False(cheat.gameObject.activeSelf || controller.disablePlayerMove);
     }
 
+    [Fact] // J005
+    public void PauseMenusBackToTitleAsksFirstAndEscapeKeepsTheGame()
+    {
+        using var faults = new Faults();
+        PelmeVio.DataClass.BinaryDataManager.Instance.InitData();
+        I18NManager.instance.Init();
+        InfoAlertUI alert = controller.infoAlertUI;
+        GameSettingUI menu = Make<GameSettingUI>(null, false);
+        menu.itemList = new List<GameSettingItem>();
+        foreach (string name in new[] { "continueItem", "saveItem", "readItem", "detailItem", "backItem" })
+        {
+            GameSettingItem item = Make<GameSettingItem>(menu);
+            (item.backgroundImage, item.selectIcon, item.backgroundSpList) = (Make<Image>(item), Make<Image>(item), new List<Sprite> { null, null });
+            typeof(GameSettingUI).GetField(name).SetValue(menu, item);
+            menu.itemList.Add(item);
+        }
+        menu.gameObject.SetActive(true);
+        EngineLoop.Frame(1f / 30f);
+
+        Click(menu.backItem);
+        EngineLoop.RunUntil(() => false, 0.5f);
+        Assert.True(alert.gameObject.activeSelf);
+        Assert.Equal(I18NManager.instance.GetText("100002_common_420"), alert.titleText.text);
+        Press(KeyCode.Escape);
+        Assert.False(alert.gameObject.activeSelf);
+        Assert.True(menu.gameObject.activeSelf && controller.disablePlayerMove);
+        Assert.Empty(faults);
+    }
+
     [Fact]
     public void LanguagePageSavesAndAppliesOnlyAConfirmedChange()
     {
