@@ -1,7 +1,11 @@
+using System;
 using Xunit;
 
-public class NotebookTests
+public class NotebookTests : IDisposable
 {
+    // The booted game goes with the test, so no later test meets its player.
+    public void Dispose() => TestGame.DestroyAll();
+
     [Fact]
     public void TheFirstDialogsTaskOpensTheFirstNoteAndItsEndTaskClosesItAndOpensTheNext()
     {
