@@ -32,8 +32,8 @@ public class ChapterOneRoomTests : PageTest
         gc.eventTriggerController.Init();
         var events = new List<string>();
         QA.msgHub.Subscribe<CurEventMessage>(m => events.Add(m.curEventId));
-        GameObject page = Page("DiningTable");
-        Add<DiningTable>("DiningTable", page.transform);
+        GameObject page = Page("ChapterOneDiningTable");
+        Add<DiningTable>("DiningTable", page.transform).id = 800014;
         Food food = Add<Food>("Food", page.transform);
         food.id = 800207;
         for (int i = 0; i < 2; i++)
@@ -54,12 +54,14 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300250), 1.5f)); // the table's breakfast, through E13
 
         ClosestoolUI toilet = Add<ClosestoolUI>("Toilet", page.transform);
+        toilet.id = 800010;
+        ToolInfo gourd = QA.toolMan.toolInfoDict[1200002];
         Run(0.1f);
-        toilet.ToolUpOperation(new ToolInfo { id = 1200056 });
+        toilet.PointerUpOperation(gourd);
         Assert.True(EngineLoop.RunUntil(() => events.Count == 2, 2f)); // the flush closes the page: both events play
         Assert.Equal(new[] { "E13", "E15" }, events);
         gc.envInfo.curSection = 200006; // the next day's flush has its own task
-        toilet.ToolUpOperation(new ToolInfo { id = 1200056 });
+        toilet.PointerUpOperation(gourd);
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300251), 1f));
         Assert.Equal(2, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
     }
@@ -68,6 +70,7 @@ public class ChapterOneRoomTests : PageTest
     public void DeskLockOpensAt25497AndUnlocksTheDrawer()
     {
         ShortDrawer drawer = Fill(Add<ShortDrawer>("ShortDrawer", New("Desk").transform));
+        drawer.id = 800025;
         GameObject page = Page("ChapterOneDeskLock");
         DeskLockPassword lk = Fill(Add<DeskLockPassword>("Lock", page.transform));
         lk.barPosition1.localPosition = new Vector3(80f, 0f, 0f);
@@ -99,11 +102,38 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300597), 1f));
     }
 
+    [Fact] // J042
+    public void RoomBookshelfOpensTheFiveBookPageWhoseBooksAnswerTheCursor()
+    {
+        using var faults = new Faults();
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterOneFiveBook", () =>
+        {
+            GameObject asset = New("ChapterOneFiveBook");
+            asset.AddComponent<BaseInterfaceUI>();
+            for (int i = 0; i < 5; i++)
+                Add<UI.FiveBook.BookItem>("Book" + i, asset.transform).id = 800029 + i;
+            return asset;
+        });
+        var labels = new List<int>();
+        QA.msgHub.Subscribe<ShowTipLabelMessage>(m => { if (m.isShow) labels.Add(m.articleBaseId); });
+        ClickableObject shelf = New("Bookshelf").AddComponent<ClickableObject>();
+        shelf.id = 800034;
+
+        shelf.PointerClickDetailOperation();
+        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count > 0, 3f));
+        KeyValuePair<string, GameObject> top = gc.interfaceUIManager.activePageStack.Peek();
+        Assert.Equal("ChapterOneFiveBook", top.Key);
+        foreach (UI.FiveBook.BookItem book in top.Value.GetComponentsInChildren<UI.FiveBook.BookItem>())
+            Send(book, UnityEngine.EventSystems.ExecuteEvents.pointerEnterHandler);
+        Assert.Equal(new[] { 800029, 800030, 800031, 800032, 800033 }, labels);
+        Assert.Empty(faults);
+    }
+
     [Fact] // J045
     public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
     {
         ToolInfo tape = QA.toolMan.toolInfoDict[1200007];
-        GameObject page = Page("TapeRecorder");
+        GameObject page = Page("ChapterOneTapeRecorder");
         TapeRecorder rec = Fill(Add<TapeRecorder>("TapeRecorder", page.transform));
         rec.id = 800095;
         rec.tapeRecorderConfirmUI.gameObject.SetActive(false);

@@ -18,7 +18,7 @@ public class GameFlowTests : IDisposable
     {
         GameScenes.Register();
         EngineLoop.RegisterScene("FlowRoomA", BuildRoom);
-        EngineLoop.RegisterScene("FlowRoomB", BuildRoom);
+        EngineLoop.RegisterScene("210", BuildRoom);
         EngineLoop.RegisterScene("201", BuildRoom);
         SceneManager.LoadScene("FlowRoomA");
         EngineLoop.Frame(1f / 30f);
@@ -201,20 +201,24 @@ public class GameFlowTests : IDisposable
     [Fact]
     public void DoorLoadsItsTargetRoomThroughTheLoadingScene()
     {
-        ClickableObject door = Article(899002, Feedback(ArticleFeedbackType.SCENE, "", "FlowRoomB", 0));
+        // The shipped door of room 203 (OpenSpecialDoor's row) in section 200011: a SCENE feedback to room 210.
+        controller.envInfo.curSection = 200011;
+        controller.articleManager.Init();
+        ClickableObject door = Make("Door").AddComponent<ClickableObject>();
+        door.id = 800043;
         var loaded = new List<string>();
         UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> onLoaded = (scene, mode) => loaded.Add(scene.name);
         SceneManager.sceneLoaded += onLoaded;
 
         door.PointerClickDetailOperation();
-        bool arrived = EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "FlowRoomB", 10f);
+        bool arrived = EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "210", 10f);
         SceneManager.sceneLoaded -= onLoaded;
 
         Assert.True(arrived);
-        Assert.Equal(new[] { "LoadingScene", "FlowRoomB" }, loaded);
+        Assert.Equal(new[] { "LoadingScene", "210" }, loaded);
         Assert.Equal("FlowRoomA", controller.fromRoomIdStr);
-        Assert.Equal("FlowRoomB", controller.targetSceneName);
-        Assert.Equal(899002, controller.doorArticleId);
+        Assert.Equal("210", controller.targetSceneName);
+        Assert.Equal(800043, controller.doorArticleId);
         Assert.NotNull(Camera.main);
     }
 }

@@ -97,9 +97,9 @@ public class ProloguePuzzleTests : IDisposable
         using var faults = new Faults();
         PrologueDinnerTableUI table = Fill(Page<PrologueDinnerTableUI>("PrologueDinnerTableUI"));
         Cake cake = Ui<Cake>(table.transform);
-        cake.tableUI = table;
+        (cake.tableUI, cake.id) = (table, 800170);
         Open(table);
-        cake.ToolUpOperation(new ToolInfo { id = 1 });
+        cake.PointerUpOperation(QA.toolMan.toolInfoDict[1200001]); // the lighter
         Assert.False(cake.gameObject.activeSelf);
         Wait(4.5f);
         Assert.Equal(1f, table.candlelightCanvasGroup2.alpha);
@@ -138,7 +138,8 @@ public class ProloguePuzzleTests : IDisposable
     public void RemoteFlipsToItsBatteryBoxAndTwoBatteriesSwitchTheTVOn()
     {
         (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
-        RemoteControl remote = Ui<RemoteControl>(Page<BaseInterfaceUI>("RemoteControl").transform);
+        RemoteControl remote = Ui<RemoteControl>(Page<BaseInterfaceUI>("ChapterOneRemoteControl").transform);
+        remote.id = 800005;
         RemoteControlBatteryBox box = remote.remoteControlBatteryBox = Ui<RemoteControlBatteryBox>(remote.transform);
         box.id = 800111;
         box.batteryGoList.AddRange(new[] { Ui<Image>(box.transform).gameObject, Ui<Image>(box.transform).gameObject });
@@ -176,7 +177,7 @@ public class ProloguePuzzleTests : IDisposable
             return page.gameObject;
         });
         ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(1920f, 1080f);
-        WashBasin basin = Fill(Ui<WashBasin>(Page<BaseInterfaceUI>("WashBasin").transform));
+        WashBasin basin = Fill(Ui<WashBasin>(Page<BaseInterfaceUI>("ChapterOneWashBasin").transform));
         basin.id = 800141;
         Open(basin.transform.parent);
 
