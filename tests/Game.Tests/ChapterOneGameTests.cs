@@ -51,19 +51,12 @@ public class ChapterOneGameTests : PageTest
 
     private static bool Has(params int[] tasks) => tasks.All(QA.taskMan.HasTaskId);
 
-    private static ArticleBaseInfo Article(int id, params ToolInfo[] props) => QA.articleMan.articleBaseInfoDict[id] =
-        new ArticleBaseInfo { id = id, title = "100001_common_37", interactionProps = props.Select(t => t.id).ToList(), articleSections = new List<ArticleSectionInfo>() };
-
-    private static ToolInfo Tool(int id) => QA.toolMan.toolInfoDict[id] = new ToolInfo { id = id, articleBaseId = id - 400000 };
-
     [Fact] // J047
     public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
     {
         Transform page = Page("ChapterOneBadGameConsole").transform;
-        (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800960), Part<GameScreen>(page, 800961), Part<GameBatteryBox>(page, 800206));
-        (ToolInfo tape, ToolInfo b1, ToolInfo b2) = (Tool(1200961), QA.toolMan.toolInfoDict[1200009], QA.toolMan.toolInfoDict[1200010]);
-        Article(note.id);
-        Article(screen.id, tape);
+        (BadGameConsoleNote note, GameScreen screen, GameBatteryBox box) = (Part<BadGameConsoleNote>(page, 800144), Part<GameScreen>(page, 800258), Part<GameBatteryBox>(page, 800206));
+        (ToolInfo tape, ToolInfo b1, ToolInfo b2) = (QA.toolMan.toolInfoDict[1200031], QA.toolMan.toolInfoDict[1200009], QA.toolMan.toolInfoDict[1200010]);
         gc.envInfo.curSection = 200003;
         Open(page.gameObject);
 
@@ -107,13 +100,9 @@ public class ChapterOneGameTests : PageTest
         Transform page = Page("ChapterOneShipmodel").transform;
         ShipModel ship = New("ShipModel", page).AddComponent<ShipModel>();
         ToolInfo glue = QA.toolMan.toolInfoDict[1200013];
-        ToolInfo[] parts = { Tool(1200971), Tool(1200972), Tool(1200973) };
+        ToolInfo[] parts = new[] { 1200012, 1200020, 1200021 }.Select(t => QA.toolMan.toolInfoDict[t]).ToArray(); // the coat hangers
         for (int i = 0; i < 3; i++)
-        {
-            ShipModelItem item = Part<ShipModelItem>(ship.transform, 800971 + i);
-            Article(item.id, glue, parts[i]);
-            ship.shipModelItemList.Add(item);
-        }
+            ship.shipModelItemList.Add(Part<ShipModelItem>(ship.transform, 800149 + i));
         Open(page.gameObject);
         List<ShipModelItem> items = ship.shipModelItemList;
         Dictionary<int, int> state = DataUtil.GetMidMsgInfo<ShipModelItemMidMsgInfo>("shipModel").shipModelItemInfoDict;
@@ -139,19 +128,28 @@ public class ChapterOneGameTests : PageTest
     public void PhoneIsAnsweredOnceADayAndThreeWipedPrintsFinishTheWiping()
     {
         gc.envInfo.curSection = 200003;
+        // The room's telephone opens the page through its shipped PREFAB feedback.
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterOneTelephone", () => New("Telephone"));
+        ClickableObject phone = New("Telephone").AddComponent<ClickableObject>();
+        phone.id = 800203;
+        phone.PointerClickDetailOperation();
+        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count == 1, 3f));
+        Assert.Equal("ChapterOneTelephone", gc.interfaceUIManager.activePageStack.Peek().Key);
+        Object.DestroyImmediate(gc.interfaceUIManager.activePageStack.Pop().Value);
+
         Transform page = Page("ChapterOneTelephone").transform;
-        Handset h = Part<Handset>(page, 800980);
+        Handset h = Part<Handset>(page, 800152);
         for (int i = 0; i < 3; i++)
             h.handPrintList.Add(Fill(New("Print", h.handprintGo.transform).AddComponent<Handprint>()));
-        var answer = new ArticleFeedbackInfo { taskId = 300120, type = ArticleFeedbackType.NONE, conditionIds = new List<string>() };
-        Article(h.id).articleSections.Add(new ArticleSectionInfo { sectionId = 200003, feedbackInfoList = new List<ArticleFeedbackInfo> { answer } });
         Open(page.gameObject);
 
         Assert.False(h.handprintGo.activeSelf);
-        Click(h);
-        answer.taskId = 300121;
-        Click(h);
-        Assert.True(Has(300120) && !Has(300121));
+        Click(h); // the day's call: its dialog, then the hang-up task at its end
+        Assert.True(Has(300120) && gc.dialogUI.gameObject.activeSelf && !Has(300291));
+        Assert.True(Play(() => Has(300291), 5f));
+        Assert.True(EngineLoop.RunUntil(() => !gc.dialogUI.gameObject.activeSelf, 2f));
+        Click(h); // answered once a day
+        Assert.False(gc.dialogUI.gameObject.activeSelf);
 
         page.gameObject.SetActive(false);
         QA.taskMan.AddTaskId(300309);
@@ -199,12 +197,10 @@ public class ChapterOneGameTests : PageTest
     public void ScoopIsWholeOnlyWithBothPartsAndThenDigsUpThePlant()
     {
         Transform page = Page("ChapterOneGreenPlant").transform;
-        Scoop s = Part<Scoop>(page, 800990);
-        GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800991);
+        Scoop s = Part<Scoop>(page, 800156);
+        GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800155);
         plant.shovelImage.gameObject.AddComponent<Animation>();
         (ToolInfo top, ToolInfo bottom) = (QA.toolMan.toolInfoDict[1200050], QA.toolMan.toolInfoDict[1200051]);
-        Article(s.id, top, bottom);
-        Article(plant.id);
         Open(page.gameObject);
 
         s.PointerUpOperation(top);
