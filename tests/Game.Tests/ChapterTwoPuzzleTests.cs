@@ -25,12 +25,8 @@ public class ChapterTwoPuzzleTests : PageTest
 
     private static bool Has(int task) => QA.taskMan.HasTaskId(task);
 
-    // A tool row, and the article row of the object it is dropped on.
-    private static ToolInfo Tool(int toolId, ClickableUI on)
-    {
-        QA.articleMan.articleBaseInfoDict[on.id] = new ArticleBaseInfo { id = on.id, title = "t", articleSections = new List<ArticleSectionInfo>() };
-        return QA.toolMan.toolInfoDict[toolId] = new ToolInfo { id = toolId, articleBaseId = toolId - 400000 };
-    }
+    // A shipped tool dropped on a shipped object: refused unless the object's row lists it.
+    private static void Drop(int toolId, ClickableUI on) => on.PointerUpOperation(QA.toolMan.toolInfoDict[toolId]);
 
     [Fact] // J060
     public void SigningTheGuestBookDropsTheMascotHeadAndOpensTheLostAndFound()
@@ -38,14 +34,14 @@ public class ChapterTwoPuzzleTests : PageTest
         Transform mascot = New(null, "ShaoNG_wj_pian_jiXiangWu").transform;
         GameObject[] parts = { New(mascot, "ShaoNG_wj_pian_jiXiangWu1"), New(mascot, "ShaoNG_wj_pian_jiXiangWu3") };
         parts[1].SetActive(false);
-        RegisterBook book = OnPage<RegisterBook>("RegisterBook");
+        RegisterBook book = OnPage<RegisterBook>("ChapterTwoRegisterBook");
         Open(book);
 
         Click(book.clickButton);
         Assert.False(book.clickButton.interactable);
         Assert.True(EngineLoop.RunUntil(() => Has(300342), 10f));
         Assert.True(!parts[0].activeSelf && parts[1].activeSelf && book.nameImage.color.a == 1f);
-        LostAndFoundBox box = OnPage<LostAndFoundBox>("LostAndFound");
+        LostAndFoundBox box = OnPage<LostAndFoundBox>("ChapterTwoLostAndFoundBox");
         box.glassDoorOpenSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
         Open(box);
         Assert.True(box.glassDoor.sprite == box.glassDoorOpenSprite && !box.glassClick.gameObject.activeSelf);
@@ -55,7 +51,7 @@ public class ChapterTwoPuzzleTests : PageTest
     public void ConsoleBoxPowersOnWhenTheWiresAreSwappedInto01234567()
     {
         gc.envInfo.curSection = 200011;
-        MagneticBox mb = OnPage<MagneticBox>("MagneticBox");
+        MagneticBox mb = OnPage<MagneticBox>("ChapterTwoMagneticBox");
         mb.gameObject.AddComponent<Image>();
         (mb.magneticBoxEmptySlotList, mb.magneticBoxInteractList, mb.blickObjList, mb.wirePosObjList) = (new(), new(), new(), new());
         for (int i = 0; i < 8; i++)
@@ -92,20 +88,35 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(Has(300341) && mb.greenLight.activeSelf && QA.dialogUI.gameObject.activeSelf);
     }
 
+    [Fact] // J061: a room object opens its puzzle page through its shipped PREFAB row
+    public void ElectricBoxInTheRoomOpensTheConsolePage()
+    {
+        gc.envInfo.curSection = 200011;
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterTwoMagneticBox", () => new GameObject("ChapterTwoMagneticBox"));
+        MagneticBoxObj box = New("ElectricBox").AddComponent<MagneticBoxObj>();
+        box.id = 800274;
+        using var faults = new Faults();
+        box.PointerClickDetailOperation();
+        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count > 0, 2f));
+        Assert.Equal("ChapterTwoMagneticBox", gc.interfaceUIManager.activePageStack.Peek().Key);
+        Assert.Empty(faults);
+    }
+
     [Fact] // J067
     public void BellRingsOnlyForWeekday3Hour4Minute3InManualModeAndTheBoxMirrorsIt()
     {
-        BellBox box = OnPage<BellBox>("BellBox");
+        gc.envInfo.curSection = 200011;
+        BellBox box = OnPage<BellBox>("ChapterTwoBellBox");
         box.timeSpriteList.AddRange(new Sprite[9]);
         BellBoxBuckle buckle = Ui<BellBoxBuckle>(box.transform);
-        (buckle.boxClose, buckle.id) = (box.boxClose, 800950);
+        (buckle.boxClose, buckle.id) = (box.boxClose, 800278);
         buckle.gameObject.AddComponent<CanvasGroup>();
         Open(box);
-        buckle.ToolUpOperation(Tool(1200950, buckle));
+        Drop(1200066, buckle); // the cutter
         Assert.True(EngineLoop.RunUntil(() => Has(300643) && !box.boxClose.activeSelf, 2f));
         QA.dialogUI.AutoFinishDialog();
 
-        Bell bell = OnPage<Bell>("Bell");
+        Bell bell = OnPage<Bell>("ChapterTwoBell");
         bell.timeSpriteList.AddRange(new Sprite[9]);
         Open(bell);
         void Press(Button b, int times) => Enumerable.Range(0, times).ToList().ForEach(_ => Click(b));
@@ -176,7 +187,7 @@ public class ChapterTwoPuzzleTests : PageTest
     [Fact] // J070
     public void PianoLidSlidesOnlyAfterTheMelody03475()
     {
-        Piano piano = OnPage<Piano>("Piano");
+        Piano piano = OnPage<Piano>("ChapterTwoPiano");
         piano.target.localPosition = new Vector3(0f, 300f, 0f);
         for (int i = 0; i < 9; i++)
         {
@@ -202,22 +213,23 @@ public class ChapterTwoPuzzleTests : PageTest
     [Fact] // J071
     public void MusicBoxCrankWorksOnlyWithThreeFiguresAndThenOpensTheBezel()
     {
-        MusicBox mb = OnPage<MusicBox>("MusicBox");
+        gc.envInfo.curSection = 200012;
+        MusicBox mb = OnPage<MusicBox>("ChapterTwoMusicBox");
         MusicBoxHandle handle = mb.handleClickableUI;
-        (mb.id, handle.id, handle.handleList) = (800960, 800961, new List<Image> { mb.zcyImage, mb.wyImage });
-        Tool(0, handle);
-        Tool(0, mb);
+        (mb.id, handle.id, handle.handleList) = (800286, 800287, new List<Image> { mb.zcyImage, mb.wyImage });
         for (int i = 0; i < 3; i++)
             mb.musicBoxCharacters.Add(Ui<MusicBoxCharacter>(mb.transform));
         Open(mb);
 
-        Click(handle);
+        Click(handle); // no figures yet: the crank's shipped tip
+        QA.dialogUI.AutoFinishDialog();
         foreach (int figure in new[] { 1200062, 1200070 })
-            mb.ToolUpOperation(QA.toolMan.toolInfoDict[figure]);
+            Drop(figure, mb);
         Click(handle);
+        QA.dialogUI.AutoFinishDialog();
         Run(2f);
         Assert.False(Has(300560) || Has(300561));
-        mb.ToolUpOperation(QA.toolMan.toolInfoDict[1200074]);
+        Drop(1200074, mb);
         Assert.True(Has(300560));
         Click(handle);
         Assert.True(EngineLoop.RunUntil(() => Has(300523), 15f) && mb.bezelOpen.activeSelf && !mb.bezelClose.activeSelf);
@@ -227,7 +239,8 @@ public class ChapterTwoPuzzleTests : PageTest
     [Fact] // J076
     public void LightBoxPowersOnOnlyWhenTheLeftVoltageIsTwiceTheRight()
     {
-        LightBox lb = OnPage<LightBox>("LightBox");
+        gc.envInfo.curSection = 200013;
+        LightBox lb = OnPage<LightBox>("ChapterTwoLightBox");
         List<ElectricSwitchItem> items = lb.electricSwitchItemList;
         for (int i = 0; i < 5; i++)
         {
@@ -235,11 +248,11 @@ public class ChapterTwoPuzzleTests : PageTest
             items[i].index = i;
             items[i].gameObject.AddComponent<OnDragItem>();
         }
-        lb.switchInteractionArea.id = 800970;
+        lb.switchInteractionArea.id = 800297;
         Open(lb);
         Assert.False(items[2].gameObject.activeSelf);
 
-        lb.switchInteractionArea.ToolUpOperation(Tool(1200970, lb.switchInteractionArea));
+        Drop(1200073, lb.switchInteractionArea); // the spare switch
         Run(1.2f);
         QA.dialogUI.AutoFinishDialog();
         Click(lb.switchBtn); // 2+2+3 against (1+1)*2
@@ -257,6 +270,7 @@ public class ChapterTwoPuzzleTests : PageTest
     [Fact] // J078
     public void TheaterPlaysItsFourActsOnceTheTapeIsIn()
     {
+        gc.envInfo.curSection = 200013;
         TheaterUp up = OnPage<TheaterUp>("ChapterTwoTheater");
         Transform t = up.transform;
         for (int i = 0; i < 7; i++)
@@ -272,10 +286,10 @@ public class ChapterTwoPuzzleTests : PageTest
         Fill(bottom);
         TheaterTapeInteraction slot = Fill(Ui<TheaterTapeInteraction>(t));
         slot.theaterTapeItemList = new List<TheaterTapeItem> { Fill(Ui<TheaterTapeItem>(t)) };
-        slot.id = 800500;
+        slot.id = 800299;
         Open(up);
 
-        slot.ToolUpOperation(Tool(1200500, slot));
+        Drop(1200075, slot); // the theater tape
         using var faults = new Faults();
         Assert.True(EngineLoop.RunUntil(() => Has(300567), 5f));
         Click(bottom.openBtn);
