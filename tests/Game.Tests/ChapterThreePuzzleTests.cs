@@ -46,6 +46,13 @@ public class ChapterThreePuzzleTests : PageTest
         return c;
     }
 
+    // A clickable object on its shipped article row.
+    private static T Shipped<T>(T c, int id) where T : ClickableUI
+    {
+        c.id = id;
+        return c;
+    }
+
     // Saves the puzzle states and reads one back as a loaded game does.
     private T Reloaded<T>(string key) where T : ToObjectInfo, new()
     {
@@ -57,17 +64,18 @@ public class ChapterThreePuzzleTests : PageTest
     [Fact] // J085
     public void YlBagGivesTheSlideAfterItsDialogAndTheBallOnlyOutsideDialogs()
     {
+        gc.envInfo.curSection = 200015;
         GameObject page = Page("ChapterThreeYLBag");
         page.AddComponent<YLBag>();
-        var ball = Clickable(Add<YLBagBallUI>("Ball", page.transform), 9301);
-        var slide = Clickable(Add<YLBagSlideUI>("Slide", page.transform), 9302);
+        var ball = Shipped(Add<YLBagBallUI>("Ball", page.transform), 800408);
+        var slide = Shipped(Add<YLBagSlideUI>("Slide", page.transform), 800461);
         Open(page);
         Click(slide);
         Click(ball);
         Assert.True(QA.dialogUI.gameObject.activeSelf && !QA.taskMan.HasTaskId(300439) && !QA.taskMan.HasTaskId(300547));
         QA.dialogUI.AutoFinishDialog();
         Click(ball);
-        Assert.True(QA.taskMan.HasTaskId(300439) && QA.taskMan.HasTaskId(300547));
+        Assert.True(QA.taskMan.HasTaskId(300439) && QA.taskMan.HasTaskId(300547) && DataUtil.HasTool(1200088));
     }
 
     [Fact] // J093
@@ -115,11 +123,12 @@ public class ChapterThreePuzzleTests : PageTest
     [Fact] // J088
     public void ScaryNoteTilesOpenAt1012123AndTheAwlIsTaken()
     {
+        gc.envInfo.curSection = 200016;
         var saved = new ThirdDooldeMidMsg();
         gc.midMsgInfoDict["thirdDoole"] = saved;
-        GameObject page = Page("ThirdDoodle");
+        GameObject page = Page("ChapterThreeThirdDoodle");
         ThirdDoodle note = Fill(page.AddComponent<ThirdDoodle>());
-        Clickable(note.awlClickUI, 9330).gameObject.SetActive(false);
+        Shipped(note.awlClickUI, 800412).gameObject.SetActive(false);
         note.thirdDoodleItemList = new List<ThirdDoodleItem>();
         for (int i = 0; i < 7; i++)
         {
@@ -142,6 +151,7 @@ public class ChapterThreePuzzleTests : PageTest
         Run(0.1f);
         Click(note.thirdDoodleItemList[0]); // solved tiles stay put
         Click(note.awlClickUI);
+        Assert.True(DataUtil.HasTool(1200084));
         ThirdDooldeMidMsg loaded = Reloaded<ThirdDooldeMidMsg>("thirdDoole");
         Assert.True(loaded.isSucceed && loaded.hasAcquireAwl);
         Assert.Equal(code, string.Concat(loaded.thirdDooldeItemInfoDict.OrderBy(p => p.Key).Select(p => p.Value)));
@@ -187,5 +197,34 @@ public class ChapterThreePuzzleTests : PageTest
         Press("19730317#");
         Assert.True(phone.detailObj.activeSelf && !lk.gameObject.activeSelf && phone.mobileDetailUI.prefabParent.childCount == 21);
         Assert.Equal(MobileMidMsgReadType.Read, Reloaded<MobileMidMsgInfo>("mobile").noteStateList[2]);
+    }
+
+    [Fact] // J083
+    public void ProjectorInRoom301OpensItsGuideThenAfterTheFirstTurnItsPage()
+    {
+        foreach (string name in new[] { "ChapterThreeProjectorGuide", "ChapterThreeProjector" })
+            EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/" + name, () => new GameObject(name));
+        gc.envInfo.curSection = 200015;
+        ClickableObject projector = New("NeiXSJ_cyd_kong_huanDengJi_DJ_Interaction").AddComponent<ClickableObject>();
+        projector.id = 800407;
+        var errors = new List<string>();
+        Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+        Application.logMessageReceived += log;
+        try
+        {
+            projector.PointerClickDetailOperation();
+            Run(0.5f);
+            Assert.Equal("ChapterThreeProjectorGuide", gc.interfaceUIManager.activePageStack.Peek().Key);
+            gc.interfaceUIManager.HidePage("ChapterThreeProjectorGuide", false);
+            QA.taskMan.AddTaskId(300613);
+            projector.PointerClickDetailOperation();
+            Run(0.5f);
+            Assert.Equal("ChapterThreeProjector", gc.interfaceUIManager.activePageStack.Peek().Key);
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+        }
+        Assert.Empty(errors);
     }
 }
