@@ -16,6 +16,71 @@ public class LateChapterPuzzleTests : PageTest
 
     private static bool Closed(Component c) => EngineLoop.RunUntil(() => !c.transform.parent.gameObject.activeSelf, 2f);
 
+    [Fact] // J098
+    public void TrapdoorOpensFromItsRoomObjectAndUnlocksAt123()
+    {
+        using var faults = new Faults();
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100004, 200016);
+        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterThreeTrapDoor", () =>
+        {
+            T Part<T>(Transform parent) where T : Component
+            {
+                GameObject go = new GameObject(typeof(T).Name);
+                go.AddComponent<RectTransform>().SetParent(parent, false);
+                return go.GetComponent<T>() != null ? go.GetComponent<T>() : go.AddComponent<T>();
+            }
+            GameObject page = Part<BaseInterfaceUI>(null).gameObject;
+            TrapDoor td = Part<TrapDoor>(page.transform);
+            td.gameObject.AddComponent<CanvasGroup>();
+            (td.lockButton, td.lockCanvasGroup) = (Part<ThreeTrapdoorLock>(td.transform), Part<CanvasGroup>(td.transform));
+            td.lockButton.gameObject.AddComponent<Button>();
+            td.lockButton.id = 800512;
+            (td.lockCatchTransform, td.handleSelectGroup, td.tipUI) = (Part<RectTransform>(td.transform), Part<RectTransform>(td.transform).gameObject, Part<RectTransform>(td.transform).gameObject);
+            TrapDoorPassword pw = Part<TrapDoorPassword>(td.transform);
+            (td.locker, pw.box) = (pw.gameObject, td);
+            pw.gameObject.AddComponent<CanvasGroup>();
+            for (int i = 0; i < 3; i++)
+            {
+                PasswordInteract w = Part<PasswordInteract>(pw.transform);
+                (w.passwordLock, w.index, w.imageTrans) = (pw, i, Part<Image>(w.transform).rectTransform);
+                w.imageTrans.sizeDelta = new Vector2(100f, 1200f);
+            }
+            pw.gameObject.SetActive(false);
+            return page;
+        });
+        foreach (string name in new[] { "BeforeLightONRoadblock", "ActivityDoor_CC", "OpenDoorPos" })
+            New(null, name);
+        New(New(null, "CakeLight").transform).SetActive(false);
+        ClickableObject trapdoor = New(null, "Trapdoor").AddComponent<ClickableObject>();
+        trapdoor.id = 800523;
+
+        trapdoor.PointerClickDetailOperation();
+        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count > 0, 2f));
+        Assert.Equal("ChapterThreeTrapDoor", gc.interfaceUIManager.activePageStack.Peek().Key);
+        TrapDoor page = gc.interfaceUIManager.activePageStack.Peek().Value.GetComponentInChildren<TrapDoor>();
+        Run(0.5f);
+        Send(page.lockButton, ExecuteEvents.pointerEnterHandler);
+        Click(page.lockButton);
+        Run(0.6f);
+        TrapDoorPassword pw = page.locker.GetComponent<TrapDoorPassword>();
+        Assert.True(pw.gameObject.activeSelf && !page.tipUI.activeSelf);
+
+        // From 5-4-5 each wheel turns down to 1-2-3.
+        foreach ((int wheel, int steps) in new[] { (0, 4), (1, 2), (2, 1) })
+            for (int s = 0; s < steps; s++)
+            {
+                pw.passwordInteractArr[wheel].MoveDown();
+                Run(0.3f);
+            }
+        Assert.False(QA.taskMan.HasTaskId(300416));
+        pw.passwordInteractArr[2].MoveDown();
+        Run(0.3f);
+        Assert.True(QA.taskMan.HasTaskId(300416) && gc.dialogUI.gameObject.activeSelf);
+        Assert.True(GameObject.Find("CakeLight").transform.GetChild(0).gameObject.activeSelf && GameObject.Find("BeforeLightONRoadblock") == null);
+        Assert.True(Play(() => gc.interfaceUIManager.activePageStack.Count == 0, 10f));
+        Assert.Empty(faults);
+    }
+
     [Fact] // J100
     public void TrophyStandOpensWhenEveryStarIsTurnedUpright()
     {

@@ -198,6 +198,90 @@ public class LockPuzzleTests : PageTest
         Assert.True(inside.boxInside.activeSelf && !inside.boxClose.activeSelf);
     }
 
+    [Fact] // J092
+    public void ElectronicLockTakesOnly1200092AndTheSafeTakesTheEnvelope()
+    {
+        using var faults = new Faults();
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100004, 200015);
+        ElectronicLock lk = TestGame.Fill(Add<ElectronicLock>("Lock", Page("ChapterThreeElectronicLock").transform), (t, p) => Add(t, t.Name, p));
+        lk.id = 800501;
+        lk.redLightObj.SetActive(false);
+        lk.greenLightObj.SetActive(false);
+        Open(lk);
+        Send(lk, ExecuteEvents.pointerEnterHandler);
+        foreach (int tool in new[] { 1200091, 1200092, 1200086 })
+            gc.userInfo.toolIdList.Add(tool);
+
+        lk.PointerUpOperation(QA.toolMan.toolInfoDict[1200091]);
+        Run(2f);
+        Assert.True(DataUtil.HasTool(1200091) && !lk.greenLightObj.activeSelf && lk.doorImage.gameObject.activeSelf);
+        lk.PointerUpOperation(QA.toolMan.toolInfoDict[1200092]);
+        Run(2f);
+        Assert.True(QA.taskMan.HasTaskId(300533) && !DataUtil.HasTool(1200092));
+        Assert.True(lk.greenLightObj.activeSelf && !lk.doorImage.gameObject.activeSelf);
+
+        SafeBox safe = TestGame.Fill(Add<SafeBox>("Safe", Page("ChapterThreeSafeBox").transform), (t, p) => Add(t, t.Name, p));
+        safe.id = 800502;
+        safe.doorImage.gameObject.SetActive(false);
+        Open(safe);
+        safe.PointerUpOperation(QA.toolMan.toolInfoDict[1200086]);
+        Assert.True(QA.taskMan.HasTaskId(300408) && !DataUtil.HasTool(1200086));
+        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count == 0, 8f));
+        Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("safeBox").key);
+        Assert.Empty(faults);
+    }
+
+    [Fact] // J093
+    public void ElectricBrakeLightsOnlyWithTheWiresIn1234()
+    {
+        using var faults = new Faults();
+        (gc.envInfo.curChapter, gc.envInfo.curSection) = (100004, 200016);
+        New("DoorON", null).AddComponent<Image>();
+        New("Bulb", New("ElectricBrakeLight", null).transform).SetActive(false);
+        ElectricBrake brake = Add<ElectricBrake>("Brake", Page("ChapterThreeElectricBrake").transform);
+        Transform t = brake.transform;
+        (brake.door, brake.wirePlace, brake.click2) = (Add<Image>("Door", t), New("WirePlace", t), New("Click2", t));
+        (brake.writeHandleSelectGroup, brake.doorHandleSelectGroup, brake.wires) = (New("WireHandles", t), New("DoorHandles", t), new List<GameObject>());
+        Image highlight = Add<Image>("Highlight", t);
+        ElectricBrakeDoor door = Add<Image>("BoxDoor", t).gameObject.AddComponent<ElectricBrakeDoor>();
+        (door.id, door.backgroundImage) = (800504, highlight);
+        ElectricBrakeSwitch lever = Add<ElectricBrakeSwitch>("Lever", t);
+        (lever.id, lever.backgroundImage, lever.fire) = (800505, highlight, New("Fire", t));
+        lever.fire.SetActive(false);
+        WireRed red = Add<WireRed>("4", t); // the red wire is wire 4
+        (red.id, red.backgroundImage, red.wirePlace) = (800506, highlight, brake.wirePlace);
+        var slots = new WireClickItem[4];
+        for (int i = 0; i < 4; i++)
+        {
+            slots[i] = Add<WireClickItem>("Slot" + i, t);
+            (slots[i].id, slots[i].backgroundImage, slots[i].wirePlace) = (800507 + i, highlight, brake.wirePlace);
+            brake.wires.Add(slots[i].gameObject);
+        }
+        foreach ((int slot, string wire) in new[] { (0, "2"), (1, "1"), (2, "3") })
+            New(wire, slots[slot].transform);
+        Open(brake);
+
+        void Press(ClickableUI c, float wait = 1.1f)
+        {
+            Click(c);
+            Run(wait);
+        }
+        Press(door);
+        Assert.True(!door.gameObject.activeSelf && brake.writeHandleSelectGroup.activeSelf);
+        Press(lever, 3f); // wires 2-1-3: sparks
+        Assert.False(QA.taskMan.HasTaskId(300503));
+        Press(red);
+        Press(slots[3]);
+        Press(slots[0]);
+        Press(slots[1]);
+        Press(slots[0]);
+        Assert.True(brake.GetAnswer() && brake.click2.activeSelf);
+        Press(lever);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 5f));
+        Assert.True(GameObject.Find("ElectricBrakeLight").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Empty(faults);
+    }
+
     [Fact] // J099
     public void KeypadOpensAfterHoldingKey4ForThreeTicksInOneHold()
     {
