@@ -62,9 +62,6 @@ public class ChapterOnePuzzleTests : IDisposable
     private static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f) where T : IEventSystemHandler =>
         ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), f);
 
-    private static void Article(int id, params ArticleSectionInfo[] sections) =>
-        QA.articleMan.articleBaseInfoDict[id] = new ArticleBaseInfo { id = id, articleSections = sections.ToList() };
-
     private static void Wait(float seconds) => EngineLoop.RunUntil(() => false, seconds);
 
     private void Open()
@@ -77,10 +74,8 @@ public class ChapterOnePuzzleTests : IDisposable
     public void CalendarTearsTodaysPageOnlyOnALongLeftSwipe()
     {
         GameController.manager.envInfo.curSection = 200001;
-        var feedback = new ArticleFeedbackInfo { taskId = 300128, conditionIds = new List<string>(), extraTextIds = new List<string> { "t" } };
-        Article(9001, new ArticleSectionInfo { sectionId = 200001, feedbackInfoList = new List<ArticleFeedbackInfo> { feedback } });
         Calendar cal = Fill(Ui<Calendar>(page.transform));
-        cal.id = 9001;
+        cal.id = 800008;
         for (int i = 0; i < 2; i++)
         {
             cal.canvasGroupList.Add(Ui<CanvasGroup>(cal.transform));
@@ -230,8 +225,7 @@ public class ChapterOnePuzzleTests : IDisposable
         foreach (int index in new[] { 1, 0, 3, 2, 4 })
         {
             MoveBookItem slot = Ui<MoveBookItem>(sh.transform);
-            (slot.id, slot.index) = (9100 + index, index);
-            Article(slot.id);
+            (slot.id, slot.index) = (800029 + index, index);
             BookItem book = Fill(Ui<BookItem>(slot.transform));
             (book.id, book.fadeTime) = (slot.id, 0.2f);
             sh.moveBook.Add(slot);

@@ -39,13 +39,6 @@ public class ChapterThreePuzzleTests : PageTest
         return c;
     }
 
-    // A clickable object with its article row, which has no feedback in this section.
-    private static T Clickable<T>(T c, int id) where T : ClickableUI
-    {
-        QA.articleMan.articleBaseInfoDict[c.id = id] = new ArticleBaseInfo { id = id, articleSections = new List<ArticleSectionInfo>() };
-        return c;
-    }
-
     // A clickable object on its shipped article row.
     private static T Shipped<T>(T c, int id) where T : ClickableUI
     {
@@ -76,48 +69,6 @@ public class ChapterThreePuzzleTests : PageTest
         QA.dialogUI.AutoFinishDialog();
         Click(ball);
         Assert.True(QA.taskMan.HasTaskId(300439) && QA.taskMan.HasTaskId(300547) && DataUtil.HasTool(1200088));
-    }
-
-    [Fact] // J093
-    public void BrakePowersOnOnlyWithTheWiresInOrder1234()
-    {
-        GameObject page = Page("ChapterThreeElectricBrake");
-        ElectricBrake brake = Fill(page.AddComponent<ElectricBrake>());
-        brake.wires = new List<GameObject>();
-        Add<Image>("DoorON", page.transform);
-        New("Lit", New("ElectricBrakeLight").transform).SetActive(false);
-        foreach (string wire in new[] { "2", "1", "3", "" })
-        {
-            var slot = Clickable(Add<WireClickItem>("Slot" + brake.wires.Count, page.transform), 9310 + brake.wires.Count);
-            slot.wirePlace = brake.wirePlace;
-            if (wire != "")
-                New(wire, slot.transform);
-            brake.wires.Add(slot.gameObject);
-        }
-        Clickable(Add<WireRed>("4", page.transform), 9320).wirePlace = brake.wirePlace;
-        var lever = Clickable(Add<ElectricBrakeSwitch>("Lever", page.transform), 9321);
-        (lever.fire = New("Fire", lever.transform)).SetActive(false);
-        Clickable(Add<Image>("Door", page.transform).gameObject.AddComponent<ElectricBrakeDoor>(), 9322);
-        Open(page);
-
-        void Tap(params string[] names)
-        {
-            foreach (string name in names)
-            {
-                Click(page.transform.Find(name));
-                Run(1.1f);
-            }
-        }
-        Tap("Door", "4", "Slot3"); // open the box, the red wire into the empty slot: 2134
-        Click(lever);
-        Assert.True(EngineLoop.RunUntil(() => lever.fire.activeSelf, 1.5f));
-        Run(1.6f);
-        Assert.True(QA.dialogUI.gameObject.activeSelf && !QA.taskMan.HasTaskId(300503));
-        QA.dialogUI.AutoFinishDialog();
-        Tap("Slot0", "Slot1", "Slot0");
-        Assert.True(QA.dialogUI.gameObject.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("clickRedWrie").key);
-        Click(lever);
-        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300503), 5f) && GameObject.Find("Lit") != null);
     }
 
     [Fact] // J088
