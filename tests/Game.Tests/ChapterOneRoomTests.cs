@@ -196,19 +196,20 @@ public class ChapterOneRoomTests : PageTest
         stove.PointerClickDetailOperation();
         Assert.True(QA.taskMan.HasTaskId(300285) && DataUtil.HasTool(1200048));
 
-        gc.envInfo.curSection = 200006;
-        GameObject page = Page("Hearth");
+        gc.envInfo.curSection = 200016; // later the stove opens its page, where its switch lights it
+        GameObject page = Page("ChapterThreeHearth");
         Hearth hearth = Fill(Add<Hearth>("Hearth", page.transform));
-        hearth.id = 800245;
+        hearth.id = 800592;
+        hearth.fire.SetActive(false);
         Open(page);
         Click(hearth);
-        Assert.False(QA.taskMan.HasTaskId(300216));
-        for (int i = 0; i < 3 && !QA.taskMan.HasTaskId(300216); i++)
+        Run(1f);
+        Assert.False(hearth.fire.activeSelf);
+        for (int i = 0; i < 3 && !hearth.fire.activeSelf; i++)
         {
-            Run(1f);
             Click(hearth);
+            Run(1.2f);
         }
-        Assert.True(QA.taskMan.HasTaskId(300216));
-        Assert.True(EngineLoop.RunUntil(() => hearth.fire.activeSelf, 2f));
+        Assert.True(hearth.fire.activeSelf);
     }
 }
