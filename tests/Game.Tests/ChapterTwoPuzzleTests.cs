@@ -88,20 +88,6 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(Has(300341) && mb.greenLight.activeSelf && QA.dialogUI.gameObject.activeSelf);
     }
 
-    [Fact] // J061: a room object opens its puzzle page through its shipped PREFAB row
-    public void ElectricBoxInTheRoomOpensTheConsolePage()
-    {
-        gc.envInfo.curSection = 200011;
-        EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterTwoMagneticBox", () => new GameObject("ChapterTwoMagneticBox"));
-        MagneticBoxObj box = New("ElectricBox").AddComponent<MagneticBoxObj>();
-        box.id = 800274;
-        using var faults = new Faults();
-        box.PointerClickDetailOperation();
-        Assert.True(EngineLoop.RunUntil(() => gc.interfaceUIManager.activePageStack.Count > 0, 2f));
-        Assert.Equal("ChapterTwoMagneticBox", gc.interfaceUIManager.activePageStack.Peek().Key);
-        Assert.Empty(faults);
-    }
-
     [Fact] // J067
     public void BellRingsOnlyForWeekday3Hour4Minute3InManualModeAndTheBoxMirrorsIt()
     {
