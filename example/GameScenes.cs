@@ -314,7 +314,7 @@ public static class GameScenes
     }
 
     // A Spine object as the editor saves it: the skeleton and its mesh renderer with the atlas material.
-    private static GameObject Skeleton(string name, Transform parent, bool active = true)
+    public static GameObject Skeleton(string name, Transform parent, bool active = true)
     {
         GameObject go = Go(name, parent, typeof(MeshRenderer), typeof(SkeletonAnimation));
         go.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) { name = name + "_Material" } };

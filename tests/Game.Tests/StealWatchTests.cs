@@ -29,13 +29,7 @@ public class StealWatchTests : IDisposable
         return child;
     }
 
-    // A Spine object as the editor saves it: the skeleton and its mesh renderer with the atlas material.
-    private static SkeletonAnimation Skeleton(string name, Transform parent)
-    {
-        GameObject go = At(name, parent == null ? 0f : parent.position.x, parent);
-        go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null) { name = name } };
-        return go.AddComponent<SkeletonAnimation>();
-    }
+    private static SkeletonAnimation Skeleton(string name, Transform parent) => GameScenes.Skeleton(name, parent).GetComponent<SkeletonAnimation>();
 
     [Fact]
     public void AfterF10HidesTheWatchASuccessfulTheftRunsF13ToItsEnd()
