@@ -84,5 +84,7 @@ public class StealWatchTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(390511), 20f));
         Assert.True(EngineLoop.RunUntil(() => gc.steamAchi.GetAchievement("Goldeneye"), 5f));
         Assert.False(QA.eventTriggerCtrl.isInEvent);
+        // F13 ends by taking ZCY back to 102 through the loading scene.
+        Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "102", 10f));
     }
 }
