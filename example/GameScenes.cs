@@ -28,6 +28,7 @@ public static class GameScenes
         EngineLoop.RegisterScene("LoadingScene", () => Scene(() => Root("SceneLoadingCtrl").AddComponent<SceneLoadingCtrl>()));
         EngineLoop.RegisterScene("001", () => Scene(Build001));
         EngineLoop.RegisterAsset("ObjectPool/MusicEffect", () => Go("MusicEffect", null, typeof(AudioSource), typeof(MusicEffect)));
+        EngineLoop.RegisterAsset("ObjectPool/MoveImage", () => Parts(Ui<ToolIconMoving>("MoveImage", null)).gameObject);
         EngineLoop.RegisterAsset("Prefab/Local/GameController", GameControllerPrefab);
         EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/StartGameUI", StartGameUIPrefab);
         EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/GameUI", GameUIPrefab);

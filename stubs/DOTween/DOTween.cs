@@ -30,7 +30,8 @@ namespace DG.Tweening
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    // Safe mode: a getter or setter that throws kills its tween, with a warning.
+                    Debug.LogWarning("DOTween: the tween's getter or setter threw " + e.GetType().Name + "; the tween is killed");
                     t.Kill(false);
                 }
             }

@@ -53,6 +53,41 @@ public class BootTests : IDisposable
         Assert.Empty(exceptions);
     }
 
+    private static void Click(UnityEngine.UI.Button button) => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    [Fact] // J031
+    public void SkippingThePrologueChaseRunsA16IntoTheMountainWhereTheTinnitusFadesOut()
+    {
+        TestGame.BootNewGame();
+        Assert.True(TestGame.ReadDialogsUntil(() => QA.taskMan.HasTaskId(390000) && PlayerControl.instance.CanControlMove, 60f));
+        EngineLoop.RunUntil(() => false, 1.5f);
+        Input.SetKey(KeyCode.Mouse0, true); // the tip page goes
+        EngineLoop.Frame(1f / 30f);
+        Input.SetKey(KeyCode.Mouse0, false);
+        using var faults = new Faults();
+        TempScript.SkipCanvas skip = TestGame.SkipCanvas(TempScript.SkipCanvas.SkipType.Chase);
+        EngineLoop.Frame(1f / 30f);
+        Click(skip.button);
+        EngineLoop.Frame(1f / 30f);
+        Click(GameController.manager.infoAlertUI.confirmBtn);
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Mountain", 5f));
+        Assert.True(QA.taskMan.HasTaskId(10010) && QA.taskMan.HasTaskId(10011));
+        EngineLoop.RunUntil(() => false, 11f); // the fade takes 10 s, longer than the clip plays
+        Assert.Empty(faults);
+    }
+
+    [Fact] // J121
+    public void TheCreditsEndInTheTitleSceneWithTheFinishedGameSaved()
+    {
+        TestGame.BootNewGame();
+        using var faults = new Faults();
+        QA.plotBranchMan.info.killType = KillType.Commonly; // as the ordinary ending leaves it
+        GameUI.instance.endingSong.Show();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "StartScene", 60f));
+        Assert.True(new DataStorageManager().ParseInfo<SettingInfo>("Setting.es3", "settingInfo").isFinishGame);
+        Assert.Empty(faults);
+    }
+
     [Fact] // J013
     public void ThePlayerWalksUpToAnObjectInRoom001AndPressingEShowsItsText()
     {

@@ -11,7 +11,6 @@ public class ChapterTwoPuzzleTests : PageTest
     public ChapterTwoPuzzleTests()
     {
         New("EventSystem").AddComponent<EventSystem>();
-        ((RectTransform)gc.uiCanvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
     }
 
     private GameObject New(Transform parent, string name = "") => New(name, parent);

@@ -122,7 +122,13 @@ public class LockPuzzleTests : PageTest
         Dial(lk, -3, -1, 0, 2);
         Run(1.2f);
         Assert.False(QA.taskMan.HasTaskId(300383));
-        Dial(lk, 0, 0, 0, 1);
+        // The last wheel's last step by mouse: a drag up of one slot's height on the screen.
+        GameObject wheel = lk.passwordInteractArr[3].gameObject;
+        Input.SetMousePosition(new Vector3(960f, 540f, 0f));
+        ExecuteEvents.Execute(wheel, pointer, ExecuteEvents.pointerDownHandler);
+        Input.SetMousePosition(new Vector3(960f, 640f, 0f));
+        Run(0.1f);
+        ExecuteEvents.Execute(wheel, pointer, ExecuteEvents.pointerUpHandler);
         Run(1.2f);
         Assert.True(QA.taskMan.HasTaskId(300383));
         Assert.True(lk.boxOpen.activeSelf && !lk.boxClose.activeSelf);

@@ -70,8 +70,10 @@ public class StealWatchTests : IDisposable
         (zcy.stealAnimation, zcy.backAnimation) = (Skeleton("Steal", sneak.transform), Skeleton("Back", sneak.transform));
         zcy.backAnimation.gameObject.SetActive(false);
         sneak.SetActive(true);
+        TestGame.SkipCanvas(TempScript.SkipCanvas.SkipType.Steal);
         EngineLoop.Frame(1f / 30f);
 
+        using var faults = new Faults();
         QA.eventTriggerCtrl.HandleEventWithId("F10");
         Assert.True(TestGame.ReadDialogsUntil(() => zch.isStart, 10f));
         Assert.False(watch.activeSelf);
@@ -86,5 +88,6 @@ public class StealWatchTests : IDisposable
         Assert.False(QA.eventTriggerCtrl.isInEvent);
         // F13 ends by taking ZCY back to 102 through the loading scene.
         Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "102", 10f));
+        Assert.Empty(faults);
     }
 }

@@ -58,6 +58,15 @@ internal static class TestGame
         }, maxSeconds);
     }
 
+    /// <summary>The skip button that EventObjectCollection puts on a chase or theft event's prefab.</summary>
+    public static TempScript.SkipCanvas SkipCanvas(TempScript.SkipCanvas.SkipType type)
+    {
+        var skip = new GameObject("SkipCanvas(Clone)").AddComponent<TempScript.SkipCanvas>();
+        (skip.skipType, skip.canvas, skip.button) = (type, skip.gameObject.AddComponent<Canvas>(), new GameObject("Button").AddComponent<Button>());
+        skip.button.transform.SetParent(skip.transform, false);
+        return skip;
+    }
+
     /// <summary>Destroys every root object, the booted game too, so a later boot starts from nothing.</summary>
     public static void DestroyAll()
     {

@@ -228,9 +228,12 @@ namespace UnityEngine
             Call(b, OnDisable);
         }
 
-        // Runs Awake/OnEnable (on) or OnDisable (off) down a hierarchy whose activeInHierarchy just changed.
+        // Runs Awake/OnEnable (on) or OnDisable (off) down a hierarchy whose activeInHierarchy just changed:
+        // a parent is enabled before its children and disabled after them, as the engine does.
         internal static void Activate(GameObject go, bool on)
         {
+            if (!on)
+                ActivateChildren(go, false);
             foreach (Component c in go.components.ToArray())
             {
                 if (c is not Behaviour b || b.destroyed)
@@ -247,6 +250,12 @@ namespace UnityEngine
                     Disable(b);
                 }
             }
+            if (on)
+                ActivateChildren(go, true);
+        }
+
+        private static void ActivateChildren(GameObject go, bool on)
+        {
             foreach (Transform t in go.transform.children.ToArray())
                 if (t.gameObject.m_Active && !t.destroyed)
                     Activate(t.gameObject, on);
@@ -325,6 +334,7 @@ namespace UnityEngine
             {
                 var all = new List<GameObject>();
                 Subtree(go, all);
+                all.Reverse(); // children are torn down before their parent
                 foreach (GameObject g in all)
                     foreach (Component c in g.components.ToArray())
                         Teardown(c);

@@ -126,7 +126,20 @@ namespace UnityEngine.Video
 
         public event EventHandler loopPointReached;
 
-        public VideoClip clip { get; set; }
+        private VideoClip m_Clip;
+
+        // Play On Awake is on, the engine's default: a player enabled with a clip, or given one while enabled, plays it.
+        public VideoClip clip
+        {
+            get => m_Clip;
+            set
+            {
+                m_Clip = value;
+                isPlaying = false;
+                OnEnable();
+            }
+        }
+
         public RenderTexture targetTexture { get; set; }
         public Texture texture => targetTexture;
         public bool isLooping { get; set; }
@@ -140,6 +153,12 @@ namespace UnityEngine.Video
                 startFrame = Time.frameCount;
                 isPlaying = true;
             }
+        }
+
+        private void OnEnable()
+        {
+            if (m_Clip != null && isActiveAndEnabled)
+                Play();
         }
 
         // Video runs on unscaled time; the end is reached the frame after Play when there is no clip or it has no length.

@@ -57,6 +57,13 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public float planeDistance { get; set; } = 100f;
         public Camera worldCamera { get; set; }
+
+        // The engine sizes a root screen-space canvas to the screen.
+        private void Update()
+        {
+            if (renderMode != RenderMode.WorldSpace && transform is RectTransform rect && transform.parent?.GetComponentInParent<Canvas>() == null)
+                rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        }
     }
 
     public class Camera : Behaviour
