@@ -35,6 +35,7 @@ public static class GameScenes
         EngineLoop.RegisterAsset("Prefab/Local/PlayerControl", PlayerPrefab);
         EngineLoop.RegisterAsset("Prefab/Event/Event001_100001_200003", EventPrefab);
         EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/TeachingUI", TeachingUIPrefab);
+        EngineLoop.RegisterAsset("Prefab/Pages/NormalUI/NotebookUI", NotebookUIPrefab);
         EngineLoop.RegisterAsset("ShowIconItem/Ringing", RingingIconPrefab);
         EngineLoop.RegisterAsset("QTE/Prefab/ComboClickQTEItem", () => Parts(Ui<ComboClickQTEItem>("ComboClickQTEItem", null), 4).gameObject);
     }
@@ -387,6 +388,38 @@ public static class GameScenes
         foreach (string type in new[] { "Operation", "Read", "Save", "Cake", "Composition", "RemoteControl", "Tableware", "ToiletGhost", "WashFace" })
             page.goList.Add(Ui<Image>(type, page.transform, false).gameObject);
         return page.gameObject;
+    }
+
+    // The book with its page: three note slots, the story, the character and the overflow page, with the parts the page finds by name.
+    private static GameObject NotebookUIPrefab()
+    {
+        NoteBook.NotebookUI page = Ui<NoteBook.NotebookUI>("NotebookUI", null);
+        page.bookObj = Go("Book", page.transform, typeof(RectTransform), typeof(BookPageCurl), typeof(AutoFlip));
+        NoteBook.NotebookPage notes = page.page = Ui<NoteBook.NotebookPage>("Page", page.bookObj.transform);
+        notes.noteObjList = new List<GameObject>();
+        for (int i = 1; i <= 3; i++)
+        {
+            notes.noteObjList.Add(Part("Note" + i, notes.transform, "Check", "TitleText", "Description"));
+            Ui<Image>("Image", Part("Picture", notes.noteObjList[i - 1].transform).transform);
+        }
+        notes.storyObj = Part("Story", notes.transform, "TitleText", "ContentText", "ToBeContinued");
+        notes.characterObj = Part("Character", notes.transform, "CharacterText", "ContentText", "ToBeContinued");
+        Ui<Image>("Image", notes.characterObj.transform);
+        notes.anotherPageObj = Part("AnotherPage", notes.transform);
+        Ui<Text>("ToBeContinued", Ui<Text>("ContentText", notes.anotherPageObj.transform).transform);
+        // The tabs show their on and off sprites on their own Image.
+        foreach (Button b in new[] { Parts(page).noteButton, page.storyButton, page.characterButton })
+            b.gameObject.AddComponent<Image>();
+        return page.gameObject;
+    }
+
+    // A uGUI object holding a Text each of the given names.
+    private static GameObject Part(string name, Transform parent, params string[] texts)
+    {
+        Transform part = Ui<RectTransform>(name, parent);
+        foreach (string text in texts)
+            Ui<Text>(text, part);
+        return part.gameObject;
     }
 
     private static GameObject RingingIconPrefab()

@@ -1,15 +1,12 @@
+using NoteBook;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
-/// The notebook's copy of the page-curl book: bookPages are shown a spread at a time, currentPage
-/// on Left and the next one on Right.
+/// The notebook's copy of the page-curl book: it shows the descriptor at currentPage of its
+/// NotebookUI's notePageList on the NotebookUI's page, a spread of two descriptors at a time.
 /// </summary>
 public class BookPageCurl : MonoBehaviour
 {
-    public Sprite[] bookPages;
-    public Image Left;
-    public Image Right;
     public int currentPage;
     /// <summary>
     /// False while a page is turning; the notebook waits for it before closing or switching tabs.
@@ -20,7 +17,13 @@ public class BookPageCurl : MonoBehaviour
     public void ResetPages()
     {
         currentPage = 0;
-        Left.sprite = bookPages.Length > 0 ? bookPages[0] : null;
-        Right.sprite = bookPages.Length > 1 ? bookPages[1] : null;
+        ShowPage();
+    }
+
+    public void ShowPage()
+    {
+        NotebookUI notebook = GetComponentInParent<NotebookUI>();
+        notebook.page.Show(notebook.notebookUIType, notebook.notePageList[currentPage]);
+        notebook.UpdateArrow(currentPage);
     }
 }

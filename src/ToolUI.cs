@@ -223,6 +223,10 @@ public class ToolUI : MonoBehaviour
         }
         // toolbarRectTran is assigned only here. Show and ResetAnimaState rely on it.
         toolbarRectTran = toolbarObj.GetComponent<RectTransform>();
+        notebookBtn.onClick.AddListener(() =>
+        {
+            QA.normalUIMan.ShowPage(NormalUIType.NotebookUI);
+        });
     }
     public void ShowToolItemDetailsInfo(ToolInfo info)
     {

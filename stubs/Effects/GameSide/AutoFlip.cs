@@ -1,8 +1,9 @@
 // Stand-in for Book Page Curl's AutoFlip, written from the game's calls; not the asset's code.
 // Compiled with the game because it turns the game's BookPageCurl on its GameObject.
+using NoteBook;
 using UnityEngine;
 
-/// <summary>Turns the book one spread at once (no curl animation); there is no turn past either end.</summary>
+/// <summary>Turns the book a spread (two of NotebookUI.notePageList) at once, no curl animation; never past either end, as UpdateArrow shows.</summary>
 public class AutoFlip : MonoBehaviour
 {
     public void FlipRightPage()
@@ -19,13 +20,12 @@ public class AutoFlip : MonoBehaviour
     {
         BookPageCurl book = GetComponent<BookPageCurl>();
         int page = book.currentPage + step;
-        if (page < 0 || page >= book.bookPages.Length)
+        if (page < 0 || page >= GetComponentInParent<NotebookUI>().notePageList.Count)
         {
             return;
         }
 
         book.currentPage = page;
-        book.Left.sprite = book.bookPages[page];
-        book.Right.sprite = page + 1 < book.bookPages.Length ? book.bookPages[page + 1] : null;
+        book.ShowPage();
     }
 }
