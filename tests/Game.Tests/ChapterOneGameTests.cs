@@ -201,14 +201,25 @@ public class ChapterOneGameTests : PageTest
         GreenPlantDay5 plant = Part<GreenPlantDay5>(page, 800155);
         plant.shovelImage.gameObject.AddComponent<Animation>();
         (ToolInfo top, ToolInfo bottom) = (QA.toolMan.toolInfoDict[1200050], QA.toolMan.toolInfoDict[1200051]);
+        ClickableUI key = plant.keyObj.AddComponent<ClickableUI>();
+        key.id = 800225;
+        ClickableObject part = New("ScoopBottom").AddComponent<ClickableObject>(); // by the pepper wood in the room; E at it clicks it
+        part.id = 800224;
+        gc.envInfo.curSection = 200006;
         Open(page.gameObject);
 
         s.PointerUpOperation(top);
         Run(3f);
         Assert.True(Has(300527) && !s.scoopImage.gameObject.activeSelf);
+        part.PointerClickDetailOperation();
+        Assert.True(DataUtil.HasTool(1200051) && !part.gameObject.activeSelf);
         s.PointerUpOperation(bottom);
         Assert.True(EngineLoop.RunUntil(() => Has(300220), 15f));
         Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("greenPlant").key);
         Assert.Equal(435f, plant.pepperWoodRT.anchoredPosition.y);
+        QA.dialogUI.AutoFinishDialog();
+        Click(key); // the key under the pulled plant
+        Assert.True(EngineLoop.RunUntil(() => Has(300214), 2f));
+        Assert.True(DataUtil.HasTool(1200038) && !key.gameObject.activeSelf);
     }
 }

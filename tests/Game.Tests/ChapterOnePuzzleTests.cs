@@ -253,7 +253,10 @@ public class ChapterOnePuzzleTests : IDisposable
     [Fact]
     public void GlobeDrawerOpensOnlyWithEachBlockInItsOwnSlot()
     {
+        GameController.manager.envInfo.curSection = 200004;
+        new GameObject("Event101_100002_200004").AddComponent<FinishTask200002Event>(); // the room's listener that merges the blocks
         Globe g = Fill(Ui<Globe>(page.transform));
+        g.blockInteraction.id = 800036;
         g.target.localPosition = new Vector3(0f, -300f, 0f);
         var sprites = new List<Sprite>();
         for (int i = 0; i < 4; i++)
@@ -267,6 +270,17 @@ public class ChapterOnePuzzleTests : IDisposable
             g.globeEmptySlotList.Add(slot);
         }
         Open();
+        for (int i = 0; i < 4; i++) // the four blocks by the globe; E at each clicks it
+        {
+            ClickableObject block = new GameObject("GlobeBlock" + (i + 1)).AddComponent<ClickableObject>();
+            block.id = 800215 + i;
+            block.PointerClickDetailOperation();
+        }
+        Assert.True(EngineLoop.RunUntil(() => DataUtil.HasTool(1200108), 2f));
+        Assert.Equal(new List<int> { 1200108 }, GameController.manager.userInfo.toolIdList);
+        QA.dialogUI.AutoFinishDialog();
+        g.blockInteraction.PointerUpOperation(QA.toolMan.toolInfoDict[1200108]);
+        Assert.True(QA.taskMan.HasTaskId(300587) && !DataUtil.HasTool(1200108));
 
         void Place(params int[] slots)
         {

@@ -56,13 +56,20 @@ public class ChapterOneRoomTests : PageTest
         ClosestoolUI toilet = Add<ClosestoolUI>("Toilet", page.transform);
         toilet.id = 800010;
         ToolInfo gourd = QA.toolMan.toolInfoDict[1200002];
+        ClickableObject kitchen = New("BitterGourd").AddComponent<ClickableObject>(); // the kitchen's gourd; E at it clicks it
+        kitchen.id = 800219;
         Run(0.1f);
+        kitchen.PointerClickDetailOperation();
+        Assert.True(DataUtil.HasTool(1200002) && !kitchen.gameObject.activeSelf);
         toilet.PointerUpOperation(gourd);
         Assert.True(EngineLoop.RunUntil(() => events.Count == 2, 2f)); // the flush closes the page: both events play
         Assert.Equal(new[] { "E13", "E15" }, events);
-        gc.envInfo.curSection = 200006; // the next day's flush has its own task
+        gc.envInfo.curSection = 200006; // the next day's kitchen has a gourd again, and its flush has its own task
+        kitchen.gameObject.SetActive(true);
+        kitchen.PointerClickDetailOperation();
         toilet.PointerUpOperation(gourd);
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300251), 1f));
+        Assert.False(DataUtil.HasTool(1200002));
         Assert.Equal(2, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
     }
 

@@ -209,8 +209,12 @@ public class LockPuzzleTests : PageTest
         lk.greenLightObj.SetActive(false);
         Open(lk);
         Send(lk, ExecuteEvents.pointerEnterHandler);
-        foreach (int tool in new[] { 1200091, 1200092, 1200086 })
+        foreach (int tool in new[] { 1200091, 1200086 })
             gc.userInfo.toolIdList.Add(tool);
+        ClickableObject pliers = New("Pliers").AddComponent<ClickableObject>(); // by the lock in the room; E at it clicks it
+        pliers.id = 800597;
+        pliers.PointerClickDetailOperation();
+        Assert.True(DataUtil.HasTool(1200092) && !pliers.gameObject.activeSelf);
 
         lk.PointerUpOperation(QA.toolMan.toolInfoDict[1200091]);
         Run(2f);
