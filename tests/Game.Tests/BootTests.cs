@@ -76,6 +76,20 @@ public class BootTests : IDisposable
         Assert.Empty(faults);
     }
 
+    [Fact] // J050
+    public void OnceTheShipModelIsBuiltItsPartFliesToThePlayerThroughThePooledIcon()
+    {
+        TestGame.BootNewGame();
+        Assert.True(TestGame.ReadDialogsUntil(() => QA.taskMan.HasTaskId(390000) && PlayerControl.instance.CanControlMove, 60f));
+        using var faults = new Faults();
+        new GameObject("ShipModel").AddComponent<ShipModelObject>().id = 800148;
+        EngineLoop.Frame(1f / 30f);
+        QA.taskMan.AddTaskId(300198);
+        EngineLoop.RunUntil(() => false, 3f);
+        Assert.True(DataUtil.HasTool(1200049) && !QA.dragMan.isDragging);
+        Assert.Empty(faults);
+    }
+
     [Fact] // J121
     public void TheCreditsEndInTheTitleSceneWithTheFinishedGameSaved()
     {
