@@ -59,11 +59,7 @@ public class BootTests : IDisposable
     public void SkippingThePrologueChaseRunsA16IntoTheMountainWhereTheTinnitusFadesOut()
     {
         TestGame.BootNewGame();
-        Assert.True(TestGame.ReadDialogsUntil(() => QA.taskMan.HasTaskId(390000) && PlayerControl.instance.CanControlMove, 60f));
-        EngineLoop.RunUntil(() => false, 1.5f);
-        Input.SetKey(KeyCode.Mouse0, true); // the tip page goes
-        EngineLoop.Frame(1f / 30f);
-        Input.SetKey(KeyCode.Mouse0, false);
+        TestGame.PlayToFirstTask();
         using var faults = new Faults();
         TempScript.SkipCanvas skip = TestGame.SkipCanvas(TempScript.SkipCanvas.SkipType.Chase);
         EngineLoop.Frame(1f / 30f);
@@ -93,6 +89,8 @@ public class BootTests : IDisposable
     [Fact] // J121
     public void TheCreditsEndInTheTitleSceneWithTheFinishedGameSaved()
     {
+        // A first completion: a save folder of its own, whose settings have not finished the game.
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-tests-credits-").FullName);
         TestGame.BootNewGame();
         using var faults = new Faults();
         QA.plotBranchMan.info.killType = KillType.Commonly; // as the ordinary ending leaves it
@@ -107,11 +105,7 @@ public class BootTests : IDisposable
     {
         using var faults = new Faults();
         TestGame.BootNewGame();
-        Assert.True(TestGame.ReadDialogsUntil(() => GameController.manager.envInfo.curTaskIdList.Contains(390000) && PlayerControl.instance.CanControlMove, 60f));
-        EngineLoop.RunUntil(() => false, 1.5f);
-        Input.SetKey(KeyCode.Mouse0, true); // the tip page goes
-        EngineLoop.Frame(1f / 30f);
-        Input.SetKey(KeyCode.Mouse0, false);
+        TestGame.PlayToFirstTask();
         Vector3 start = PlayerControl.instance.transform.position;
         GameObject pupu = new GameObject("PuPu");
         pupu.transform.position = start + new Vector3(4f, 0f, 0f);

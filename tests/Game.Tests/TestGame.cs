@@ -37,6 +37,7 @@ internal static class TestGame
     public static void BootNewGame()
     {
         UnityEngine.Random.InitState(0);
+        ToolUI.selectedItem = ToolUI.preSelectedItem = null; // statics as a new process has them, not an earlier test's tool
         if (GameController.manager != null)
             UnityEngine.Object.DestroyImmediate(GameController.manager.gameObject);
         GameScenes.Register();
@@ -56,6 +57,16 @@ internal static class TestGame
                 ExecuteEvents.Execute(dialog.nextBtn.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             return done();
         }, maxSeconds);
+    }
+
+    /// <summary>Reads the first dialog up to task 390000, then clicks the tip page after it away, as the player does.</summary>
+    public static void PlayToFirstTask()
+    {
+        Assert.True(ReadDialogsUntil(() => GameController.manager.envInfo.curTaskIdList.Contains(390000) && PlayerControl.instance.CanControlMove, 60f));
+        EngineLoop.RunUntil(() => false, 1.5f);
+        Input.SetKey(KeyCode.Mouse0, true);
+        EngineLoop.Frame(1f / 30f);
+        Input.SetKey(KeyCode.Mouse0, false);
     }
 
     /// <summary>The skip button that EventObjectCollection puts on a chase or theft event's prefab.</summary>
