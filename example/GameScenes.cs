@@ -391,12 +391,23 @@ public static class GameScenes
         return page.gameObject;
     }
 
-    // The book with its page: three note slots, the story, the character and the overflow page, with the parts the page finds by name.
+    // The book with its left and right pages.
     private static GameObject NotebookUIPrefab()
     {
         NoteBook.NotebookUI page = Ui<NoteBook.NotebookUI>("NotebookUI", null);
         page.bookObj = Go("Book", page.transform, typeof(RectTransform), typeof(BookPageCurl), typeof(AutoFlip));
-        NoteBook.NotebookPage notes = page.page = Ui<NoteBook.NotebookPage>("Page", page.bookObj.transform);
+        page.page = NotebookPagePart("Page", page.bookObj.transform);
+        NotebookPagePart("RightPage", page.bookObj.transform);
+        // The tabs show their on and off sprites on their own Image.
+        foreach (Button b in new[] { Parts(page).noteButton, page.storyButton, page.characterButton })
+            b.gameObject.AddComponent<Image>();
+        return page.gameObject;
+    }
+
+    // A page of the book: three note slots, the story, the character and the overflow page, with the parts the page finds by name.
+    private static NoteBook.NotebookPage NotebookPagePart(string name, Transform book)
+    {
+        NoteBook.NotebookPage notes = Ui<NoteBook.NotebookPage>(name, book);
         notes.noteObjList = new List<GameObject>();
         for (int i = 1; i <= 3; i++)
         {
@@ -408,10 +419,7 @@ public static class GameScenes
         Ui<Image>("Image", notes.characterObj.transform);
         notes.anotherPageObj = Part("AnotherPage", notes.transform);
         Ui<Text>("ToBeContinued", Ui<Text>("ContentText", notes.anotherPageObj.transform).transform);
-        // The tabs show their on and off sprites on their own Image.
-        foreach (Button b in new[] { Parts(page).noteButton, page.storyButton, page.characterButton })
-            b.gameObject.AddComponent<Image>();
-        return page.gameObject;
+        return notes;
     }
 
     // A uGUI object holding a Text each of the given names.

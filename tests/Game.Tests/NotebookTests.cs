@@ -52,8 +52,10 @@ public class NotebookTests : IDisposable
         Click(GameUI.instance.toolUI.notebookBtn);
         var notebook = (NotebookUI)QA.normalUIMan.GetPage(NormalUIType.NotebookUI);
         NotebookPage page = notebook.page;
+        NotebookPage right = notebook.bookObj.GetComponentsInChildren<NotebookPage>(true)[1];
         Assert.Equal(I18NManager.instance.GetText("story_title_710001"), Shown(page.storyObj, "TitleText"));
         Assert.Equal(I18NManager.instance.GetText("story_710001"), Shown(page.storyObj, "ContentText"));
+        Assert.False(right.gameObject.activeSelf);
         Click(notebook.characterButton);
         Assert.Equal(I18NManager.instance.GetText("character_name_fox"), Shown(page.characterObj, "CharacterText"));
         Assert.Equal(I18NManager.instance.GetText("character_text_720008"), Shown(page.characterObj, "ContentText"));
@@ -74,6 +76,14 @@ public class NotebookTests : IDisposable
         Assert.True(user.noteDict[700001].isCompleted);
         Assert.Equal(new[] { 700001, 700002 }, user.noteDict.Keys);
         Assert.False(user.noteDict[700002].isCompleted);
+
+        // B0's finish task opens the second story: the book shows it on the spread's right page.
+        QA.taskMan.AddTaskId(390100);
+        Click(GameUI.instance.toolUI.notebookBtn);
+        Assert.Equal(I18NManager.instance.GetText("story_title_710001"), Shown(page.storyObj, "TitleText"));
+        Assert.Equal(I18NManager.instance.GetText("story_title_710002"), Shown(right.storyObj, "TitleText"));
+        Assert.Equal(I18NManager.instance.GetText("story_710002"), Shown(right.storyObj, "ContentText"));
+        Assert.False(notebook.rightArrowButton.gameObject.activeSelf);
         Assert.Empty(faults);
     }
 }
