@@ -64,18 +64,18 @@ public class BattenClickUI : ClickableUI
 
                     awlImageList[temp].DOFade(1, 0.5f).OnComplete(() => {
 
-                        // Every image except the last fades back out; that fade-out runs callback
-                        // and restores the exit and tips UI, so with n images callback runs n-1
-                        // times.
+                        // Every image except the last fades back out; the last one runs callback
+                        // and restores the exit and tips UI once the sequence has finished.
                         if (temp != awlImageList.Count - 1)
                         {
-                            awlImageList[temp].DOFade(0, 0.5f).OnComplete(() => {
-                                callback?.Invoke();
+                            awlImageList[temp].DOFade(0, 0.5f);
+                        }
+                        else
+                        {
+                            callback?.Invoke();
 
-                                QA.interfaceUIMan.SetExitState(true, layer);
-                                GameController.manager.operatingTipsUI.SetShowState(true);
-
-                            });
+                            QA.interfaceUIMan.SetExitState(true, layer);
+                            GameController.manager.operatingTipsUI.SetShowState(true);
                         }
 
                     });
