@@ -38,8 +38,8 @@ public class Bird309Object : ClickableObject
 
     public void ChangeAnimation(bool isSpeak, bool isAuto = false)
     {
-        // This compares the GameObject's name, not the current animation.
-        if (birdSkeleton.name == "speak" && !isAuto)
+        // Index 4 is only set while the speak animation is playing.
+        if (idleAnimationIndex == 4 && !isAuto)
         {
             Debug.LogError("正在叭叭");
             return;
@@ -69,7 +69,7 @@ public class Bird309Object : ClickableObject
     {
         while (true)
         {
-            // Every 5 seconds an idle animation may be re-rolled, and this also runs while the
+            // Every 5 seconds an idle animation may be re-rolled; the call is ignored while the
             // bird is speaking.
             ChangeAnimation(false);
             yield return new WaitForSeconds(5);
