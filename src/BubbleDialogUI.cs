@@ -26,6 +26,8 @@ public class BubbleDialogUI : MonoBehaviour
 
     float delayTime;
 
+    private int playStep;
+
     void Start()
     {
         nextBtn.onClick.AddListener(() =>
@@ -36,6 +38,7 @@ public class BubbleDialogUI : MonoBehaviour
 
     void PlayNext()
     {
+        playStep++;
         var nextIdList = curDialogContentInfo.nextId;
         if(nextIdList.Count == 0)
         {
@@ -50,10 +53,11 @@ public class BubbleDialogUI : MonoBehaviour
             ShowBubbleContent();
         }
         // Chains the next step after delayTime. A button press also calls PlayNext, so a pending
-        // timer is still queued after a manual advance.
+        // timer from an earlier step is ignored when it fires.
+        int step = playStep;
         Util.DelayExecuteWithSecondByMono(this, delayTime, () => 
         { 
-            PlayNext();
+            if (step == playStep) PlayNext();
         });
     }
 
@@ -67,9 +71,10 @@ public class BubbleDialogUI : MonoBehaviour
         ShowBubbleContent();
         // The first delay uses a different helper from the one in PlayNext, which is tied to this
         // MonoBehaviour.
+        int step = ++playStep;
         Util.DelayExecuteWithSecond(delayTime, () =>
         {
-            PlayNext();
+            if (step == playStep) PlayNext();
         });
     }
 
