@@ -34,6 +34,7 @@ public class Calendar : ClickableUI {
 	/// </summary>
 	void OnEnable() {
 		calenderMidMsgInfo = DataUtil.GetMidMsgInfo<CalendarMidMsgInfo>("calender");
+		isTear = false;
 		tipText.gameObject.SetActiveFast(GameController.manager.operatingMode == OperatingMode.Standalone);
 		if (calenderMidMsgInfo.saveCurSection == GameController.manager.envInfo.curSection) {
 			tipText.gameObject.SetActiveFast(false);
