@@ -164,7 +164,7 @@ public class ChapterFourFoxLie : MonoBehaviour
                 // one have no time limit.
                 Util.DelayExecuteWithSecond(0.5f, () =>
                 {
-                    if (showConfuteList[questionIndex])
+                    if (showConfuteList[questionIndex] && !answered)
                     {
                         timeCoroutine = StartCoroutine(StartCountDown());
                         SoundManager.instance.PlayEffect("Music/4 ChapterFinal/timess", true);
@@ -193,6 +193,8 @@ public class ChapterFourFoxLie : MonoBehaviour
         {
             selectionItemList[i].GetComponent<Image>().raycastTarget = false;
         }
+
+        answered = true;
 
         if(timeCoroutine != null)
         {
@@ -263,6 +265,7 @@ public class ChapterFourFoxLie : MonoBehaviour
         Reset();
 
         timeImage.fillAmount = 1;
+        answered = false;
 
         questionIndex++;
         // Past the last question nothing more runs; the last question ends through CheckResult.
@@ -295,6 +298,7 @@ public class ChapterFourFoxLie : MonoBehaviour
         new List<string>(){ "100005_dialog_287", "100005_dialog_293", "100005_dialog_251" },
     };
     private Coroutine timeCoroutine;
+    private bool answered;
 
     private IEnumerator StartCountDown()
     {
