@@ -119,7 +119,7 @@ public class DVDBtn : MonoBehaviour
                 isAnimation = false;
                 // Each click turns the dial -72 degrees over one second; values change only on
                 // completion, so callback sees the settled reading.
-                leftBtn.transform.DOLocalRotate(new Vector3(0, 0, -72), 1).SetEase(Ease.Linear).OnComplete(() =>
+                leftBtn.transform.DOLocalRotate(new Vector3(0, 0, -72), 1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     isAnimation = true;
                     leftValue += 1;
@@ -148,7 +148,7 @@ public class DVDBtn : MonoBehaviour
             {
                 SoundManager.instance.PlayEffect("Music/3 ChapterThree/Section 3/XINhao");
                 isAnimation = false;
-                rightBtn.transform.DOLocalRotate(new Vector3(0, 0, -72), 1).SetEase(Ease.Linear).OnComplete(() =>
+                rightBtn.transform.DOLocalRotate(new Vector3(0, 0, -72), 1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     isAnimation = true;
                     rightValue += 3;
