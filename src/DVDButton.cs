@@ -38,7 +38,7 @@ public class DVDButton: BasePointer
             isAnimation = true;
             // Callback fires only after the one-second -72 degree turn; clicks during the turn are
             // dropped by isAnimation.
-            mRT.DOLocalRotate(new Vector3(0, 0, -72), 1).SetEase(Ease.Linear).OnComplete(() =>
+            mRT.DOLocalRotate(new Vector3(0, 0, -72), 1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).OnComplete(() =>
             {
                 if (clickCallback != null)
                     clickCallback(index % 5);
