@@ -105,6 +105,10 @@ namespace Dalnofen.UI.ComputerScreen
             {
                 yield return new WaitUntil(() => isRunning == true);
                 yield return new WaitForSeconds(1);
+                if (!isRunning)
+                {
+                    continue;
+                }
                 copyTime++;
                 // The warning steps use == so each fires once. The >= 30 step ends the loop.
                 if (copyTime == 9)
