@@ -41,16 +41,16 @@ public class Day05F4Light104 : MonoBehaviour
         Sequence sequence = DOTween.Sequence();
         sequence.Append(this.curLight.DOIntensity(0f, 0.01f));
         // 持续1s
-        sequence.Append(this.curLight.DOIntensity(4.5f, 1f).OnComplete(() => { this.isFlicker = true; })
+        sequence.Append(this.curLight.DOIntensity(4.5f, 1f).OnComplete(() => { this.isFlicker = true; this.StartCoroutine("BigFlicker"); })
             .SetEase(Ease.Linear));
         // 保持持续0.1s
         sequence.Append(this.curLight.DOIntensity(4.5f, 0.1f).OnComplete(() =>
         {
             this.isFlicker = false;
             this.StopCoroutine("BigFlicker");
-            // The started BigFlicker has already ended, so this flag only takes effect for the
-            // final stop below.
+            // BigFlicker restarts at the small level and runs until the final stop below.
             this.isSmallFlicker = true;
+            this.StartCoroutine("BigFlicker");
             Util.DelayExecuteWithSecond(0.5f, () =>
             {
                 SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 5/zzGYxn");
