@@ -60,8 +60,9 @@ public class DetailPageUI : MonoBehaviour
             QA.msgHub.Publish(new ShowDetailMessage(baseInfo.id));
         }
         index = 0;
+        maxIndex = 0;
         
-        ArticleFeedbackInfo articleFeedbackInfo = QA.articleMan.GetCurFeedback(articleBaseInfo);
+        ArticleFeedbackInfo articleFeedbackInfo = feedbackInfo = QA.articleMan.GetCurFeedback(articleBaseInfo);
         if (!String.IsNullOrEmpty(articleFeedbackInfo.extra))
         {
             string resourceUrl = "Sprite/DetailsPageSprite/" + QA.articleMan.articleBaseInfoDict[int.Parse(articleFeedbackInfo.extra)].resourceName;
