@@ -29,6 +29,7 @@ public class DialogAvatarUI : MonoBehaviour
             var sprite = QA.resourceMan.GetResource<Sprite>(location);
             paintingImage.sprite = sprite;
             SetAvatarState(true);
+            nameImage.gameObject.SetActiveFast(active);
         }
         else
         {
