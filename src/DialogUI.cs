@@ -208,6 +208,13 @@ public class DialogUI : MonoBehaviour
 				curDialogContentInfo = QA.dialogMan.dialogContentInfoDict[int.Parse(nextId[0])];
 				ShowDialogContent();
 			}
+			else if (curDialogContentInfo.type == 1)
+			{
+				ShowSplitText(2f, delegate
+				{
+					PlayNext();
+				});
+			}
 			else
 			{
 				ShowSplitText();
@@ -358,6 +365,7 @@ public class DialogUI : MonoBehaviour
 	{
 		HideAllAvatar();
 		tipIndex = 0;
+		curSplitStrIndex = 0;
 		tipTextIdList = null;
 		curDialogContentInfo = null;
 		nextBtn.interactable = true;
