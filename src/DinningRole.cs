@@ -21,6 +21,7 @@ public class DinningRole : MonoBehaviour
     public float BreathingOffY = 0f;
     private float bodyPosY;
     private float headPosY;
+    private bool bodyPosInited;
 
     void OnEnable()
     {
@@ -111,6 +112,8 @@ public class DinningRole : MonoBehaviour
 
     private void InitBodyPos()
     {
+        if (bodyPosInited) return;
+        bodyPosInited = true;
         bodyPosY = bodyTransform.anchoredPosition.y;
         headPosY = headTransform.anchoredPosition.y;
     }
@@ -147,6 +150,7 @@ public class DinningRole : MonoBehaviour
         float part1Dur = UnityEngine.Random.Range(1.3f, 1.6f);
         float part2Dur = UnityEngine.Random.Range(1.3f, 1.6f);
         float waitDur = UnityEngine.Random.Range(0.3f, 0.5f);
+        DOTween.Kill(this);
         if (bodyTransform)
         {
             Vector2 initPos = bodyTransform.anchoredPosition;
@@ -157,9 +161,9 @@ public class DinningRole : MonoBehaviour
             // resting height.
             sequence.Append(bodyTransform.DOAnchorPos(new Vector2(initPos.x, bodyPosY - UnityEngine.Random.Range(2.5f + BreathingOffY, 3f + BreathingOffY)), part1Dur));
             sequence.Append(bodyTransform.DOAnchorPos(new Vector2(initPos.x, bodyPosY), part2Dur));
-            // Loops without end; nothing in this class kills these sequences, so another call adds
-            // a second sway on top.
+            // Loops without end; the next call to Breathing kills it before starting a new sway.
             sequence.SetLoops(-1);
+            sequence.SetTarget(this);
             sequence.Play();
         }
         if (headTransform)
@@ -172,6 +176,7 @@ public class DinningRole : MonoBehaviour
             sequence.AppendInterval(0.3f);
             sequence.Append(headTransform.DOAnchorPos(new Vector2(initPos.x, headPosY), part2Dur));
             sequence.SetLoops(-1);
+            sequence.SetTarget(this);
             sequence.Play();
         }
         
