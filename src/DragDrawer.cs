@@ -91,7 +91,7 @@ public class DragDrawer : ClickableUI
                     TipUI.isInteractable = true;
                     isPlayingTween = false;
                     QA.interfaceUIMan.SetExitState(true, layer);
-                }).SetUpdate(true);
+                }).SetUpdate(true).SetTarget(this);
         }
         else
         {
@@ -102,7 +102,7 @@ public class DragDrawer : ClickableUI
                 QA.interfaceUIMan.SetExitState(true, layer);
                 TipUI.isInteractable = true;
                 isPlayingTween = false;
-            }).SetUpdate(true);
+            }).SetUpdate(true).SetTarget(this);
 
             if (id == 800132)
             {
@@ -121,7 +121,13 @@ public class DragDrawer : ClickableUI
     /// </summary>
     private void OnDisable()
     {
+        DOTween.Kill(this);
         isOpen = false;
         SetState(false);
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this, true);
     }
 }
