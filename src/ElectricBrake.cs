@@ -16,15 +16,14 @@ public class ElectricBrake : MonoBehaviour
     public GameObject click2;
     private KeystrokeLayer layer;
     /// <summary>
-    /// Later copies destroy the existing instance, so instance still points to the object that was
-    /// destroyed.
+    /// Later copies destroy themselves, so instance keeps pointing to the first object.
     /// </summary>
     void Awake()
     {
         if (instance == null)
             instance = this;
         else
-            Destroy(instance);
+            Destroy(this);
     }
 
     private void OnEnable()
