@@ -34,6 +34,7 @@ public class ElectronicLock : ClickableUI
     /// </summary>
     void OnEnable()
     {
+        isBlink = false;
         electronicLockMidMsgInfo = DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("electronicLock");
         if (electronicLockMidMsgInfo.key)
         {
