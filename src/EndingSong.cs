@@ -21,8 +21,8 @@ public class EndingSong : MonoBehaviour
     bool isFirstClick;
     float loadTime;
     /// <summary>
-    /// Input only leaves after the video has finished; while the background image is shown only
-    /// Action3 acts, pressing the next button.
+    /// Input leaves the video only after it has finished; while the background image is shown only
+    /// Action3 acts, pressing the next button, which leaves at once.
     /// </summary>
     bool movieFinish = true;
 
@@ -89,7 +89,7 @@ public class EndingSong : MonoBehaviour
             // fading in.
             if (isFirstClick)
             {
-                if (movieFinish)
+                if (movieFinish || endingSongBg.activeInHierarchy)
                 {
 
                     isFirstClick = false;
