@@ -30,7 +30,7 @@ public class EventDevilLightning : MonoBehaviour
         isInLightningState = false;
     }
 
-    private void Start()
+    private void Awake()
     {
         originIntensity = lightning.intensity;
     }
