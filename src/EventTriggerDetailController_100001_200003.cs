@@ -226,11 +226,13 @@ public class EventTriggerDetailController_100001_200003 : EventTriggerBaseDetail
                     SoundManager.instance.PlayEffect("Music/0 Prologue/TVSnowShort", false, 1f, 0f, () =>
                     {
                         SoundManager.instance.PlayEffect("Music/0 Prologue/The sound of snowflakes", true, 1f);
-                        SoundManager.instance.ChangeEffectTypeTo3D("Music/0 Prologue/The sound of snowflakes", screenGo.transform.GetChild(0).position, 12, 100);
+                        if (screenGo != null)
+                            SoundManager.instance.ChangeEffectTypeTo3D("Music/0 Prologue/The sound of snowflakes", screenGo.transform.GetChild(0).position, 12, 100);
                     });
-                    SoundManager.instance.ChangeEffectTypeTo3D("Music/0 Prologue/TVSnowShort", screenGo.transform.GetChild(0).position, 12, 100);
+                    if (screenGo != null)
+                        SoundManager.instance.ChangeEffectTypeTo3D("Music/0 Prologue/TVSnowShort", screenGo.transform.GetChild(0).position, 12, 100);
                     QA.taskMan.AddTaskId(300293);
-                    SoundManager.instance.RegisterLoopEffect("Music/0 Prologue/The sound of snowflakes", true, "", 1, 1, 0, 1, 0, true, screenGo.transform.GetChild(0).position, 12, 100);
+                    SoundManager.instance.RegisterLoopEffect("Music/0 Prologue/The sound of snowflakes", true, "", 1, 1, 0, 1, 0, screenGo != null, screenGo != null ? screenGo.transform.GetChild(0).position : Vector3.zero, 12, 100);
                     QA.eventTriggerCtrl.FinishEvent(eventId);
                 }
                 break;
