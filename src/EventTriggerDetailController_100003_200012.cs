@@ -318,7 +318,7 @@ public class EventTriggerDetailController_100003_200012:EventTriggerBaseDetailCo
                     // A narrow 20 degree field of view starts the close-up. Eleven widens it to 38
                     // over 3 s.
                     mainCamera.fieldOfView = 20f;
-                    mainCamera.transform.localRotation = Quaternion.Euler(new Vector3(mainCamera.transform.localRotation.x, 9f, mainCamera.transform.localRotation.z));
+                    mainCamera.transform.localRotation = Quaternion.Euler(new Vector3(mainCamera.transform.localEulerAngles.x, 9f, mainCamera.transform.localEulerAngles.z));
                     DOTween.To(() => mainCamera.transform.position, x => mainCamera.transform.position = x, cameraH11MovePos, 2).SetEase(Ease.Linear);
                     // The package model is recorded as shown again before this scene plays.
                     GameController.manager.envInfo.RegisterModelState("ZypPackage", true);
@@ -859,7 +859,7 @@ public class EventTriggerDetailController_100003_200012:EventTriggerBaseDetailCo
             await UniTask.Delay(TimeSpan.FromSeconds(0.38));
             mainCamera.DOFieldOfView(38, 3).SetEase(Ease.Linear);
             DOTween.To(() => mainCamera.transform.position, x => mainCamera.transform.position = x, cameraH11NormalPos, 3).SetEase(Ease.Linear);
-            await DOTween.To(() => mainCamera.transform.localRotation, x => mainCamera.transform.localRotation = x, new Vector3(mainCamera.transform.localRotation.x, 0f, mainCamera.transform.localRotation.z), 3).SetEase(Ease.Linear);
+            await DOTween.To(() => mainCamera.transform.localRotation, x => mainCamera.transform.localRotation = x, new Vector3(mainCamera.transform.localEulerAngles.x, 0f, mainCamera.transform.localEulerAngles.z), 3).SetEase(Ease.Linear);
             pupuH11Skeleton.transform.localScale = new Vector3(pupuH11Scale, pupuH11Scale, pupuH11Scale);
             pupuH11Skeleton.SetAnimation("Fade-back", true);
             await QA.dialogUI.AsyncShowDialog(500421);
