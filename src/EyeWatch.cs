@@ -56,6 +56,7 @@ public class EyeWatch : MonoBehaviour
     /// 判定要不要改其他動畫
     /// </summary>
     private int otherAnimationLv;
+    private bool pupilStarted;
 
     private AudioSource tickSoundAudioSource;
     void OnDisable()
@@ -88,6 +89,11 @@ public class EyeWatch : MonoBehaviour
         ShowEyelid(true);
         HandStop();
         OtherAnimation();
+        if (pupilStarted)
+        {
+            StartCoroutine("PupilPinchAnimation");
+            StartCoroutine("PupilMoveAnimation");
+        }
     }
     /// <summary>
     /// 時針停止
@@ -109,11 +115,12 @@ public class EyeWatch : MonoBehaviour
         }
     }
     /// <summary>
-    /// The pupil coroutines are started only in Start, which runs once per component, so
-    /// re-enabling the object does not start them again.
+    /// The pupil coroutines are started in Start on the first enable; later enables start them
+    /// again in OnEnable, since deactivation stops them.
     /// </summary>
     void Start()
     {
+        pupilStarted = true;
         StartCoroutine("PupilPinchAnimation");
         StartCoroutine("PupilMoveAnimation");
     }

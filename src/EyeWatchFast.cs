@@ -59,7 +59,7 @@ public class EyeWatchFast : MonoBehaviour
         eyeGroupTransform.DOScale(3f / 10f, 0f);
         animationLv = 0;
 
-        // Started with Invoke here, so every enable restarts both coroutines, unlike EyeWatch.
+        // Started with Invoke here, so every enable restarts both coroutines.
         Invoke("PlayAnimation", 1f);
     }
     
