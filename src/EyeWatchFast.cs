@@ -72,6 +72,10 @@ public class EyeWatchFast : MonoBehaviour
         SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 1/Imaging Slow Spaced 02");
 
         //齒輪
+        handTransforms[0].DOKill();
+        handTransforms[1].DOKill();
+        gearTransforms[0].DOKill();
+        gearTransforms[1].DOKill();
         handTransforms[0].DOLocalRotate(new Vector3(0,0,360),1,RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);;
         handTransforms[1].DOLocalRotate(new Vector3(0,0,360),0.25f,RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);;
 
