@@ -57,6 +57,7 @@ public class EyeWatchGame: MonoBehaviour {
 
     private Tweener handTweener;
     private Tweener gearTweener;
+    private Sequence glowSequence;
 
     private bool isPlayingClickAnimation;
 
@@ -83,12 +84,16 @@ public class EyeWatchGame: MonoBehaviour {
         };
         maskImage.DOFade(0f, 0f);
         animationLv = 0;
+        index = 0;
+        isEyeOpen = false;
+        isPlayingClickAnimation = false;
         eyeGroupTransform.DOScale(0.8f, 0f);
         // The argument is ignored; this always resets the hands to nearSixAngle.
         HandStop(0);
 
-        // Listeners are added in OnEnable and never removed, so each re-enable stacks another
-        // handler and one click runs ClickCrown more than once.
+        // Listeners are cleared and added again in OnEnable, so one click runs ClickCrown once.
+        crownButton.onClick.RemoveAllListeners();
+        eyeButton.onClick.RemoveAllListeners();
         crownButton.onClick.AddListener(() => {
             SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 5/bacbguan", false, 1f, 0f, null);
             ClickCrown();
@@ -135,8 +140,8 @@ public class EyeWatchGame: MonoBehaviour {
             showTipCount++;
             return;
         }
-        // Blocks a second poke until the first animation ends; only the index 0 branch ever clears
-        // the flag.
+        // Blocks a second poke until the first animation ends; only the index 0 branch and
+        // OnEnable clear the flag.
         if (isPlayingClickAnimation) {
             return;
         }
@@ -150,8 +155,7 @@ public class EyeWatchGame: MonoBehaviour {
         StopCoroutine("ShowClickTip");
 
         // The first poke closes the eye, moves to stage 1 and restarts rotation through
-        // crownButton.onClick. That call also plays the crown sound and stacks any extra
-        // listeners.
+        // crownButton.onClick. That call also plays the crown sound.
         if (index == 0) {
             Util.DelayExecuteWithSecondsRealtime(2.0f, () => {
                 GameController.manager.cameraEffect.RemoveDoubleImage(RalnoVik.CameraType.UI_CAMERA);
@@ -196,6 +200,7 @@ public class EyeWatchGame: MonoBehaviour {
             sequence.Play();
 
             Sequence sequenceGlow = DOTween.Sequence();
+            glowSequence = sequenceGlow;
             sequenceGlow.Append(pupilImage.material.DOFloat(0.3f, "_Glow", 0.1f));
             sequenceGlow.Append(pupilImage.material.DOFloat(0.1f, "_Glow", 0.1f));
             sequenceGlow.Append(pupilImage.material.DOFloat(0.5f, "_Glow", 0.1f));
@@ -456,6 +461,9 @@ public class EyeWatchGame: MonoBehaviour {
         Time.timeScale = 0f;
         GameController.manager.infoAlertUI.Show(GameController.manager.GetSkipTitleString(), () => {
             Time.timeScale = timeScale;
+            if (glowSequence != null)
+                glowSequence.Kill();
+            pupilImage.DOKill();
             SoundManager.instance.StopEffect("Music/1 ChapterOne/Section 1/wristwatchtictac01");
             SoundManager.instance.StopEffect("Music/1 ChapterOne/Section 1/01MovementFast1");
             SoundManager.instance.StopEffect("Music/1 ChapterOne/Section 5/bacbguan");
