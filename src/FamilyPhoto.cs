@@ -18,8 +18,9 @@ public class FamilyPhoto : MonoBehaviour
         isBack = false;
         positive.DOFade(1, 0);
         back.DOFade(0, 0);
-        // The listener is added on every enable and never removed, so each enable adds another
-        // ClickPhoto call.
+        // The listener is added on every enable; any earlier copy is removed first, so only one
+        // ClickPhoto call is registered.
+        self.onClick.RemoveListener(ClickPhoto);
         self.onClick.AddListener(ClickPhoto);
     }
 
