@@ -9,7 +9,7 @@ public class FinishTask200003Event : MonoBehaviour
     TinyMessageSubscriptionToken token1;
     TinyMessageSubscriptionToken token2;
 
-    void Start()
+    void OnEnable()
     {
         token1 = QA.msgHub.Subscribe<FinishTaskMessage>((m) =>
         {
@@ -42,8 +42,7 @@ public class FinishTask200003Event : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribes in OnDisable, but subscribes only in Start. After a re-enable the object no
-    /// longer receives these messages.
+    /// Unsubscribes in OnDisable; OnEnable subscribes again when the object is re-enabled.
     /// </summary>
     private void OnDisable()
     {
