@@ -27,10 +27,18 @@ public class FinishTask200017Event : MonoBehaviour
 		// M11 和 M10 为了保证加载包袱可以顺利进行 延迟0.2秒 
 		Invoke("Validate", 0.2f);
 	}
+
+	void OnDestroy()
+	{
+		if (token != null)
+		{
+			QA.msgHub.Unsubscribe<FinishTaskMessage>(token);
+			token = null;
+		}
+	}
 	
 	/// <summary>
-	/// Runs once, 0.2 seconds after Start, and this class has no OnDestroy, so its subscription is
-	/// never released.
+	/// Runs once, 0.2 seconds after Start; the subscription is released in OnDestroy.
 	/// </summary>
 	private void Validate()
 	{
