@@ -295,20 +295,23 @@ public class Fox : MonoBehaviour
                 d2FogInfo.fadeParametersY[2] = originD2Fog.fadeParametersY[2];
             }
 
-            // As with the volumetric fog, these writes sit outside the null check, so a camera
-            // without D2FogsNoiseTexPE fails here.
-            originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
-            originD2Fog.CameraSpeedMultiplier = 1;
-            originD2Fog.Size = 4;
-            originD2Fog.HorizontalSpeed = 0.005f;
-            originD2Fog.VerticalSpeed = 0.005f;
-            originD2Fog.Density = 0.3f;
-            originD2Fog.fadeParametersX[0] = 0.5f;
-            originD2Fog.fadeParametersX[1] = 0f;
-            originD2Fog.fadeParametersX[2] = 1f;
-            originD2Fog.fadeParametersY[0] = 0.5f;
-            originD2Fog.fadeParametersY[1] = 0f;
-            originD2Fog.fadeParametersY[2] = 1f;
+            // The fox values for the 2D fog are applied only when the camera has
+            // D2FogsNoiseTexPE.
+            if (originD2Fog != null)
+            {
+                originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
+                originD2Fog.CameraSpeedMultiplier = 1;
+                originD2Fog.Size = 4;
+                originD2Fog.HorizontalSpeed = 0.005f;
+                originD2Fog.VerticalSpeed = 0.005f;
+                originD2Fog.Density = 0.3f;
+                originD2Fog.fadeParametersX[0] = 0.5f;
+                originD2Fog.fadeParametersX[1] = 0f;
+                originD2Fog.fadeParametersX[2] = 1f;
+                originD2Fog.fadeParametersY[0] = 0.5f;
+                originD2Fog.fadeParametersY[1] = 0f;
+                originD2Fog.fadeParametersY[2] = 1f;
+            }
         }
     }
 
@@ -478,8 +481,11 @@ public class Fox : MonoBehaviour
         // The overload without arguments skips the camera pan and FOV, and fades post-processing
         // from 0 over 4 s.
         PrepareShow();
-        originVolumetricFog.m_GlobalDensityMult = 0;
-        DOTween.To(() => originVolumetricFog.m_GlobalDensityMult, x => originVolumetricFog.m_GlobalDensityMult = x, 2f, 3.0f);
+        if (originVolumetricFog != null)
+        {
+            originVolumetricFog.m_GlobalDensityMult = 0;
+            DOTween.To(() => originVolumetricFog.m_GlobalDensityMult, x => originVolumetricFog.m_GlobalDensityMult = x, 2f, 3.0f);
+        }
     }
 
     /// <summary>
@@ -577,20 +583,20 @@ public class Fox : MonoBehaviour
             volumetricFogInfo.m_Anisotropy = originVolumetricFog.m_Anisotropy;
             volumetricFogInfo.m_GlobalDensityMult = originVolumetricFog.m_GlobalDensityMult;
             volumetricFogInfo.m_AmbientLightIntensity = originVolumetricFog.m_AmbientLightIntensity;
-        }
 
-        originVolumetricFog.m_NearClip = 6.7f;
-        originVolumetricFog.m_FarClipMax = 701.46f;
-        originVolumetricFog.m_ConstantFog = 0f;
-        originVolumetricFog.m_HeightFogAmount = 12;
-        originVolumetricFog.m_HeightFogExponent = 0.5f;
-        originVolumetricFog.m_HeightFogOffset = 2f;
-        originVolumetricFog.m_NoiseFogAmount = 1f;
-        originVolumetricFog.m_NoiseFogScale = 0.18f;
-        originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
-        originVolumetricFog.m_Anisotropy = 0.837f;
-        originVolumetricFog.m_GlobalDensityMult = 1f;
-        originVolumetricFog.m_AmbientLightIntensity = 1f;
+            originVolumetricFog.m_NearClip = 6.7f;
+            originVolumetricFog.m_FarClipMax = 701.46f;
+            originVolumetricFog.m_ConstantFog = 0f;
+            originVolumetricFog.m_HeightFogAmount = 12;
+            originVolumetricFog.m_HeightFogExponent = 0.5f;
+            originVolumetricFog.m_HeightFogOffset = 2f;
+            originVolumetricFog.m_NoiseFogAmount = 1f;
+            originVolumetricFog.m_NoiseFogScale = 0.18f;
+            originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
+            originVolumetricFog.m_Anisotropy = 0.837f;
+            originVolumetricFog.m_GlobalDensityMult = 1f;
+            originVolumetricFog.m_AmbientLightIntensity = 1f;
+        }
         #endregion
 
         if (CameraManager.instance != null)
@@ -617,18 +623,21 @@ public class Fox : MonoBehaviour
                 d2FogInfo.fadeParametersY[2] = originD2Fog.fadeParametersY[2];
             }
 
-            originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
-            originD2Fog.CameraSpeedMultiplier = 1;
-            originD2Fog.Size = 4;
-            originD2Fog.HorizontalSpeed = 0.005f;
-            originD2Fog.VerticalSpeed = 0.005f;
-            originD2Fog.Density = 0.3f;
-            originD2Fog.fadeParametersX[0] = 0.5f;
-            originD2Fog.fadeParametersX[1] = 0f;
-            originD2Fog.fadeParametersX[2] = 1f;
-            originD2Fog.fadeParametersY[0] = 0.5f;
-            originD2Fog.fadeParametersY[1] = 0f;
-            originD2Fog.fadeParametersY[2] = 1f;
+            if (originD2Fog != null)
+            {
+                originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
+                originD2Fog.CameraSpeedMultiplier = 1;
+                originD2Fog.Size = 4;
+                originD2Fog.HorizontalSpeed = 0.005f;
+                originD2Fog.VerticalSpeed = 0.005f;
+                originD2Fog.Density = 0.3f;
+                originD2Fog.fadeParametersX[0] = 0.5f;
+                originD2Fog.fadeParametersX[1] = 0f;
+                originD2Fog.fadeParametersX[2] = 1f;
+                originD2Fog.fadeParametersY[0] = 0.5f;
+                originD2Fog.fadeParametersY[1] = 0f;
+                originD2Fog.fadeParametersY[2] = 1f;
+            }
         }
     }
     
