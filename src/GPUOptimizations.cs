@@ -75,7 +75,7 @@ public class GPUOptimizations {
     /// </summary>
     private void ConfigPostProcessVolumeSetting<T>(PostProcessProfile profile, bool enable)
         where T : PostProcessEffectSettings {
-        var post = profile.GetSetting<T>();
+        var post = profile != null ? profile.GetSetting<T>() : null;
         if (post != null) {
             BoolParameter boolParameter = new BoolParameter();
             boolParameter.value = enable;
