@@ -389,7 +389,8 @@ public class GameController : MonoBehaviour
 
     private void OnDestroy()
     {
-        ResourceManager.instance.UnloadAll();
+        if (manager == this)
+            ResourceManager.instance.UnloadAll();
     }
 
     /// <summary>
