@@ -95,6 +95,10 @@ namespace GamePlay.StealWatch
                 QA.showIconMan.RemoveShowIconItem(cookPosObj);
                 Util.DelayExecuteWithSecond(turnBackTime, () =>
                  {
+                     if (gameEnd)
+                     {
+                         return;
+                     }
                      if (EventStealWatchZCY.instance.contactMilk || EventStealWatchZCY.instance.contactPotato)
                      {
                          ShowGameFail();
