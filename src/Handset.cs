@@ -78,7 +78,7 @@ public class Handset : ClickableUI
             layer = KeystrokeManager.FindBaseUILayer(transform);
             layer.RegisterHandle(InputControlType.Action1, null, (inputControl) =>
             {
-                if (handPrintIndex < handPrintList.Count)
+                if (handprintGo.activeSelf && handPrintIndex < handPrintList.Count)
                 {
                     // A fresh PointerEventData has button Left, which passes the left-click check
                     // in Handprint.
