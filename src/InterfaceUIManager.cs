@@ -360,8 +360,8 @@ public class InterfaceUIManager : MonoBehaviour
 
      /// <summary>
      /// Awaitable version. It fades in, swaps, then fades out before returning. Unlike the other
-     /// overloads it does not set ShowBackpackBtn, and an early return leaves the mask opaque and
-     /// still blocking raycasts.
+     /// overloads it does not set ShowBackpackBtn, and an early return still fades the mask out and
+     /// releases raycasts.
      /// </summary>
      public async UniTask AsyncHidePage(string id,ITinyMessage message = null, bool isDestroy = false)
      {
@@ -381,12 +381,16 @@ public class InterfaceUIManager : MonoBehaviour
              if (go == null)
              {
                  Debug.LogError("not exist page");
+                 await mask.DOFade(0f, 0.2f).SetEase(Ease.Linear);
+                 mask.raycastTarget = false;
                  return;
              }
 
              if (go != activePageStack.Peek().Value)
              {
                  Debug.LogError("not top page");
+                 await mask.DOFade(0f, 0.2f).SetEase(Ease.Linear);
+                 mask.raycastTarget = false;
                  return;
              }
 
