@@ -167,6 +167,7 @@ public class LightBox : MonoBehaviour
 	    {
 		    // Swaps the infos of the dragged slot and the slot it was dropped on, then rewrites
 		    // pos so each info again matches its slot.
+		    if (QA.dragMan.enterElectricSwitchInfo == null) return;
 		    int dragPos = dragElectricSwitchInfo.pos;
 		    int enterPos = QA.dragMan.enterElectricSwitchInfo.pos;
 
