@@ -115,6 +115,7 @@ public class ModelControllerChap2 : MonoBehaviour
 
         token = QA.msgHub.Subscribe<MusicBoxItemMessage>((m) =>
         {
+            if (puppetGoList.Count == 0) return;
             switch (m.itemId)
             {
                 case 1200062:
@@ -156,14 +157,16 @@ public class ModelControllerChap2 : MonoBehaviour
         
         token2 = QA.msgHub.Subscribe<ChorusMessage>((m) =>
         {
-            chorusMesh.material = chorusMatList[1];
+            if (chorusMesh != null)
+                chorusMesh.material = chorusMatList[1];
         });
         token3 = QA.msgHub.Subscribe<FinishTaskMessage>((m) =>
         {
             switch(m.id)
             {
                 case 300356:
-                    chorusMesh.material = chorusMatList[2];
+                    if (chorusMesh != null)
+                        chorusMesh.material = chorusMatList[2];
                     break;
                 case 300389:
                      // The moppet is snapped 30 units up instantly, then drops to 1.03 in 0.2 s,
