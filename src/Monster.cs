@@ -97,9 +97,8 @@ public class Monster : MonoBehaviour
                 await transform.DOMoveX(curMoveToPos, moveTime).SetEase(Ease.Linear).WithCancellation(cts.Token);
                 animation.SetAnimation(idleStr, true);
                 float idleTime = UnityEngine.Random.Range(1f, 2f);
-                // The idle wait is not subtracted from residueTime. Instead moveTime is subtracted
-                // a second time.
-                residueTime -= moveTime;
+                // The idle wait is subtracted from residueTime as well.
+                residueTime -= idleTime;
                 await UniTask.Delay(TimeSpan.FromSeconds(idleTime), false,
                     PlayerLoopTiming.Update, cts.Token);
             }
