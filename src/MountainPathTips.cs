@@ -81,6 +81,12 @@ public class MountainPathTips : MonoBehaviour
         );
     }
 
+    private void OnDisable()
+    {
+        mountainZCY.transform.DOKill();
+        mountainZCY.transform.localPosition = startPos;
+    }
+
     /// <summary>
     /// Demo loop: run to movePos0, idle and flash the highlight, then run to movePos1 and jump
     /// back. Tweens set enterLoop when they end, and the coroutine waits for that flag.
