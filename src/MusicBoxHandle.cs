@@ -18,8 +18,8 @@ public class MusicBoxHandle : ClickableUI
             for (int i = 0; i < handleList.Count; i++)
             {
                 int index = i;
-                // Each image is started with its own loop, so the callback below runs once per
-                // image. With 4 images, each loop step lasts 0.37*4 = 1.48 s and image i lights at
+                // Each image is started with its own loop; only the last image's loop runs the
+                // callback below. With 4 images, each loop step lasts 0.37*4 = 1.48 s and image i lights at
                 // 0.37*i s, giving one lit image rotating around the crank.
                 Util.LoopExecuteWithSeconds(0.37f * handleList.Count, 2, 
                     ()=>
@@ -40,7 +40,10 @@ public class MusicBoxHandle : ClickableUI
                     },
                     ()=>
                     {
-                        callback?.Invoke();
+                        if (index == handleList.Count - 1)
+                        {
+                            callback?.Invoke();
+                        }
                     });
             }
         }
