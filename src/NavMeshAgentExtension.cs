@@ -4,14 +4,9 @@ using UnityEngine.AI;
 
 public static class NavMeshAgentExtension
 {
-    /// <summary>
-    /// One flag is shared by every agent, and each call clears it, including for moves still
-    /// awaited.
-    /// </summary>
-    static bool isAsyncWaiting;
     public static async UniTask AsyncMoveToPos(this NavMeshAgent navMeshAgent, Vector3 targetPos, int scale = 1)
     {
-        isAsyncWaiting = false;
+        bool isAsyncWaiting = false;
         navMeshAgent.destination = targetPos;
         // 翻转
         var xScaleAbs = Mathf.Abs(navMeshAgent.gameObject.transform.localScale.x);
