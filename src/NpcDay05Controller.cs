@@ -111,6 +111,7 @@ public class NpcDay05Controller : MonoBehaviour
             spineAnimation.name = curNpcEventData.animationName;
             spineAnimation.loop = true;
             isPlaying = true;
+            bool waitStep = !isMove;
 
             // A dialogId of 0 means no dialogue, so the dialogue side of the step counts as
             // finished at once.
@@ -120,7 +121,10 @@ public class NpcDay05Controller : MonoBehaviour
                 {
                     Util.DelayExecuteWithSecond(curNpcEventData.endDelayTime, () =>
                     {
-                        isPlaying = false;
+                        if (waitStep)
+                        {
+                            isPlaying = false;
+                        }
                         dialogFinished = true;
                     });
                 });
@@ -128,6 +132,13 @@ public class NpcDay05Controller : MonoBehaviour
             else
             {
                 dialogFinished = true;
+                if (waitStep)
+                {
+                    Util.DelayExecuteWithSecond(curNpcEventData.endDelayTime, () =>
+                    {
+                        isPlaying = false;
+                    });
+                }
             }
         });
     }
@@ -198,8 +209,7 @@ public class NpcDay05Controller : MonoBehaviour
         }
 
         // A step ends only when both the move or wait has cleared isPlaying and the dialogue is
-        // done; for Wait steps without a dialogue, isPlaying is never cleared here and the step
-        // does not advance.
+        // done; for Wait steps, isPlaying is cleared in Play rather than here.
         if (!isPlaying && dialogFinished)
         {
             stepFinishCallback?.Invoke(index);
