@@ -260,6 +260,11 @@ public class PaperSplicing : BaseDrag
         }
 
         BoundaryCalculations(this.gameObject);
+
+        if (parentObj != null)
+        {
+            parentObj.GetComponent<PaperSplicing>().BoundaryCalculations(parentObj);
+        }
     }
 
     /// <summary>
