@@ -203,9 +203,9 @@ public class PasswordInteract : BasePointer
         if (canInteract)
         {
             canInteract = false;
-            // At the top slot, jumps back by typeCount-2 slots before stepping, so the step up
+            // At slot typeCount-2 or above, jumps back by typeCount-2 slots before stepping, so the step up
             // never leaves the wrap range used by dragging.
-            if (Mathf.FloorToInt(imageTrans.localPosition.y / PasswordHeight) >= typeCount - 1)
+            if (Mathf.FloorToInt(imageTrans.localPosition.y / PasswordHeight) >= typeCount - 2)
             {
                 imageTrans.localPosition = new Vector3(imageTrans.localPosition.x, imageTrans.localPosition.y - ((typeCount - 2) * PasswordHeight), imageTrans.localPosition.z);
             }
