@@ -100,6 +100,7 @@ public class PasswordLockObsolete : MonoBehaviour
         {
             passwordLockRouletteList[i].SetContent(delegate
             {
+                nowRoulette = "";
                 for (var j = 0; j < passwordLockRouletteList.Count; j++)
                 {
                     // Builds the code by concatenating each dial's number name in list order, e.g.
@@ -107,9 +108,9 @@ public class PasswordLockObsolete : MonoBehaviour
                     nowRoulette = nowRoulette + passwordLockRouletteList[j].number;
                 }
 
-                // On a mismatch the buffer is cleared so the next check starts empty; on a match
-                // it is kept, and isOpen stays true from then on.
-                if (password == nowRoulette)
+                // The buffer is cleared before each check so it starts empty; on the first match
+                // the lock opens, and isOpen stays true from then on.
+                if (password == nowRoulette && !isOpen)
                 {
                     isOpen = true;
 
@@ -129,7 +130,7 @@ public class PasswordLockObsolete : MonoBehaviour
     }
 
     /// <summary>
-    /// The callback runs each time a check matches the password.
+    /// The callback runs when a check first matches the password and opens the lock.
     /// </summary>
     public void SetContent(Util.NoneParamFunction callback = null)
     {
