@@ -76,6 +76,10 @@ public class PasswordLocker : MonoBehaviour
         // exactly like a picked digit.
         passwordLockerCenter.Init(delegate
         {
+            if (curIndex >= curArr.Length)
+            {
+                return;
+            }
             SetDataByDirection();
             InputPassword();
         });
@@ -185,6 +189,10 @@ public class PasswordLocker : MonoBehaviour
         // digit is recorded.
         passwordLockerCenter.Select(btnScale[index].posBtn.transform.GetChild(0).transform.position, delegate
         {
+            if (curIndex >= curArr.Length)
+            {
+                return;
+            }
             curArr[curIndex] = index;
             InputPassword();
         });
