@@ -53,7 +53,7 @@ public class PasswordLockerCenter : BasePointer
     public override void OnPointerDown(PointerEventData eventData)
     {
         base.OnPointerDown(eventData);
-        if (canClick)
+        if (canClick && !isPlayingTween)
         {
             isDragging = true;
             mouseStartPosition = Util.GetUIPos(GameController.manager.uiCanvas.gameObject);
