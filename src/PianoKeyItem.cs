@@ -60,9 +60,8 @@ public class PianoKeyItem : BasePointer
             pianoKeyImage.sprite = pianoKeyUpSprite;
         });
         
-        // The callback is called even when SetContent was never called or was given null, so it
-        // must be set before the key can be clicked.
-        callback(index);
+        // The callback is called only when SetContent was given one.
+        callback?.Invoke(index);
     }
 
     public override void OnPointerEnter(PointerEventData eventData) {
