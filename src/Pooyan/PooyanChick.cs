@@ -251,7 +251,10 @@ namespace Pooyan
             {
                 return;
             }
-            coroutineAttack =  StartCoroutine(Attack());
+            if (canAttack)
+            {
+                coroutineAttack =  StartCoroutine(Attack());
+            }
         }
     }
 }
