@@ -688,7 +688,7 @@ namespace Pooyan
                     ObjectPool.instance.ReturnToPool(go, "PooyanGame/Bonus");
                 }
                 else
-                    Destroy(go);
+                    DestroyImmediate(go);
 
             }
         }
