@@ -15,9 +15,16 @@ namespace Pooyan
         {
             return new PooyanGroupInfo
             {
-                interval = (float)jsonData["interval"],
+                interval = ToFloat(jsonData["interval"]),
                 position = (int)jsonData["position"]
             };
+        }
+
+        private static float ToFloat(JsonData value)
+        {
+            if (value.IsDouble) return (float)(double)value;
+            if (value.IsLong) return (float)(long)value;
+            return (float)(int)value;
         }
 
     }
