@@ -227,7 +227,7 @@ public class ProjectorConfirm : ClickableUI
     private async void ClickSelf()
     {
         // Guards against re-entry while the async sequence runs. Escape and right mouse stay
-        // locked until OnDisable.
+        // locked until a tip branch ends, or until OnDisable after a reveal.
         if (isClick)
             return;
         isClick = true;       
@@ -245,6 +245,8 @@ public class ProjectorConfirm : ClickableUI
             QA.dialogUI.ShowTip("100003_common_98",null);            
             QA.msgHub.Publish(new ProjectorPassMessage(""));
             turntable.raycastTarget = true;
+            layer.SetKeyEnableState(KeyCode.Escape, true);
+            layer.SetMouseEnableState(1, true);
         }
         else if(curTimeIndex >= 0 && curTimeIndex < timeList[curIndex].Count && slidesInstalledArr[curIndex])
         {
@@ -272,6 +274,8 @@ public class ProjectorConfirm : ClickableUI
             await UniTask.Delay(TimeSpan.FromSeconds(1.5));
             tipsText.DOFade(0, 1);
             turntable.raycastTarget = true;
+            layer.SetKeyEnableState(KeyCode.Escape, true);
+            layer.SetMouseEnableState(1, true);
         }
         isClick = false;
 
