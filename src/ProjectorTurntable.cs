@@ -79,7 +79,7 @@ public class ProjectorTurntable : ClickableUI
         // Start vector from dial centre to pointer; Update measures the turn against this vector
         // and startAngle.
         mouseVector = Util.GetUIPos(GameController.manager.uiCanvas.gameObject) - localCenterPosition;
-        startAngle = this.transform.localEulerAngles.z;
+        startAngle = Mathf.DeltaAngle(0f, this.transform.localEulerAngles.z);
         
         SoundManager.instance.PlayEffect("Music/3 ChapterThree/Section 1/Mechanical rotation03", false);
     }

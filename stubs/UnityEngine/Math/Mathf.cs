@@ -34,6 +34,13 @@ namespace UnityEngine
         // Wraps t into [0, length).
         public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
 
+        // The shortest signed angle from current to target, in (-180, 180].
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = Repeat(target - current, 360f);
+            return d > 180f ? d - 360f : d;
+        }
+
         public static float PingPong(float t, float length)
         {
             t = Repeat(t, length * 2f);
