@@ -28,6 +28,11 @@ public class PupuGroupPhoto : MonoBehaviour
 
     KeystrokeLayer layer;
 
+    private void Awake()
+    {
+        origPos = groupPhoto.transform.localPosition;
+    }
+
     private async void Start()
     {
         QA.taskMan.AddTaskId(300276);
@@ -172,7 +177,7 @@ public class PupuGroupPhoto : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the unzoomed photo. In OnEnable this runs before Start has stored origPos.
+    /// Restores the unzoomed photo. origPos is stored in Awake, before the first OnEnable.
     /// </summary>
     private void ResetPhoto()
     {
