@@ -543,7 +543,7 @@ namespace RalnoVik
                 });
             }));
             sequence.Play();
-            BlurFocusEffect(blurFocus, 1, () =>
+            StartCoroutine(BlurFocusEffect(blurFocus, 1, () =>
             {
                 Sequence innerSqeunce = DOTween.Sequence();
                 innerSqeunce.SetId("dinningFocus");
@@ -554,7 +554,7 @@ namespace RalnoVik
                 // SetLoops(-1) makes the 8 to 10 pulse repeat until it is killed by the
                 // "dinningFocus" id.
                 innerSqeunce.SetLoops(-1);
-            });
+            }));
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace RalnoVik
             blurFocus._Eyes = 10;
             blurFocus._Size = 2;
             Sequence sequence = DOTween.Sequence();
-            BlurFocusEffect(blurFocus, 1, () =>
+            StartCoroutine(BlurFocusEffect(blurFocus, 1, () =>
             {
                 sequence.Append(DOTween.To(() => blurFocus._Size, x => blurFocus._Size = x, 10, 0.7f).SetEase(Ease.Linear).OnComplete(() =>
                 {
@@ -584,7 +584,7 @@ namespace RalnoVik
                     sequence2.Play();
                     sequence2.SetLoops(-1);
                 }));
-            });
+            }));
             // After 0.6 s the chromatic offset oscillates between 0.003 and 0.001 forever. The
             // loop carries no id, so DOTween.Kill by id cannot reach it.
             DOTween.To(() => caEffect.Offset, x => caEffect.Offset = x, 0.001f, 0.6f).SetEase(Ease.Linear)
@@ -647,14 +647,14 @@ namespace RalnoVik
         public void RemoveNoiseEffect(CameraType cameraType = CameraType.UI_CAMERA, float delayTime = 0)
         {
             FindCamera(cameraType);
+            // The kill by id stops a fade still running from an earlier call, so two fades
+            // never fight over Fade.
+            DOTween.Kill("RemoveNoiseEffect");
             int cameraCount = cameras.Count;
             for (int i = 0; i < cameraCount; i++)
             {
                 Camera camera = cameras[i];
                 CameraFilterPack_TV_Noise effect = GetCameraEffectComponent<CameraFilterPack_TV_Noise>(camera);
-                // The kill by id stops a fade still running from an earlier call, so two fades
-                // never fight over Fade.
-                DOTween.Kill("RemoveNoiseEffect");
                 // delayTime is the fade length. With 0 the tween completes on the next tween
                 // update and then disables the filter.
                 DOTween.To(() => effect.Fade, x => effect.Fade = x, 0, delayTime).SetId("RemoveNoiseEffect").SetEase(Ease.Linear)
@@ -812,21 +812,20 @@ namespace RalnoVik
                 volumetricFogInfo.m_Anisotropy = originVolumetricFog.m_Anisotropy;
                 volumetricFogInfo.m_GlobalDensityMult = originVolumetricFog.m_GlobalDensityMult;
                 volumetricFogInfo.m_AmbientLightIntensity = originVolumetricFog.m_AmbientLightIntensity;
+                // These writes apply only when the main camera has a VolumetricFog.
+                originVolumetricFog.m_NearClip = 6.7f;
+                originVolumetricFog.m_FarClipMax = 701.46f;
+                originVolumetricFog.m_ConstantFog = 0;
+                originVolumetricFog.m_HeightFogAmount = 12;
+                originVolumetricFog.m_HeightFogExponent = 0.5f;
+                originVolumetricFog.m_HeightFogOffset = 2;
+                originVolumetricFog.m_NoiseFogAmount = 1;
+                originVolumetricFog.m_NoiseFogScale = 0.18f;
+                originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
+                originVolumetricFog.m_Anisotropy = 0.837f;
+                originVolumetricFog.m_GlobalDensityMult = 1;
+                originVolumetricFog.m_AmbientLightIntensity = 1;
             }
-            // These writes require a VolumetricFog on the main camera, because originVolumetricFog
-            // is dereferenced here without a check.
-            originVolumetricFog.m_NearClip = 6.7f;
-            originVolumetricFog.m_FarClipMax = 701.46f;
-            originVolumetricFog.m_ConstantFog = 0;
-            originVolumetricFog.m_HeightFogAmount = 12;
-            originVolumetricFog.m_HeightFogExponent = 0.5f;
-            originVolumetricFog.m_HeightFogOffset = 2;
-            originVolumetricFog.m_NoiseFogAmount = 1;
-            originVolumetricFog.m_NoiseFogScale = 0.18f;
-            originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
-            originVolumetricFog.m_Anisotropy = 0.837f;
-            originVolumetricFog.m_GlobalDensityMult = 1;
-            originVolumetricFog.m_AmbientLightIntensity = 1;
             if (CameraManager.instance != null)
             {
                 originD2Fog = CameraManager.instance.mainCamera.GetComponent<D2FogsNoiseTexPE>();
@@ -849,21 +848,20 @@ namespace RalnoVik
                     d2FogInfo.fadeParametersY[0] = originD2Fog.fadeParametersY[0];
                     d2FogInfo.fadeParametersY[1] = originD2Fog.fadeParametersY[1];
                     d2FogInfo.fadeParametersY[2] = originD2Fog.fadeParametersY[2];
+                    // These writes apply only when the main camera has a D2FogsNoiseTexPE.
+                    originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
+                    originD2Fog.CameraSpeedMultiplier = 1;
+                    originD2Fog.Size = 4;
+                    originD2Fog.HorizontalSpeed = 0.005f;
+                    originD2Fog.VerticalSpeed = 0.005f;
+                    originD2Fog.Density = 0.3f;
+                    originD2Fog.fadeParametersX[0] = 0.5f;
+                    originD2Fog.fadeParametersX[1] = 0;
+                    originD2Fog.fadeParametersX[2] = 1;
+                    originD2Fog.fadeParametersY[0] = 0.5f;
+                    originD2Fog.fadeParametersY[1] = 0;
+                    originD2Fog.fadeParametersY[2] = 1;
                 }
-                // These writes require a D2FogsNoiseTexPE on the main camera whenever
-                // CameraManager.instance exists.
-                originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
-                originD2Fog.CameraSpeedMultiplier = 1;
-                originD2Fog.Size = 4;
-                originD2Fog.HorizontalSpeed = 0.005f;
-                originD2Fog.VerticalSpeed = 0.005f;
-                originD2Fog.Density = 0.3f;
-                originD2Fog.fadeParametersX[0] = 0.5f;
-                originD2Fog.fadeParametersX[1] = 0;
-                originD2Fog.fadeParametersX[2] = 1;
-                originD2Fog.fadeParametersY[0] = 0.5f;
-                originD2Fog.fadeParametersY[1] = 0;
-                originD2Fog.fadeParametersY[2] = 1;
             }
         }
         
@@ -909,19 +907,19 @@ namespace RalnoVik
                 volumetricFogInfo.m_Anisotropy = originVolumetricFog.m_Anisotropy;
                 volumetricFogInfo.m_GlobalDensityMult = originVolumetricFog.m_GlobalDensityMult;
                 volumetricFogInfo.m_AmbientLightIntensity = originVolumetricFog.m_AmbientLightIntensity;
+                originVolumetricFog.m_NearClip = 6.7f;
+                originVolumetricFog.m_FarClipMax = 701.46f;
+                originVolumetricFog.m_ConstantFog = 0;
+                originVolumetricFog.m_HeightFogAmount = 12;
+                originVolumetricFog.m_HeightFogExponent = 0.5f;
+                originVolumetricFog.m_HeightFogOffset = 2;
+                originVolumetricFog.m_NoiseFogAmount = 1;
+                originVolumetricFog.m_NoiseFogScale = 0.18f;
+                originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
+                originVolumetricFog.m_Anisotropy = 0.837f;
+                originVolumetricFog.m_GlobalDensityMult = 1;
+                originVolumetricFog.m_AmbientLightIntensity = 1;
             }
-            originVolumetricFog.m_NearClip = 6.7f;
-            originVolumetricFog.m_FarClipMax = 701.46f;
-            originVolumetricFog.m_ConstantFog = 0;
-            originVolumetricFog.m_HeightFogAmount = 12;
-            originVolumetricFog.m_HeightFogExponent = 0.5f;
-            originVolumetricFog.m_HeightFogOffset = 2;
-            originVolumetricFog.m_NoiseFogAmount = 1;
-            originVolumetricFog.m_NoiseFogScale = 0.18f;
-            originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
-            originVolumetricFog.m_Anisotropy = 0.837f;
-            originVolumetricFog.m_GlobalDensityMult = 1;
-            originVolumetricFog.m_AmbientLightIntensity = 1;
             if (CameraManager.instance != null)
             {
                 originD2Fog = CameraManager.instance.mainCamera.GetComponent<D2FogsNoiseTexPE>();
@@ -942,19 +940,19 @@ namespace RalnoVik
                     d2FogInfo.fadeParametersY[0] = originD2Fog.fadeParametersY[0];
                     d2FogInfo.fadeParametersY[1] = originD2Fog.fadeParametersY[1];
                     d2FogInfo.fadeParametersY[2] = originD2Fog.fadeParametersY[2];
+                    originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
+                    originD2Fog.CameraSpeedMultiplier = 1;
+                    originD2Fog.Size = 4;
+                    originD2Fog.HorizontalSpeed = 0.005f;
+                    originD2Fog.VerticalSpeed = 0.005f;
+                    originD2Fog.Density = 0.3f;
+                    originD2Fog.fadeParametersX[0] = 0.5f;
+                    originD2Fog.fadeParametersX[1] = 0;
+                    originD2Fog.fadeParametersX[2] = 1;
+                    originD2Fog.fadeParametersY[0] = 0.5f;
+                    originD2Fog.fadeParametersY[1] = 0;
+                    originD2Fog.fadeParametersY[2] = 1;
                 }
-                originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
-                originD2Fog.CameraSpeedMultiplier = 1;
-                originD2Fog.Size = 4;
-                originD2Fog.HorizontalSpeed = 0.005f;
-                originD2Fog.VerticalSpeed = 0.005f;
-                originD2Fog.Density = 0.3f;
-                originD2Fog.fadeParametersX[0] = 0.5f;
-                originD2Fog.fadeParametersX[1] = 0;
-                originD2Fog.fadeParametersX[2] = 1;
-                originD2Fog.fadeParametersY[0] = 0.5f;
-                originD2Fog.fadeParametersY[1] = 0;
-                originD2Fog.fadeParametersY[2] = 1;
             }
             
             // Awaits the tween through the UniTask DOTween integration, so the task finishes once
@@ -1089,7 +1087,7 @@ namespace RalnoVik
                 sequence.SetId("PlayDoubleImage");
                 sequence.Append(tweenerCore1);
                 sequence.Append(tweenerCore2);
-                sequence.Loops();
+                sequence.SetLoops(-1);
             }
         }
         
@@ -1211,9 +1209,8 @@ namespace RalnoVik
             {
                 if (isRemoveBeautify)
                 {
-                    // Called without arguments, so it always clears the interface camera's
-                    // Beautify, whatever cameraType was passed.
-                    RemoveBeautifyEffect();
+                    // Clears the Beautify on the cameras of the given cameraType.
+                    RemoveBeautifyEffect(cameraType);
                 }
             });
         }
@@ -1246,7 +1243,7 @@ namespace RalnoVik
                 // A negative duration leaves the noise on with no timed stop.
                 if (durationTime < 0)
                 {
-                    return;
+                    continue;
                 }
                 
                 // durationTime counts from this call. The action runs once, when the last camera's
@@ -1277,6 +1274,7 @@ namespace RalnoVik
                 effect._Eyes = Mathf.Lerp(64f, 10f, Mathf.Pow(t, 2f));
                 yield return null;
             }
+            onComplete?.Invoke();
         }
         
         public void PlayInverseEffect(float duration = 1, Util.NoneParamFunction callbcak = null, CameraType cameraType = CameraType.UI_CAMERA)
