@@ -63,6 +63,7 @@ public class RegisterBook : MonoBehaviour
         // A signed book is shown with its name fully visible and cannot be clicked again.
         if (QA.taskMan.HasTaskId(300342))
         {
+            canClick = false;
             clickButton.interactable = false;
             nameImage.color = Util.GetColorFromString("#FFFFFF", 1f);
         }
@@ -82,6 +83,10 @@ public class RegisterBook : MonoBehaviour
             );
         }, () =>
         {
+            if (layer == null)
+            {
+                layer = KeystrokeManager.FindBaseUILayer(transform);
+            }
             return layer != null;
         }
         );
