@@ -16,6 +16,7 @@ namespace Scene.Game._403
         Spine.Unity.SkeletonAnimation animation;
         Vector3 targetPos;
         Tweener moveZDS;
+        bool walkCompleted;
 
         private void Awake()
         {
@@ -34,6 +35,7 @@ namespace Scene.Game._403
                 GameUI.instance.layer.SetHandleEnableState(InControl.InputControlType.Back, false);
                 GameUI.instance.layer.SetHandleEnableState(InControl.InputControlType.Options, false);
             }
+            walkCompleted = false;
             animation.SetAnimation("kbp-walk", true);
             // This is a 5-second linear walk. CompleteMove is chained onto the tween's onComplete.
             moveZDS = transform.DOLocalMove(targetPos, 5f).SetEase(Ease.Linear).OnComplete(() => { });
@@ -42,6 +44,7 @@ namespace Scene.Game._403
 
         void CompleteMove()
         {
+            walkCompleted = true;
             SoundManager.instance.PlayEffect("Music/ChapterFour/403/collapse");
             animation.SetAnimation("kbp-idle", true);
             CameraManager.instance.cameraControl.enabled = false;
@@ -68,7 +71,7 @@ namespace Scene.Game._403
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject == PlayerControl.instance.gameObject)
+            if (!walkCompleted && other.gameObject == PlayerControl.instance.gameObject)
             {
                 GameController.manager.disablePlayerMove = true;
                 // Killing the tween means CompleteMove never runs once the player is caught.
