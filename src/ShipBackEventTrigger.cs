@@ -10,10 +10,11 @@ public class ShipBackEventTrigger : MonoBehaviour
     {
         if(PlayerControl.instance.gameObject == other.gameObject)
         {
-            if(isOnEnter)
+            if(!isOnEnter)
             {
-                isOnEnter = false;
+                return;
             }
+            isOnEnter = false;
             // Walks the player to the ShipBackMovePos marker and waits for the walk to finish
             // before the dialog opens.
             await PlayerControl.instance.AsyncMoveToPos(GameObject.Find("ShipBackMovePos").transform.position,true);
