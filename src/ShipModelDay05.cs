@@ -54,9 +54,8 @@ public class ShipModelDay05 : MonoBehaviour {
         // exists.
         clickButton.interactable = false;
         Sequence seq = DG.Tweening.DOTween.Sequence();
-        // The world position is used as the base for anchored-position offsets, so the shake base
-        // depends on the canvas setup.
-        Vector2 srcPos = rt.position;
+        // The anchored position is used as the base for the anchored-position offsets.
+        Vector2 srcPos = rt.anchoredPosition;
         int pulsetimes = 8;
         SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 5/Ship model cracking");
         // Seven shakes of 3 to 5 units with alternating sign at 0.2 s each, then a 1 s tilt to
