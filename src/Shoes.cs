@@ -60,7 +60,7 @@ public class Shoes : MonoBehaviour
                 if(canClick && clickTimer >= guardTime && consoleCanClick)
                 {
                     // Blocks further console presses until the wipe fade completes, where the flag
-                    // is set again.
+                    // is set again; when nothing is wiped it is set again just below.
                     consoleCanClick = false;
                     if (selectFootprintObj != null)
                     {
@@ -69,6 +69,10 @@ public class Shoes : MonoBehaviour
                         // screen at unit scale. The -10 z value is ignored by the raycast.
                         ClickFootStep(selectFootprintObj.transform.localPosition + new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, -10));
                     }                 
+                    if (!isPlayingAnim)
+                    {
+                        consoleCanClick = true;
+                    }
                 }
             });
         }, () => KeystrokeManager.FindBaseUILayer(transform) != null);
@@ -505,11 +509,12 @@ public class Shoes : MonoBehaviour
     }
     private void Update()
     {
+        clickTimer += Time.deltaTime;
         if (Input.GetMouseButtonDown(0) && canClick)
         {
             // The last branch is reached only once footprintState is 3 or more, after the game
-            // loop has ended. There clicks also wait on guardTime, and the timer only advances on
-            // frames with a click.
+            // loop has ended. There clicks also wait on guardTime, and the timer advances every
+            // frame.
             if(footprintState < 3)
             {
                 if (!isPlayingAnim)
@@ -523,7 +528,6 @@ public class Shoes : MonoBehaviour
                 {
                     ClickFootStep(Input.mousePosition);
                 }
-                clickTimer += Time.deltaTime;
             }            
         }
     }
