@@ -330,8 +330,8 @@ public class StartGameUI : BaseNormalUI
                 startGameBtnList[i].Show(true);
             }
 
-            // The button group is made not interactable while it fades in; initFinish is set only
-            // after the fade ends, and that is what lets menu input through.
+            // The button group is made not interactable while it fades in; after the fade ends it is
+            // made interactable again and initFinish is set, which lets menu input through.
             Util.SetCanvasGroupState(buttonGruopCanvas, false);
             DOTween.To(() => buttonGruopCanvas.alpha, x => buttonGruopCanvas.alpha = x, 1f, 1f).SetEase(Ease.Linear)
                 .OnComplete(() =>
@@ -344,6 +344,7 @@ public class StartGameUI : BaseNormalUI
                         });
                     });
                     
+                    Util.SetCanvasGroupState(buttonGruopCanvas, true);
                     initFinish = true;
                 });
         });
