@@ -226,7 +226,7 @@ public class SuperScrollView : MonoBehaviour
                 // move from the top to the bottom. For example, firstIndex 0, step 90 and y 300
                 // give ceil(210 / 90) = 3.
                 int num = Mathf.CeilToInt((mContentRect.anchoredPosition.y - ((firstIndex + 1)*(itemHeight + space)))/(itemHeight + space));
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < num && lastIndex < datasNum - 1; j++)
                 {
                     GameObject targetObject = itemList[0];
                     RectTransform targetRectTransform = targetObject.GetComponent<RectTransform>();
@@ -251,8 +251,8 @@ public class SuperScrollView : MonoBehaviour
             if (mContentRect.anchoredPosition.y < firstIndex*(itemHeight + space) && firstIndex != 0)
             {
                 // This counts the views to move from the bottom back to the top when scrolling up.
-                int num = Mathf.CeilToInt(((firstIndex + 1)*(itemHeight + space) - mContentRect.anchoredPosition.y)/(itemHeight + space));
-                for (int j = 0; j < num; j++)
+                int num = Mathf.CeilToInt((firstIndex*(itemHeight + space) - mContentRect.anchoredPosition.y)/(itemHeight + space));
+                for (int j = 0; j < num && firstIndex > 0; j++)
                 {
                     GameObject targetObject = itemList[itemList.Count - 1];
                     RectTransform targetRectTransform = targetObject.GetComponent<RectTransform>();
@@ -351,13 +351,13 @@ public class SuperScrollView : MonoBehaviour
     }
     
     /// <summary>
-    /// Each child is refreshed with firstIndex plus its sibling position as its data index.
+    /// Each item view is refreshed with firstIndex plus its position in the item list as its data index.
     /// </summary>
     public void ForceFresh(){
-        var count = mContentRect.childCount;
+        var count = Math.Min(itemList.Count, datasNum);
         for (var i = 0; i < count; i++)
         {
-            var child = mContentRect.GetChild(i).gameObject;
+            var child = itemList[i];
             itemUpdateCallBack(child,firstIndex+i);
         }
     }
