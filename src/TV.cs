@@ -261,6 +261,7 @@ public class TV : ClickableUI
 
         blinkImage.gameObject.SetActiveFast(false);
         TVNews.mask.transform.localScale = new Vector3(1, 1, 1);
+        TVNews.transform.localScale = new Vector3(1, 1, 1);
         TVNews.canvasGroup.alpha = 1;
         openImage.gameObject.SetActiveFast(false);
     }
