@@ -31,8 +31,9 @@ public class TerroristVideo : MonoBehaviour
         gameObject.SetActiveFast(true);
         string path = "Movie/3-Chicken";
         videoPlayer.clip = QA.resourceMan.GetResource<VideoClip>(path);
-        // Added on every call and removed only in OnDestroy, so a second play adds a second
-        // handler and the callback fires twice.
+        // Removed before being added on every call, so repeated plays keep a single
+        // handler; also removed in OnDestroy.
+        videoPlayer.loopPointReached -= VideoPlayer_loopPointReached;
         videoPlayer.loopPointReached += VideoPlayer_loopPointReached;
     }
 
