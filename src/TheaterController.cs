@@ -598,7 +598,14 @@ public class TheaterController : MonoBehaviour
         // Act three needs all three placements. Whichever finishes last starts the ending; Update
         // checks the same flags.
         if (isZypFixedChapter3 && isZcyFixedChapter3 && isRecorderFixedChapter3)
+        {
+            if (curToolTypeList.Contains(TheaterToolType.Recorder))
+                curToolTypeList.Remove(TheaterToolType.Recorder);
             PlayThirdEndAnimation();
+            isZypFixedChapter3 = false;
+            isZcyFixedChapter3 = false;
+            isRecorderFixedChapter3 = false;
+        }
     }
     private async void FixedZcyAct3()
     {
