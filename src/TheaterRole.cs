@@ -17,8 +17,7 @@ public class TheaterRole : MonoBehaviour
     bool isAsyncWaiting;
 
     /// <summary>
-    /// Created once and never replaced, so after StopBlink cancels it, every later Blinking call
-    /// sees an already cancelled token.
+    /// Replaced by StopBlink after it is cancelled, so a later Blinking call gets a fresh token.
     /// </summary>
     CancellationTokenSource cts = new CancellationTokenSource();
 
@@ -220,6 +219,7 @@ public class TheaterRole : MonoBehaviour
     public async void Blinking()
     {
         if(eye == null) { return; }
+        CancellationToken token = cts.Token;
 
         // This wait does not use the token, so a stop during the 10 to 18 second pause only takes
         // effect at the next fade.
@@ -228,9 +228,9 @@ public class TheaterRole : MonoBehaviour
         try
         {
             isBlinking = true;
-            await eye.DOFade(1f, 0.2f).SetEase(Ease.Linear).ToUniTask(TweenCancelBehaviour.Kill, cts.Token);
+            await eye.DOFade(1f, 0.2f).SetEase(Ease.Linear).ToUniTask(TweenCancelBehaviour.Kill, token);
             await UniTask.Delay(TimeSpan.FromSeconds(0.5));
-            await eye.DOFade(0f, 0.2f).SetEase(Ease.Linear).ToUniTask(TweenCancelBehaviour.Kill, cts.Token);
+            await eye.DOFade(0f, 0.2f).SetEase(Ease.Linear).ToUniTask(TweenCancelBehaviour.Kill, token);
 
             // Each blink starts the next one, so the loop ends only when a fade throws on
             // cancellation.
@@ -246,5 +246,6 @@ public class TheaterRole : MonoBehaviour
     {
         isBlinking = false;
         cts.Cancel();
+        cts = new CancellationTokenSource();
     }
 }
