@@ -139,6 +139,11 @@ public class TheaterSpine : TheaterMoveObject
             
         }, (item) =>
         {
+            if (!canDrag)
+            {
+                return;
+            }
+
             // A cancelled drag always counts as a miss and snaps back the same way as a failed
             // drop.
             this.isSuccess = false;
