@@ -310,6 +310,7 @@ public class TheaterUp : MonoBehaviour
                         isPerformed = true;
                         moveArrowsObj.SetActiveFast(true);
                         consoleArrowsObj.SetActiveFast(true);
+                        GameUI.instance.ShowBackpackBtn = true;
                         GameController.manager.operatingTipsUI.SetShowState(true);
                         QA.interfaceUIMan.SetExitState(true);
                         GameController.manager.storyUI.Hide();
@@ -370,7 +371,7 @@ public class TheaterUp : MonoBehaviour
             SetCurSpeakRole(info);
             // The speaker is resolved on every line because one dialog sequence mixes several
             // characters.
-            curSpeakRole.Speak(2.8f, 0.38f, 0.38f);
+            curSpeakRole?.Speak(2.8f, 0.38f, 0.38f);
         }
     }
 
@@ -382,6 +383,10 @@ public class TheaterUp : MonoBehaviour
     {
         // curSpeakRole is set only by StartSpeak when info.isSpeak is true, so a stop before any
         // speaking start finds it null; ids 8 and 10 leave the previous speaker in place.
+        if (curSpeakRole == null)
+        {
+            return;
+        }
         curSpeakRole.StopSpeak();
         // Crowhop and shake play after the speaking animation stops, so they do not overlap the
         // mouth movement.
