@@ -28,6 +28,8 @@ public class ThirdEnd : MonoBehaviour
 
     bool isPlayStep3Next;
 
+    CancellationTokenSource cts;
+
     KeystrokeLayer layer;
 
     private void OnEnable()
@@ -42,6 +44,20 @@ public class ThirdEnd : MonoBehaviour
     private void OnDisable()
     {
         QA.keystrokeMan.RemoveLayer(layer);
+    }
+
+    private void OnDestroy()
+    {
+        StopHandMove();
+    }
+
+    private void StopHandMove()
+    {
+        if (cts == null)
+            return;
+        cts.Cancel();
+        cts.Dispose();
+        cts = null;
     }
 
 
@@ -128,7 +144,8 @@ public class ThirdEnd : MonoBehaviour
         storyBoardList[2].GetComponent<CanvasGroup>().DOFade(1, 1).SetEase(Ease.Linear);
         
         //手 横移
-        CancellationTokenSource cts = new CancellationTokenSource();
+        StopHandMove();
+        cts = new CancellationTokenSource();
         // Each hand runs its own endless loop; all share one token source, so cancelling it stops
         // every hand at once.
         for (int i = 0; i < handListStep3.Count; i++)
@@ -201,6 +218,7 @@ public class ThirdEnd : MonoBehaviour
     async private void Step4()
     {
         storyBoardList[2].GetComponent<CanvasGroup>().DOFade(0, 0).SetEase(Ease.Linear);
+        StopHandMove();
         //弹回故事板3
         await storyBoardList[3].GetComponent<CanvasGroup>().DOFade(1, 0).SetEase(Ease.Linear).ToUniTask();
 
@@ -298,7 +316,7 @@ public class ThirdEnd : MonoBehaviour
     {
         try
         {
-            while (true)
+            while (!cts.IsCancellationRequested)
             {
                 // Each leg draws its own duration in 2.1–2.6 s, so the hands fall out of step with
                 // each other.
