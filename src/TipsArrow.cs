@@ -9,6 +9,11 @@ public class TipsArrow : MonoBehaviour
     public GameObject destObj;
 
     private Vector3 startPos;
+    private void OnDisable()
+    {
+        transform.DOKill();
+        transform.localPosition = startPos;
+    }
     private void OnEnable()
     {
         startPos = transform.localPosition;
