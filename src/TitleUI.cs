@@ -68,10 +68,11 @@ public class TitleUI : MonoBehaviour
         
         //在等待 3s 之后开始渐出
         var fadeOutTween = DOTween.To(() => cg.alpha, x => cg.alpha = x, 0f, 2f).SetDelay(3f);
-        // Each await resumes once the appended tween finishes, so the object is only hidden after
+        // The await resumes once the whole sequence finishes, so the object is only hidden after
         // the fade-out.
-        await seq.Append(fadeInTween);
-        await seq.Append(fadeOutTween);
+        seq.Append(fadeInTween);
+        seq.Append(fadeOutTween);
+        await seq;
         gameObject.SetActiveFast(false);
     }
     
@@ -88,8 +89,9 @@ public class TitleUI : MonoBehaviour
         
         //在等待 3s 之后开始渐出
         var fadeOutTween = DOTween.To(() => cg.alpha, x => cg.alpha = x, 0f, 3f).SetDelay(3f);
-        await seq.Append(fadeInTween);
-        await seq.Append(fadeOutTween);
+        seq.Append(fadeInTween);
+        seq.Append(fadeOutTween);
+        await seq;
         gameObject.SetActiveFast(false);
     }
 }
