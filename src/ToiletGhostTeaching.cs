@@ -57,11 +57,12 @@ public class ToiletGhostTeaching : MonoBehaviour
     /// </summary>
     private async void Animation()
     {
+        CancellationToken token = cts.Token;
         try
         {
             while (isAnimation)
             {
-                await circleMask.transform.DOScale(1f, 1f).SetEase(Ease.OutExpo).ToUniTask(TweenCancelBehaviour.Kill, cts.Token);
+                await circleMask.transform.DOScale(1f, 1f).SetEase(Ease.OutExpo).ToUniTask(TweenCancelBehaviour.Kill, token);
                 arrowImage.DOFade(1, 0.1f).SetEase(Ease.Linear);
                 // These plain delays do not take the token, so a loop step may finish after
                 // cancellation; isAnimation stops the next pass.
@@ -95,8 +96,8 @@ public class ToiletGhostTeaching : MonoBehaviour
                     // The heart bulges and recovers once each time the mask closes.
                     seq.Append(heartImage.material.DOFloat(0.25f, "_FishEyeUvAmount", 0.2f).SetEase(Ease.OutExpo));
                     seq.Append(heartImage.material.DOFloat(0, "_FishEyeUvAmount", 0.2f).SetEase(Ease.InExpo));
-                    seq.Play().WithCancellation(cts.Token);
-                }).ToUniTask(TweenCancelBehaviour.Kill, cts.Token);
+                    seq.Play().WithCancellation(token);
+                }).ToUniTask(TweenCancelBehaviour.Kill, token);
             }
         }
         catch (Exception)
@@ -107,9 +108,11 @@ public class ToiletGhostTeaching : MonoBehaviour
 
     private void Cancel()
     {
-        // The token source is not recreated here, so after a cancel the loop's tweens are killed
-        // as soon as they start.
+        // The token source is recreated after cancelling, so a loop started on the next enable
+        // gets a live token.
         isAnimation = false;
         cts.Cancel();
+        cts.Dispose();
+        cts = new CancellationTokenSource();
     }
 }
