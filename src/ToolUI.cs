@@ -369,7 +369,7 @@ public class ToolUI : MonoBehaviour
             }
             QA.dragMan.ConfigDrag(instance.gameObject, (onDragItem) =>
             {
-                toolItemPrefab.showImage.gameObject.SetActiveFast(false);
+                instance.showImage.gameObject.SetActiveFast(false);
                 QA.dragMan.dragType = DragType.TOOL;
                 dragToolInfo = instance.toolInfo;
                 onDragItem.ShowDragImage("Sprite/Icon/" + dragToolInfo.quickUsedImageName);
@@ -394,6 +394,7 @@ public class ToolUI : MonoBehaviour
                 }
                 QA.dragMan.interactClickableUI = null;
                 dragToolInfo = null;
+                instance.showImage.gameObject.SetActiveFast(true);
                 Util.SetCanvasGroupState(cg, true);
                 // forceClose gets past Hide's isDragging check.
                 Hide(true);
@@ -403,6 +404,7 @@ public class ToolUI : MonoBehaviour
             {
                 // This callback clears the drag state but leaves the panel open.
                 dragToolInfo = null;
+                instance.showImage.gameObject.SetActiveFast(true);
                 Util.SetCanvasGroupState(cg, true);
             });
         }
