@@ -134,11 +134,11 @@ namespace UI.CompositionBook
 
             if (compositionBaseItem.isSelectItem)
             {
-                // When the card stack is empty, or the slot is empty, the method returns here with
-                // isReverting still true. That card then cannot flip again until something clears
-                // the flag.
+                // When the card stack is empty, or the slot is empty, the method clears
+                // isReverting and returns here, so the card can flip again later.
                 if (((CompositionSelectItem)compositionBaseItem).compositionInfoList.Count <= 0)
                 {
+                    compositionBaseItem.isReverting = false;
                     return;
                 }
                 SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 2/e5515");
@@ -154,6 +154,7 @@ namespace UI.CompositionBook
             {
                 if (((CompositionItem)compositionBaseItem).compositionInfo == null)
                 {
+                    compositionBaseItem.isReverting = false;
                     return;
                 }
                 SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 2/e5515");
@@ -310,9 +311,9 @@ namespace UI.CompositionBook
                 }
             }
 
-            // The reality order is checked first. This branch also runs in the first round, but
+            // The reality order is checked first. This branch runs only in the second round, and
             // only if every card there is in its reality version.
-            if(userAnswer == realityAnswer && objectiveScore == 5)
+            if(!showFirstQuestion && userAnswer == realityAnswer && objectiveScore == 5)
             {
                 FadeOutDateImage(1f, delegate
                 {
