@@ -115,6 +115,7 @@ namespace UI.FiveBook
                 // Swap: pull the second book, fade both out, swap shelf order, then fade both in
                 // and push back, and only then check the order.
                 isPlayingExchangeTween = true;
+                QA.interfaceUIMan.SetExitState(false, null);
                 PlayPullTween(() =>
                 {
                     BookUI.selectedBookItem.PlayFadeOutTween();
@@ -133,6 +134,7 @@ namespace UI.FiveBook
                                     // read it.
                                     BookUI.selectedBookItem = null;
                                     isPlayingExchangeTween = false;
+                                    QA.interfaceUIMan.SetExitState(true, null);
                                     QA.msgHub.Publish(new BookUICheckOrderMessage());
                                 });
                             });
