@@ -63,6 +63,7 @@ namespace UI.FiveBook
             }
             else
             {
+                isCorrect = false;
                 QA.dialogUI.ShowTip("100001_dialog_28");
             }
 
@@ -109,6 +110,7 @@ namespace UI.FiveBook
             if (GameController.manager.operatingMode == OperatingMode.Console)
             {
                 virtualIndex = 0;
+                QA.virtualMouseUI.SetShowState(true);
                 SetVirtualPosition();
             }
             QA.virtualMouseUI.SetLockState(true);
@@ -178,6 +180,7 @@ namespace UI.FiveBook
         public void Reset()
         {
             // Assumes resetBookItemList is at least as long as moveBook, in matching order.
+            selectedBookItem = null;
             for (var i = 0; i < moveBook.Count; i++)
             {
                 moveBook[i].transform.SetSiblingIndex(i);
