@@ -91,7 +91,7 @@ namespace UI.TapeRecorder
                 QA.dialogUI.ShowTip("100002_dialog_345", () =>
                 {
                     QA.taskMan.AddTaskId(QA.articleMan.GetCurFeedback(id).taskId);
-                    isDialogFinish = false;
+                    isDialogFinish = true;
                 });
             });
             // Exit is re-enabled and isTapeFinish is set 10 s after the audio starts, whether or
