@@ -453,7 +453,7 @@ public static class Util
         }
         else
         {
-            transform.gameObject.SetActiveFast(true);
+            transform.gameObject.SetActiveFast(isShow);
             DataUtil.AddTool(toolId);
             callback?.Invoke();
         }
@@ -604,11 +604,12 @@ public static class Util
             return;
         }
 
-        // An empty or blank animKey only activates the object, with no fade and no callback. A
-        // missing SkeletonAnimation returns without calling callback either.
+        // An empty or blank animKey only activates the object and calls callback, with no fade. A
+        // missing SkeletonAnimation returns without calling callback.
         if (animKey.Trim().Length == 0 )
         {
             go.SetActiveFast(true);
+            callback?.Invoke();
             return;
         }
         if (skeletonAnim != null && animKey.Trim().Length != 0)
@@ -1036,6 +1037,7 @@ public static class Util
             }
         }
         newScreenShot.Apply();
+        GameObject.Destroy(screenShot);
         // 重置相关参数，以使用camera继续在屏幕上显示  
         camera.targetTexture = null;
         RenderTexture.active = null;
