@@ -6,7 +6,8 @@ using UnityEngine.EventSystems;
 public class VirtualJoystickControl : BaseDrag
 {
     /// <summary>
-    /// The first instance to wake is kept here. Later copies destroy their own GameObject.
+    /// The first live instance is kept here. A copy that wakes while it still exists destroys its
+    /// own GameObject.
     /// </summary>
     public static VirtualJoystickControl instance;
     public float maxDragBoundary = 200f; //拖拽范围
@@ -21,7 +22,7 @@ public class VirtualJoystickControl : BaseDrag
     private void Awake()
     {
 
-        if (ReferenceEquals(instance, null))
+        if (instance == null)
         {
             instance = this;
         }
