@@ -62,7 +62,19 @@ public class VirtualMouseUI : MonoBehaviour
     {
         // The cursor is only driven in Console mode; hover, click and release tracking stop in
         // other modes.
-        if (GameController.manager.operatingMode != OperatingMode.Console) return;
+        if (GameController.manager.operatingMode != OperatingMode.Console)
+        {
+            if (lastBasePointerObj != null)
+            {
+                for (int i = 0; i < lastBasePointerArr.Length; i++)
+                {
+                    lastBasePointerArr[i].OnPointerExit(pointerEventData);
+                }
+                lastBasePointerArr = null;
+                lastBasePointerObj = null;
+            }
+            return;
+        }
         if (!ShowMouse) return;
         pointerEventData.position = GetMousePosition();
         ClickableUIPointEnterAndExit();
@@ -277,8 +289,8 @@ public class VirtualMouseUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Walks up the ancestors starting at t's parent. The break only leaves the component loop, so
-    /// every qualifying ancestor up to the root receives the click.
+    /// Walks up the ancestors starting at t's parent. Only the nearest qualifying ancestor receives
+    /// the click.
     /// </summary>
     public void HandleParentClick(InputControl inputControl, Transform t)
     {
@@ -297,15 +309,15 @@ public class VirtualMouseUI : MonoBehaviour
                     if (clickableArr[i].GetComponent<Button>() != null)
                     {
                         clickableArr[i].GetComponent<Button>().onClick.Invoke();
-                        break;
+                        return;
                     }
                     else if (clickableArr[i].GetComponent<Toggle>() != null)
                     {
                         var toggle = clickableArr[i].GetComponent<Toggle>();
                         toggle.isOn = !toggle.isOn;
-                        break;
+                        return;
                     }
-                    break;
+                    return;
                 }
                 else if (basePointer != null)
                 {
@@ -315,7 +327,7 @@ public class VirtualMouseUI : MonoBehaviour
                         basePointerArr[n].OnPointerClick(pointerEventData);
                     }
                     HandlePointerDownAndUp(inputControl, clickableArr[i], basePointerArr);
-                    break;
+                    return;
                 }
             }
         }
