@@ -79,6 +79,8 @@ public class WatchBox : MonoBehaviour {
                 paperImage.raycastTarget = true;
 
                 tipUI.gameObject.SetActiveFast(true);
+
+                clickMask.SetActiveFast(false);
             });
 
         });
