@@ -34,5 +34,7 @@ public class ZCY407EventTrigger : MonoBehaviour
         // becomes 11 whenever this trigger is disabled.
         GameController.manager.baseSetting.playerRunSpeedH = 11f;
         GameController.manager.baseSetting.playerWalkSpeedH = 9.25f;
+        PlayerControl.instance.enableRun = true;
+        PlayerControl.instance.playerAnimControl.playerModel.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = 1f;
     }
 }
