@@ -26,6 +26,10 @@ public class ZCYYLTalkItem : BasePointer
     private void OnEnable()
     {
         horizontalLayoutGroup.spacing = I18NManager.instance.curLanguage.Name == "en" ? -11 : 0;
+        if (wordList != null)
+            foreach (ZCYYLTalkWord oldWord in wordList)
+                if (oldWord != null)
+                    Destroy(oldWord.gameObject);
         wordList = new List<ZCYYLTalkWord>();
         string text = I18NManager.instance.GetText(key);
         for (int i = 0; i < text.Length; i++)
