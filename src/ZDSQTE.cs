@@ -80,6 +80,9 @@ public class ZDSQTE : MonoBehaviour
 
         // The one-second delay lets the click prompt appear before any monster moves.
         Util.DelayExecuteWithSecond(1, () => {
+            if (curWaveIndex >= waveJsonList.Count) {
+                return;
+            }
             for (int i = 0; i < shadowList.Count; i++) {
                 shadowList[i].shadowPosList = shadowPosList;
                 shadowList[i].gameObject.SetActiveFast(true);
@@ -309,6 +312,9 @@ public class ZDSQTE : MonoBehaviour
     }
 
     void WaveOver() {
+        if (curWaveIndex >= waveJsonList.Count) {
+            return;
+        }
         curWaveIndex += 1;
         // Past the last wave the boss walks off facing toward zhuTransform, the shadows leave, and
         // control goes back to the player once the view widens.
