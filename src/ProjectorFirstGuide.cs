@@ -18,11 +18,10 @@ public class ProjectorFirstGuide : MonoBehaviour
     private CancellationTokenSource cts;
     private void Awake()
     {
-        // When a second instance appears, the older instance's component is destroyed and this one
-        // returns early, leaving instance pointing at a destroyed component.
+        // When a second instance appears, it destroys itself and instance keeps the first one.
         if (instance != null)
         {
-            Destroy(instance);
+            Destroy(this);
             return;
         }
         instance = this;

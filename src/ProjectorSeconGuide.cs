@@ -30,7 +30,7 @@ public class ProjectorSeconGuide : MonoBehaviour
 
     void Awake() {
         if (instance != null) {
-            Destroy(instance);
+            Destroy(this);
         }
         else {
             instance = this;
