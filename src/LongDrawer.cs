@@ -83,7 +83,7 @@ public class LongDrawer : ClickableUI
                 QA.taskMan.AddTaskId(GetOpenDrawerTaskId());
                 isPlayingTween = false; 
                 TipUI.isInteractable = true;
-            });
+            }).SetTarget(this);
         }
         else
         {
@@ -97,7 +97,7 @@ public class LongDrawer : ClickableUI
             {
                 isPlayingTween = false;
                 TipUI.isInteractable = true;
-            });
+            }).SetTarget(this);
         }
     }
 
@@ -129,7 +129,13 @@ public class LongDrawer : ClickableUI
         if (isOpen)
         {
             // Closing on disable starts a 0.6 s tween that moves the drawer back to its start.
+            DOTween.Kill(this);
             SetState(false);
         }
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this, true);
     }
 }

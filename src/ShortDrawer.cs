@@ -90,7 +90,7 @@ public class ShortDrawer : ClickableUI
             DOTween.To(()
                 => shortDrawerImage.transform.localPosition,
                     x => shortDrawerImage.transform.localPosition = x,
-                        target.localPosition, 0.6f).SetEase(Ease.Linear); ;
+                        target.localPosition, 0.6f).SetEase(Ease.Linear).SetTarget(this);
 
             DOTween.To(()
                 => compositionBookImage.transform.localPosition,
@@ -100,7 +100,7 @@ public class ShortDrawer : ClickableUI
                 QA.taskMan.AddTaskId(GetOpenDrawerTaskId());
                 isPlayingTween = false;
                 TipUI.isInteractable = true;
-            });
+            }).SetTarget(this);
         }
         else
         {
@@ -110,7 +110,7 @@ public class ShortDrawer : ClickableUI
             DOTween.To(()
                 => shortDrawerImage.transform.localPosition,
                     x => shortDrawerImage.transform.localPosition = x,
-                        orignalPos, 0.6f).SetEase(Ease.Linear); ;
+                        orignalPos, 0.6f).SetEase(Ease.Linear).SetTarget(this);
 
             DOTween.To(()
                 => compositionBookImage.transform.localPosition,
@@ -119,7 +119,7 @@ public class ShortDrawer : ClickableUI
             {
                 isPlayingTween = false;
                 TipUI.isInteractable = true;
-            });
+            }).SetTarget(this);
         }
     }
 
@@ -154,6 +154,7 @@ public class ShortDrawer : ClickableUI
         {
             // Disable closes an open drawer so progress is taken back and it starts closed next
             // time.
+            DOTween.Kill(this);
             SetState(false);
         }
     }
@@ -161,5 +162,6 @@ public class ShortDrawer : ClickableUI
     private void OnDestroy()
     {
         QA.msgHub.Unsubscribe(token);
+        DOTween.Kill(this, true);
     }
 }
