@@ -28,6 +28,10 @@ namespace Dalnofen.UI.ComputerScreen
                 // Adds one point every 0.81 s while running. Ten points fill in 8.1 s, then the
                 // loop ends.
                 yield return new WaitForSeconds(0.81f);
+                if (!isRunning)
+                {
+                    continue;
+                }
                 pointCount++;
                 SetPointState(pointCount);
                 if (pointCount >= pointList.Count)
