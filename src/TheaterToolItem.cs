@@ -34,8 +34,8 @@ public class TheaterToolItem : TheaterBaseObject
             beginCallback?.Invoke();
             startDragCallback?.Invoke();
 
-            // activeDrag guards move and end so they only run after a begin that passed the
-            // canDrag check.
+            // activeDrag guards move, end and cancel so they only run after a begin that passed
+            // the canDrag check.
             this.activeDrag = true;
         }, (item) => 
         {
@@ -114,9 +114,15 @@ public class TheaterToolItem : TheaterBaseObject
             });
         }, (item) =>
         {
+            if (!canDrag || !this.activeDrag)
+            {
+                return;
+            }
+
             // Cancel always reports failure, calling failCallback and then endDragCallback with
             // false.
             canDrag = false;
+            this.activeDrag = false;
             this.transform.parent = sourceParent;
 
             this.transform.DOLocalMove(sourcePostion, 0).SetEase(Ease.Linear).OnComplete(() =>
