@@ -188,7 +188,9 @@ public class GameController : MonoBehaviour
         
 
         // The JPG screenshot is copied into the save so the load screen can show a thumbnail.
-        byte[] imageData = Camera.main.CaptureCamera().EncodeToJPG();;
+        Texture2D screenShot = Camera.main.CaptureCamera();
+        byte[] imageData = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         userInfo.screenShotData = new byte[imageData.Length];
         Array.Copy(imageData, userInfo.screenShotData, imageData.Length);
 
