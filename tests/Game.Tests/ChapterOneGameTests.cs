@@ -170,27 +170,35 @@ public class ChapterOneGameTests : PageTest
         EyeWatchGame g = Fill(New("EyeWatch", page).AddComponent<EyeWatchGame>());
         g.handTransforms.RemoveAt(2); // two hands
         Open(page.gameObject);
-        for (int i = 0; i < 2; i++)
+        for (int round = 0; round < 2; round++)
         {
-            Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 2f));
-            QA.dialogUI.AutoFinishDialog();
-        }
-        Assert.True(EngineLoop.RunUntil(() => g.crownButton.interactable, 8f));
+            if (round == 1) // shown again, the page plays again from the start
+            {
+                QA.taskMan.RemoveTaskFromId(300255, includeCurrent: true);
+                gc.interfaceUIManager.ShowPage("ChapterOneWatchEyeGame");
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(EngineLoop.RunUntil(() => gc.dialogUI.gameObject.activeSelf, 2f));
+                QA.dialogUI.AutoFinishDialog();
+            }
+            Assert.True(EngineLoop.RunUntil(() => g.crownButton.interactable, 8f));
 
-        Click(g.eyeButton); // while the hand turns: only a tip
-        Assert.True(gc.dialogUI.gameObject.activeSelf);
-        QA.dialogUI.AutoFinishDialog();
-        for (int stage = 0; stage < 2; stage++)
-        {
-            Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount == 1f && g.crownButton.interactable, 8f, 0.005f));
-            Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount < 1f, 8f, 0.005f));
-            Click(g.crownButton);
-            Run(0.2f);
-            Click(g.eyeButton);
-            Run(0.1f);
-            Assert.False(Has(300255));
+            Click(g.eyeButton); // while the hand turns: only a tip
+            Assert.True(gc.dialogUI.gameObject.activeSelf);
+            QA.dialogUI.AutoFinishDialog();
+            for (int stage = 0; stage < 2; stage++)
+            {
+                Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount == 1f && g.crownButton.interactable, 8f, 0.005f));
+                Assert.True(EngineLoop.RunUntil(() => g.eyelids[0].fillAmount < 1f, 8f, 0.005f));
+                Click(g.crownButton);
+                Run(0.2f);
+                Click(g.eyeButton);
+                Run(0.1f);
+                Assert.False(Has(300255));
+            }
+            Assert.True(EngineLoop.RunUntil(() => Has(300255), 5f) && EngineLoop.RunUntil(() => !page.gameObject.activeInHierarchy, 5f));
         }
-        Assert.True(EngineLoop.RunUntil(() => Has(300255), 5f) && EngineLoop.RunUntil(() => !page.gameObject.activeInHierarchy, 5f));
     }
 
     [Fact] // J056

@@ -103,6 +103,13 @@ public class ChapterOnePuzzleTests : IDisposable
         QA.msgHub.Subscribe<CurEventMessage>(m => events.Add(m.curEventId));
         page.SetActive(false);
         Assert.True(EngineLoop.RunUntil(() => events.Contains("B12"), 2f));
+
+        // The next day's page of the same calendar tears as well, once B12's dialog is read.
+        GameController.manager.envInfo.curSection = 200002;
+        Assert.True(TestGame.ReadDialogsUntil(() => !GameController.manager.dialogUI.gameObject.activeInHierarchy, 30f));
+        Open();
+        Swipe(700f, 480f);
+        Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300143), 3f));
     }
 
     [Fact]
@@ -219,7 +226,8 @@ public class ChapterOnePuzzleTests : IDisposable
     [Fact]
     public void BookshelfIsSolvedOnlyWhenSwapsSortTheBooks()
     {
-        (BookUI.isCorrect, BookItem.isPlayingExchangeTween) = (false, false);
+        // The solved flag is static: a shelf solved before must not keep this unsolved one from playing.
+        (BookUI.isCorrect, BookItem.isPlayingExchangeTween) = (true, false);
         BookUI sh = Ui<BookUI>(page.transform);
         var books = new List<BookItem>();
         foreach (int index in new[] { 1, 0, 3, 2, 4 })

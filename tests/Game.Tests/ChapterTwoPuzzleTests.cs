@@ -273,13 +273,16 @@ public class ChapterTwoPuzzleTests : PageTest
         slot.theaterTapeItemList = new List<TheaterTapeItem> { Fill(Ui<TheaterTapeItem>(t)) };
         slot.id = 800299;
         Open(up);
+        using var faults = new Faults();
+        QA.dialogUI.ShowDialog(500396); // a narrated line, before any role has spoken
+        Assert.True(Play(() => gc.envInfo.finishedDialogIdList.Contains(500396), 20f));
 
         Drop(1200075, slot); // the theater tape
-        using var faults = new Faults();
         Assert.True(EngineLoop.RunUntil(() => Has(300567), 5f));
         Click(bottom.openBtn);
         Assert.True(EngineLoop.RunUntil(() => !up.moveArrowsObj.activeSelf, 5f)); // the acts begin
-        Assert.True(Play(() => up.moveArrowsObj.activeSelf, 400f)); // and give the arrows back after the fourth
+        Assert.True(Play(() => up.moveArrowsObj.activeSelf, 400f)); // and give the arrows and the backpack back after the fourth
+        Assert.True(GameUI.instance.ShowBackpackBtn);
         Assert.False(Has(300389));
         gc.interfaceUIManager.HidePage("ChapterTwoTheater");
         Assert.True(EngineLoop.RunUntil(() => Has(300389), 2f));

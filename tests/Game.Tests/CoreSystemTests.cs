@@ -99,6 +99,15 @@ public class CoreSystemTests : IDisposable
         Assert.Equal(2, inserted);
         Assert.Equal(new[] { lamp.id }, controller.userInfo.toolIdList);
         Assert.Equal(new List<int> { 800901 }, controller.envInfo.roomObjectInfoDict[800900].usedInfoList);
+
+        // A drag out of the backpack hides the dragged item's icon only; the items rebuilt after it show theirs.
+        gameUI.toolUI.Show();
+        ToolItem item = gameUI.toolUI.toolItemList[0];
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.beginDragHandler);
+        Assert.False(item.showImage.gameObject.activeSelf);
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.endDragHandler);
+        DataUtil.AddTool(tool.id);
+        Assert.All(gameUI.toolUI.toolItemList, i => Assert.True(i.showImage.gameObject.activeSelf));
     }
 
     [Fact]

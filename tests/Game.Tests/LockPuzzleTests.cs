@@ -107,9 +107,11 @@ public class LockPuzzleTests : PageTest
         Run(1.6f);
         Assert.False(QA.taskMan.HasTaskId(300384));
         Assert.Equal(0f, lk.buttonTransArr[3].localPosition.x);
-        Enter(5, 2, 7, 3);
+        using var faults = new Faults();
+        Enter(5, 2, 7, 3, 0); // a direction picked after the code takes no fifth digit
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300384), 5f));
         Assert.True(lk.lockerOpen.activeSelf && !lk.lockerClose.activeSelf && gc.dialogUI.gameObject.activeSelf);
+        Assert.Empty(faults);
     }
 
     [Fact] // J064
@@ -194,6 +196,7 @@ public class LockPuzzleTests : PageTest
         Open(lk);
 
         Dial(lk, -3, -2, 2);
+        Dial(lk, 10); // a full turn up, past 9, comes back to 1
         Assert.False(QA.taskMan.HasTaskId(300453));
         Dial(lk, 0, 0, 1);
         Run(1f);
@@ -223,7 +226,10 @@ public class LockPuzzleTests : PageTest
         Assert.True(DataUtil.HasTool(1200092) && !pliers.gameObject.activeSelf);
 
         lk.PointerUpOperation(QA.toolMan.toolInfoDict[1200091]);
-        Run(2f);
+        Run(0.5f);
+        lk.transform.parent.gameObject.SetActive(false); // the page is left during the red blink and opened again
+        lk.transform.parent.gameObject.SetActive(true);
+        Run(1.5f);
         Assert.True(DataUtil.HasTool(1200091) && !lk.greenLightObj.activeSelf && lk.doorImage.gameObject.activeSelf);
         lk.PointerUpOperation(QA.toolMan.toolInfoDict[1200092]);
         Run(2f);
