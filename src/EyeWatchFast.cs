@@ -59,7 +59,7 @@ public class EyeWatchFast : MonoBehaviour
         eyeGroupTransform.DOScale(3f / 10f, 0f);
         animationLv = 0;
 
-        // Started with Invoke here, so every enable restarts both coroutines, unlike EyeWatch.
+        // Started with Invoke here, so every enable restarts both coroutines.
         Invoke("PlayAnimation", 1f);
     }
     
@@ -72,6 +72,10 @@ public class EyeWatchFast : MonoBehaviour
         SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 1/Imaging Slow Spaced 02");
 
         //齒輪
+        handTransforms[0].DOKill();
+        handTransforms[1].DOKill();
+        gearTransforms[0].DOKill();
+        gearTransforms[1].DOKill();
         handTransforms[0].DOLocalRotate(new Vector3(0,0,360),1,RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);;
         handTransforms[1].DOLocalRotate(new Vector3(0,0,360),0.25f,RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);;
 

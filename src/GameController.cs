@@ -188,7 +188,9 @@ public class GameController : MonoBehaviour
         
 
         // The JPG screenshot is copied into the save so the load screen can show a thumbnail.
-        byte[] imageData = Camera.main.CaptureCamera().EncodeToJPG();;
+        Texture2D screenShot = Camera.main.CaptureCamera();
+        byte[] imageData = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         userInfo.screenShotData = new byte[imageData.Length];
         Array.Copy(imageData, userInfo.screenShotData, imageData.Length);
 
@@ -389,7 +391,8 @@ public class GameController : MonoBehaviour
 
     private void OnDestroy()
     {
-        ResourceManager.instance.UnloadAll();
+        if (manager == this)
+            ResourceManager.instance.UnloadAll();
     }
 
     /// <summary>
