@@ -55,7 +55,7 @@ public class BootTests : IDisposable
 
     private static void Click(UnityEngine.UI.Button button) => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
-    [Fact] // J031
+    [Fact]
     public void SkippingThePrologueChaseRunsA16IntoTheMountainWhereTheTinnitusFadesOut()
     {
         TestGame.BootNewGame();
@@ -72,7 +72,7 @@ public class BootTests : IDisposable
         Assert.Empty(faults);
     }
 
-    [Fact] // J050
+    [Fact]
     public void OnceTheShipModelIsBuiltItsPartFliesToThePlayerThroughThePooledIcon()
     {
         TestGame.BootNewGame();
@@ -86,7 +86,7 @@ public class BootTests : IDisposable
         Assert.Empty(faults);
     }
 
-    [Fact] // J121
+    [Fact]
     public void TheCreditsEndInTheTitleSceneWithTheFinishedGameSaved()
     {
         // A first completion: a save folder of its own, whose settings have not finished the game.
@@ -100,7 +100,7 @@ public class BootTests : IDisposable
         Assert.Empty(faults);
     }
 
-    [Fact] // J013
+    [Fact]
     public void ThePlayerWalksUpToAnObjectInRoom001AndPressingEShowsItsText()
     {
         using var faults = new Faults();

@@ -51,7 +51,7 @@ public class ChapterOneGameTests : PageTest
 
     private static bool Has(params int[] tasks) => tasks.All(QA.taskMan.HasTaskId);
 
-    [Fact] // J047
+    [Fact]
     public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
     {
         Transform page = Page("ChapterOneBadGameConsole").transform;
@@ -76,7 +76,7 @@ public class ChapterOneGameTests : PageTest
         Assert.Equal(new List<int> { b1.id, b2.id }, box.batteryList);
     }
 
-    [Fact] // J048
+    [Fact]
     public void PooyanArcadeStartsItsFirstStageFromTheShippedStages()
     {
         Pooyan.PooyanGameController game = Fill(New("PooyanGameUI", Page("PooyanGameUI").transform).AddComponent<Pooyan.PooyanGameController>());
@@ -94,7 +94,7 @@ public class ChapterOneGameTests : PageTest
         Assert.Equal((1, 1, "32"), (game.curStage, game.curStageInfo.stage, game.foxCountText.text)); // 26 + 6 foxes a stage
     }
 
-    [Fact] // J050
+    [Fact]
     public void ShipModelTakesPartsOnlyAfterGlueAndClosesWithTheThirdPart()
     {
         Transform page = Page("ChapterOneShipmodel").transform;
@@ -124,7 +124,7 @@ public class ChapterOneGameTests : PageTest
         Assert.True(Has(300198) && EngineLoop.RunUntil(() => !page.gameObject.activeInHierarchy, 2f));
     }
 
-    [Fact] // J051
+    [Fact]
     public void PhoneIsAnsweredOnceADayAndThreeWipedPrintsFinishTheWiping()
     {
         gc.envInfo.curSection = 200003;
@@ -163,7 +163,7 @@ public class ChapterOneGameTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => Has(300318), 2f));
     }
 
-    [Fact] // J052
+    [Fact]
     public void WatchEyeIsBeatenByStoppingEachHandWhileTheEyeIsOpenAndPokingIt()
     {
         Transform page = Page("ChapterOneWatchEyeGame").transform;
@@ -201,7 +201,7 @@ public class ChapterOneGameTests : PageTest
         }
     }
 
-    [Fact] // J056
+    [Fact]
     public void ScoopIsWholeOnlyWithBothPartsAndThenDigsUpThePlant()
     {
         Transform page = Page("ChapterOneGreenPlant").transform;

@@ -25,7 +25,7 @@ public class ChapterOneRoomTests : PageTest
         return c;
     }
 
-    [Fact] // J039
+    [Fact]
     public void BitterGourdIsEatenBiteByBiteAfterTheCooldownAndFlushingCountsADump()
     {
         gc.envInfo.curSection = 200005;
@@ -73,7 +73,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.Equal(2, DataUtil.GetMidMsgInfo<BitterGourdMidMsgInfo>("bitterGourd").dumpCount);
     }
 
-    [Fact] // J040
+    [Fact]
     public void DeskLockOpensAt25497AndUnlocksTheDrawer()
     {
         ShortDrawer drawer = Fill(Add<ShortDrawer>("ShortDrawer", New("Desk").transform));
@@ -109,7 +109,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300597), 1f));
     }
 
-    [Fact] // J042
+    [Fact]
     public void RoomBookshelfOpensTheFiveBookPageWhoseBooksAnswerTheCursor()
     {
         using var faults = new Faults();
@@ -136,7 +136,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.Empty(faults);
     }
 
-    [Fact] // J045
+    [Fact]
     public void TapeRecorderPlaysTheTestOnlyWithTheTapeLoaded()
     {
         ToolInfo tape = QA.toolMan.toolInfoDict[1200007];
@@ -168,7 +168,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(300159), 1f));
     }
 
-    [Fact] // J046
+    [Fact]
     public void DiaryIsWrittenAndOnlyThenConfirmed()
     {
         gc.envInfo.curSection = 200004;
@@ -193,7 +193,7 @@ public class ChapterOneRoomTests : PageTest
         Assert.True(QA.taskMan.HasTaskId(300181));
     }
 
-    [Fact] // J105
+    [Fact]
     public void HearthGivesItsToolOnDaysFourAndFiveAndLightsAfterTwoToFourClicks()
     {
         gc.envInfo.curSection = 200005;

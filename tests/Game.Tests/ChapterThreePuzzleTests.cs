@@ -54,7 +54,7 @@ public class ChapterThreePuzzleTests : PageTest
         return DataUtil.GetMidMsgInfo<T>(key);
     }
 
-    [Fact] // J085
+    [Fact]
     public void YlBagGivesTheSlideAfterItsDialogAndTheBallOnlyOutsideDialogs()
     {
         gc.envInfo.curSection = 200015;
@@ -71,7 +71,7 @@ public class ChapterThreePuzzleTests : PageTest
         Assert.True(QA.taskMan.HasTaskId(300439) && QA.taskMan.HasTaskId(300547) && DataUtil.HasTool(1200088));
     }
 
-    [Fact] // J088
+    [Fact]
     public void ScaryNoteTilesOpenAt1012123AndTheAwlIsTaken()
     {
         gc.envInfo.curSection = 200016;
@@ -108,7 +108,7 @@ public class ChapterThreePuzzleTests : PageTest
         Assert.Equal(code, string.Concat(loaded.thirdDooldeItemInfoDict.OrderBy(p => p.Key).Select(p => p.Value)));
     }
 
-    [Fact] // J086
+    [Fact]
     public void PhoneNoteUnlocksAt19730317AndItsChatIsSavedAsRead()
     {
         GameObject page = Page("ChapterThreeMobile");
@@ -150,7 +150,7 @@ public class ChapterThreePuzzleTests : PageTest
         Assert.Equal(MobileMidMsgReadType.Read, Reloaded<MobileMidMsgInfo>("mobile").noteStateList[2]);
     }
 
-    [Fact] // J083
+    [Fact]
     public void ProjectorInRoom301OpensItsGuideThenAfterTheFirstTurnItsPage()
     {
         foreach (string name in new[] { "ChapterThreeProjectorGuide", "ChapterThreeProjector" })

@@ -27,7 +27,7 @@ public class ChapterTwoPuzzleTests : PageTest
     // A shipped tool dropped on a shipped object: refused unless the object's row lists it.
     private static void Drop(int toolId, ClickableUI on) => on.PointerUpOperation(QA.toolMan.toolInfoDict[toolId]);
 
-    [Fact] // J060
+    [Fact]
     public void SigningTheGuestBookDropsTheMascotHeadAndOpensTheLostAndFound()
     {
         Transform mascot = New(null, "ShaoNG_wj_pian_jiXiangWu").transform;
@@ -46,7 +46,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(box.glassDoor.sprite == box.glassDoorOpenSprite && !box.glassClick.gameObject.activeSelf);
     }
 
-    [Fact] // J061
+    [Fact]
     public void ConsoleBoxPowersOnWhenTheWiresAreSwappedInto01234567()
     {
         gc.envInfo.curSection = 200011;
@@ -87,7 +87,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(Has(300341) && mb.greenLight.activeSelf && QA.dialogUI.gameObject.activeSelf);
     }
 
-    [Fact] // J067
+    [Fact]
     public void BellRingsOnlyForWeekday3Hour4Minute3InManualModeAndTheBoxMirrorsIt()
     {
         gc.envInfo.curSection = 200011;
@@ -128,7 +128,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.Equal(I18NManager.instance.GetText("100003_game_14"), box.weekText.text);
     }
 
-    [Fact] // J069
+    [Fact]
     public void TapePlaysOnceNoTapeSegmentsCross()
     {
         gc.envInfo.curSection = 200012; // ZYP's tape: six nodes
@@ -169,7 +169,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.False(DataUtil.GetMidMsgInfo<TapeTangleMidMsgInfo>("tapeTangle").isFirstFinish);
     }
 
-    [Fact] // J070
+    [Fact]
     public void PianoLidSlidesOnlyAfterTheMelody03475()
     {
         Piano piano = OnPage<Piano>("ChapterTwoPiano");
@@ -195,7 +195,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("piano").key);
     }
 
-    [Fact] // J071
+    [Fact]
     public void MusicBoxCrankWorksOnlyWithThreeFiguresAndThenOpensTheBezel()
     {
         gc.envInfo.curSection = 200012;
@@ -221,7 +221,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.Equal(3, DataUtil.GetMidMsgInfo<MusicBoxMidMsgInfo>("musicBox").puppetIdList.Count);
     }
 
-    [Fact] // J076
+    [Fact]
     public void LightBoxPowersOnOnlyWhenTheLeftVoltageIsTwiceTheRight()
     {
         gc.envInfo.curSection = 200013;
@@ -252,7 +252,7 @@ public class ChapterTwoPuzzleTests : PageTest
         Assert.True(DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("lightBox").key);
     }
 
-    [Fact] // J078
+    [Fact]
     public void TheaterPlaysItsFourActsOnceTheTapeIsIn()
     {
         gc.envInfo.curSection = 200013;

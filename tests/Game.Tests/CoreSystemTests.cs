@@ -182,7 +182,7 @@ public class CoreSystemTests : IDisposable
         Assert.Equal(KillType.Success, ending(true, true));
     }
 
-    [Fact] // J025
+    [Fact]
     public void MomFollowsOnlyInsideHerWindowOfTheDay()
     {
         controller.npcManager.Init();

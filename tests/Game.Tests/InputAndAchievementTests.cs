@@ -6,7 +6,7 @@ using Xunit;
 // The input mode, the room's post-processing and the achievements, on the example's GameController.
 public class InputAndAchievementTests : PageTest
 {
-    [Fact] // J022
+    [Fact]
     public void AGamepadButtonSwitchesToConsoleAndAKeyboardKeyBackToStandalone()
     {
         var pad = new InputDevice("Gamepad");
@@ -28,7 +28,7 @@ public class InputAndAchievementTests : PageTest
         }
     }
 
-    [Fact] // J006
+    [Fact]
     public void ARoomWithTheSceneProfileGetsTheEffectsOfTheGraphicsLevel()
     {
         (GameObject.Find("Main Camera") ?? New("Main Camera")).AddComponent<PostProcessLayer>(); // a booted game's room may have left its camera

@@ -16,7 +16,7 @@ public class LateChapterPuzzleTests : PageTest
 
     private static bool Closed(Component c) => EngineLoop.RunUntil(() => !c.transform.parent.gameObject.activeSelf, 2f);
 
-    [Fact] // J098
+    [Fact]
     public void TrapdoorOpensFromItsRoomObjectAndUnlocksAt123()
     {
         using var faults = new Faults();
@@ -81,7 +81,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.Empty(faults);
     }
 
-    [Fact] // J100
+    [Fact]
     public void TrophyStandOpensWhenEveryStarIsTurnedUpright()
     {
         TrophyStand ts = Page<TrophyStand>("ChapterThreeTrophyStand");
@@ -111,7 +111,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(QA.taskMan.HasTaskId(300502) && !ts.doorImg.gameObject.activeSelf && ts.tipUI.activeSelf);
     }
 
-    [Fact] // J101 (clock game)
+    [Fact]
     public void ClockGameIsSolvedOnlyWithBothHandsOnTheTarget()
     {
         ClockGame cg = Page<ClockGame>("ChapterThreeClockGame");
@@ -139,7 +139,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(Closed(cg));
     }
 
-    [Fact] // J101 (DVD player)
+    [Fact]
     public void DvdShowsThePictureAfterTheThreeChannelCodes()
     {
         ChapterThreeDVD dvd = Page<ChapterThreeDVD>(nameof(ChapterThreeDVD));
@@ -178,7 +178,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => QA.taskMan.HasTaskId(task), 5f) && Closed(dvd));
     }
 
-    [Fact] // J095 (star linking)
+    [Fact]
     public void StarLinksOnlyWhenHeldUntilTheHeartLineIsFull()
     {
         StarGroup g = Page<StarGroup>("ChapterThreeNightSky");
@@ -200,7 +200,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(EngineLoop.RunUntil(() => linked, 20f));
     }
 
-    [Fact] // J103
+    [Fact]
     public void LiarTextAppearsAfterThreeStatementsAndClickingItClosesThePages()
     {
         ZCYYLTalk talk = Page<ZCYYLTalk>("ChapterThreeTalk");
@@ -235,7 +235,7 @@ public class LateChapterPuzzleTests : PageTest
         Assert.True(Closed(talk) && gc.interfaceUIManager.activePageStack.Count == 0);
     }
 
-    [Fact] // J113
+    [Fact]
     public void TouchFaceKeepsTheChoiceToConfessOrKeepSilent()
     {
         using var faults = new Faults();

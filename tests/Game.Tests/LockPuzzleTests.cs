@@ -47,7 +47,7 @@ public class LockPuzzleTests : PageTest
             }
     }
 
-    [Fact] // J057
+    [Fact]
     public void WatchBoxOpensAt307()
     {
         WatchBox wb = Add<WatchBox>("WatchBox", Page("WatchBox").transform);
@@ -78,7 +78,7 @@ public class LockPuzzleTests : PageTest
         Assert.True(!wb.box.gameObject.activeSelf && wb.paperImage.raycastTarget && wb.tipUI.gameObject.activeSelf);
     }
 
-    [Fact] // J063
+    [Fact]
     public void DirectionLockOpensAt5273AndResetsOnAWrongCode()
     {
         PasswordLocker lk = Add<PasswordLocker>("Locker", Page("PasswordLocker").transform);
@@ -114,7 +114,7 @@ public class LockPuzzleTests : PageTest
         Assert.Empty(faults);
     }
 
-    [Fact] // J064
+    [Fact]
     public void SymbolBoxOpensAt5264()
     {
         SymbolBoxPassword lk = WheelLock<SymbolBoxPassword>("SymbolBox", 4);
@@ -136,7 +136,7 @@ public class LockPuzzleTests : PageTest
         Assert.True(lk.boxOpen.activeSelf && !lk.boxClose.activeSelf);
     }
 
-    [Fact] // J065
+    [Fact]
     public void ZjjBoxOpensOnOrder3120AndHintsEveryThirdFailure()
     {
         ZJJBox box = Add<ZJJBox>("ZJJBox", Page("ZJJBox").transform);
@@ -166,7 +166,7 @@ public class LockPuzzleTests : PageTest
         Assert.True(box.boxOpen.activeSelf && !box.boxClose.activeSelf);
     }
 
-    [Fact] // J066
+    [Fact]
     public void ToolboxOpensAt518()
     {
         ToolboxPassword lk = WheelLock<ToolboxPassword>("Toolbox", 3);
@@ -181,7 +181,7 @@ public class LockPuzzleTests : PageTest
         Assert.True(lk.boxOpen.activeSelf && !lk.boxClose.activeSelf && lk.tipUI.gameObject.activeSelf);
     }
 
-    [Fact] // J082
+    [Fact]
     public void PpBoxOpensAt138AndShowsTheInside()
     {
         EngineLoop.RegisterAsset("Prefab/Pages/InterfaceUI/ChapterThreePPBox", () =>
@@ -207,7 +207,7 @@ public class LockPuzzleTests : PageTest
         Assert.True(inside.boxInside.activeSelf && !inside.boxClose.activeSelf);
     }
 
-    [Fact] // J092
+    [Fact]
     public void ElectronicLockTakesOnly1200092AndTheSafeTakesTheEnvelope()
     {
         using var faults = new Faults();
@@ -247,7 +247,7 @@ public class LockPuzzleTests : PageTest
         Assert.Empty(faults);
     }
 
-    [Fact] // J093
+    [Fact]
     public void ElectricBrakeLightsOnlyWithTheWiresIn1234()
     {
         using var faults = new Faults();
@@ -298,7 +298,7 @@ public class LockPuzzleTests : PageTest
         Assert.Empty(faults);
     }
 
-    [Fact] // J099
+    [Fact]
     public void KeypadOpensAfterHoldingKey4ForThreeTicksInOneHold()
     {
         GameObject page = Page("ChapterThreeXJLocker");

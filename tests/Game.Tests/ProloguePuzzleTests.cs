@@ -75,7 +75,7 @@ public class ProloguePuzzleTests : IDisposable
             Assert.Contains(dialogId, GameController.manager.envInfo.finishedDialogIdList);
     }
 
-    [Fact] // J034
+    [Fact]
     public void GroupPhotoLosesItsPeopleOnceThenClosesWithBothTasks()
     {
         PupuGroupPhoto photo = Fill(Ui<PupuGroupPhoto>(Page<BaseInterfaceUI>("ProloguePuPuGroupPhoto").transform));
@@ -91,7 +91,7 @@ public class ProloguePuzzleTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => !photo.gameObject.activeInHierarchy, 2f));
     }
 
-    [Fact] // J032
+    [Fact]
     public void LighterOnTheCakeLightsTheCandlesThenTheDinnerEndsWithItsTask()
     {
         using var faults = new Faults();
@@ -111,7 +111,7 @@ public class ProloguePuzzleTests : IDisposable
         Assert.Empty(faults);
     }
 
-    [Fact] // J033
+    [Fact]
     public void TVNewsRunsWithTheDialogThenSwitchesOffAndClosesThePage()
     {
         using var faults = new Faults();
@@ -134,7 +134,7 @@ public class ProloguePuzzleTests : IDisposable
         Assert.Empty(faults);
     }
 
-    [Fact] // J036
+    [Fact]
     public void RemoteFlipsToItsBatteryBoxAndTwoBatteriesSwitchTheTVOn()
     {
         (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);
@@ -163,7 +163,7 @@ public class ProloguePuzzleTests : IDisposable
         Assert.True(QA.taskMan.HasTaskId(300588) && snow.activeSelf && DataUtil.GetMidMsgInfo<CommonMidMsgInfo<bool>>("watchTV").key);
     }
 
-    [Fact] // J037
+    [Fact]
     public void TapRunsOncePerDayAndWipingTheFaceInTheMirrorShowsTheShadow()
     {
         (gc.envInfo.curChapter, gc.envInfo.curSection) = (100002, 200001);

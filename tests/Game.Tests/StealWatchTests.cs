@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-// J053: the watch theft of chapter one's day 5, played in a booted game on the shipped events.
+// The watch theft of chapter one's day 5, played in a booted game on the shipped events.
 public class StealWatchTests : IDisposable
 {
     // The booted game goes with the test, so no later test meets its player.

@@ -179,7 +179,7 @@ public class SystemPageTests : IDisposable
         Assert.False(cheat.gameObject.activeSelf || controller.disablePlayerMove);
     }
 
-    [Fact] // J005
+    [Fact]
     public void PauseMenusBackToTitleAsksFirstAndEscapeKeepsTheGame()
     {
         using var faults = new Faults();
