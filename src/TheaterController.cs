@@ -597,15 +597,7 @@ public class TheaterController : MonoBehaviour
         isZypFixedChapter3 = true;
         // Act three needs all three placements. Whichever finishes last starts the ending; Update
         // checks the same flags.
-        if (isZypFixedChapter3 && isZcyFixedChapter3 && isRecorderFixedChapter3)
-        {
-            if (curToolTypeList.Contains(TheaterToolType.Recorder))
-                curToolTypeList.Remove(TheaterToolType.Recorder);
-            PlayThirdEndAnimation();
-            isZypFixedChapter3 = false;
-            isZcyFixedChapter3 = false;
-            isRecorderFixedChapter3 = false;
-        }
+        PlayThirdEndOnceAllPlaced();
     }
     private async void FixedZcyAct3()
     {
@@ -1063,9 +1055,20 @@ public class TheaterController : MonoBehaviour
     }
     private void Update()
     {
-        // Polls for all three act-three placements each frame. The flags are cleared right after
-        // the end animation starts, so this branch runs once per completion. The recorder also
-        // leaves the held tool list.
+        PlayThirdEndOnceAllPlaced();
+        // The act-four board stays unclickable every frame until the act-three ending sets
+        // isFourBoard.
+        if (!isFourBoard)
+            chapterObjectList[3].canClick = false;
+    }
+
+    /// <summary>
+    /// Polls for all three act-three placements. The flags are cleared right after the end
+    /// animation starts, so this branch runs once per completion. The recorder also leaves the
+    /// held tool list.
+    /// </summary>
+    private void PlayThirdEndOnceAllPlaced()
+    {
         if (isZypFixedChapter3 && isZcyFixedChapter3 && isRecorderFixedChapter3)
         {
             if (curToolTypeList.Contains(TheaterToolType.Recorder))
@@ -1075,10 +1078,6 @@ public class TheaterController : MonoBehaviour
             isZcyFixedChapter3 = false;
             isRecorderFixedChapter3 = false;
         }
-        // The act-four board stays unclickable every frame until the act-three ending sets
-        // isFourBoard.
-        if (!isFourBoard)
-            chapterObjectList[3].canClick = false;
     }
 
     private void OnDisable()
