@@ -20,7 +20,7 @@ namespace Pooyan
             };
         }
 
-        private static float ToFloat(JsonData value)
+        internal static float ToFloat(JsonData value)
         {
             if (value.IsDouble) return (float)(double)value;
             if (value.IsLong) return (float)(long)value;

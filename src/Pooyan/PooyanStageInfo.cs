@@ -21,7 +21,7 @@ namespace Pooyan
             PooyanStageInfo info = new PooyanStageInfo();
            
             info.stage = (int)jsonData["stage"];
-            info.interval = jsonData["interval"].IsDouble ? (float)(double)jsonData["interval"] : (float)jsonData["interval"];
+            info.interval = PooyanGroupInfo.ToFloat(jsonData["interval"]);
             info.special = (int)jsonData["special"];
             info.balloon = (int)jsonData["balloon"];
             info.apple = (int)jsonData["apple"];
