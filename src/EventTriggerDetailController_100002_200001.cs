@@ -200,10 +200,6 @@ public class EventTriggerDetailController_100002_200001 : EventTriggerBaseDetail
                     QA.dialogUI.ShowDialog(500053, () => {
                         GameController.manager.eventTriggerController.FinishEvent(eventId);
                     });
-                    // This reports B3 finished as soon as the dialog opens, and the dialog
-                    // callback reports it a second time when it closes, so the event state machine
-                    // sees the same id twice.
-                    GameController.manager.eventTriggerController.FinishEvent(eventId);
                 });
                 break;
             case "B4":

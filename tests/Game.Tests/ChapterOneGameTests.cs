@@ -52,6 +52,22 @@ public class ChapterOneGameTests : PageTest
     private static bool Has(params int[] tasks) => tasks.All(QA.taskMan.HasTaskId);
 
     [Fact]
+    public void KitchenEventB3EndsOnlyOnceMomsLineIsRead()
+    {
+        gc.eventTriggerController.Init();
+        New("Main Camera").AddComponent<Camera>(); // the kitchen's scene objects
+        New("EventB3ZCHCook").AddComponent<Spine.Unity.SkeletonAnimation>();
+        New("KitchenEffectPos");
+        QA.taskMan.AddTaskId(390100);
+        QA.eventTriggerCtrl.HandleEventWithId("B3");
+        Assert.True(EngineLoop.RunUntil(() => QA.dialogUI.gameObject.activeSelf, 5f));
+        Run(1f);
+        Assert.True(QA.eventTriggerCtrl.isInEvent && !Has(390105));
+        Assert.True(Play(() => Has(390105), 30f));
+        Assert.False(QA.eventTriggerCtrl.isInEvent);
+    }
+
+    [Fact]
     public void ConsoleTakesTapeOnlyOnceTheNoteIsPeeledOnDayThreeAndHoldsTwoBatteries()
     {
         Transform page = Page("ChapterOneBadGameConsole").transform;
