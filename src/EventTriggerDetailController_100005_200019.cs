@@ -470,7 +470,6 @@ public class EventTriggerDetailController_100005_200019 : EventTriggerBaseDetail
 
                 }
 
-                // This branch has no halving step, but line 444 still doubles the walk speed.
                 if (QA.plotBranchMan.GetEnding(false, false) == KillType.Success)
                 {
                     EventTriggerDetailController_100005_200019.O4_2Controller O4_2C = new EventTriggerDetailController_100005_200019.O4_2Controller();
@@ -494,6 +493,7 @@ public class EventTriggerDetailController_100005_200019 : EventTriggerBaseDetail
                     O4_2C.eventO4YLNormal = Util.Find<SkeletonAnimation>("EventO4YLNormal");
                     O4_2C.eventO4ZDSNormal = Util.Find<SkeletonAnimation>("EventO4ZDSNormal");
                     Util.FadeInSkeleton(O4_2C.eventO4YLNormal.gameObject, "");
+                    GameController.manager.baseSetting.playerWalkSpeedHV *= 0.5f;
                     PlayerControl.instance.Show(PlayerControl.instance.transform.position);
                     await QA.dialogUI.AsyncShowDialog(500664);
                     PlayerControl.instance.playerAnimControl.ChangePlayerSkin(PlayerSkin.None);
