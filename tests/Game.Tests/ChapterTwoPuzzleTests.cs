@@ -47,6 +47,17 @@ public class ChapterTwoPuzzleTests : PageTest
     }
 
     [Fact]
+    public void HidingBehindTheDoorDuringTheChaseFinishesTask300363()
+    {
+        HideDoorObject door = New(null, "HideDoor").AddComponent<HideDoorObject>();
+        door.PointerClickDetailOperation();
+        Assert.False(Has(300363));
+        QA.taskMan.AddTaskId(10808);
+        door.PointerClickDetailOperation();
+        Assert.True(Has(300363));
+    }
+
+    [Fact]
     public void ConsoleBoxPowersOnWhenTheWiresAreSwappedInto01234567()
     {
         gc.envInfo.curSection = 200011;
