@@ -92,9 +92,10 @@ public class Fox : MonoBehaviour
         }
         PrepareShow(pos, targetFov);
         // PrepareShow has just set density to 1; zeroing it makes the fog fade in from nothing.
-        // This needs a VolumetricFog on the main camera, or it throws.
-        originVolumetricFog.m_GlobalDensityMult = 0;
-        DOTween.To(()=> originVolumetricFog.m_GlobalDensityMult, x=> originVolumetricFog.m_GlobalDensityMult = x, 2f, 3.0f).OnComplete(()=>
+        // Without a VolumetricFog on the main camera the fade still takes its 3 s.
+        if (originVolumetricFog != null)
+            originVolumetricFog.m_GlobalDensityMult = 0;
+        DOTween.To(x=> { if (originVolumetricFog != null) originVolumetricFog.m_GlobalDensityMult = x; }, 0f, 2f, 3.0f).OnComplete(()=>
         {
             SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 1/The fox appears");
             Util.DelayExecuteWithSecond(1f, () =>
@@ -136,11 +137,12 @@ public class Fox : MonoBehaviour
             return;
         }
         PrepareShow(pos, targetFov);
-        originVolumetricFog.m_GlobalDensityMult = 0;
+        if (originVolumetricFog != null)
+            originVolumetricFog.m_GlobalDensityMult = 0;
         // In chapter 100005 the fog tweens to 0, so it stays invisible while the rest of the show
         // still runs.
         float targetDen = GameController.manager.envInfo.curChapter == 100005 ? 0f : 2f;
-        await DOTween.To(()=> originVolumetricFog.m_GlobalDensityMult, x => originVolumetricFog.m_GlobalDensityMult = x, targetDen, 3.0f);
+        await DOTween.To(x => { if (originVolumetricFog != null) originVolumetricFog.m_GlobalDensityMult = x; }, 0f, targetDen, 3.0f);
         SoundManager.instance.PlayEffect("Music/1 ChapterOne/Section 1/The fox appears");
         await UniTask.Delay(TimeSpan.FromSeconds(1));
         runtimeSkeletonAnimation.gameObject.SetActiveFast(true);
@@ -252,23 +254,22 @@ public class Fox : MonoBehaviour
             volumetricFogInfo.m_Anisotropy = originVolumetricFog.m_Anisotropy;
             volumetricFogInfo.m_GlobalDensityMult = originVolumetricFog.m_GlobalDensityMult;
             volumetricFogInfo.m_AmbientLightIntensity = originVolumetricFog.m_AmbientLightIntensity;
-        }
 
-        // These fox fog values are written even when the component was missing above, which
-        // requires that VolumetricFog be present.
-        originVolumetricFog.m_NearClip = 6.7f;
-        originVolumetricFog.m_FarClipMax = 701.46f;
-        originVolumetricFog.m_ConstantFog = 0f;
-        originVolumetricFog.m_HeightFogAmount = 12;
-        originVolumetricFog.m_HeightFogExponent = 0.5f;
-        originVolumetricFog.m_HeightFogOffset = 2f;
-        originVolumetricFog.m_NoiseFogAmount = 1f;
-        originVolumetricFog.m_NoiseFogScale = 0.18f;
-        originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
-        originVolumetricFog.m_Anisotropy = 0.837f;
-        // The callers override this straight away with 0 and then tween it upward.
-        originVolumetricFog.m_GlobalDensityMult = 1f;
-        originVolumetricFog.m_AmbientLightIntensity = 1f;
+            // The fox fog values apply only when the main camera has a VolumetricFog.
+            originVolumetricFog.m_NearClip = 6.7f;
+            originVolumetricFog.m_FarClipMax = 701.46f;
+            originVolumetricFog.m_ConstantFog = 0f;
+            originVolumetricFog.m_HeightFogAmount = 12;
+            originVolumetricFog.m_HeightFogExponent = 0.5f;
+            originVolumetricFog.m_HeightFogOffset = 2f;
+            originVolumetricFog.m_NoiseFogAmount = 1f;
+            originVolumetricFog.m_NoiseFogScale = 0.18f;
+            originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
+            originVolumetricFog.m_Anisotropy = 0.837f;
+            // The callers override this straight away with 0 and then tween it upward.
+            originVolumetricFog.m_GlobalDensityMult = 1f;
+            originVolumetricFog.m_AmbientLightIntensity = 1f;
+        }
         #endregion
 
         if (CameraManager.instance != null)

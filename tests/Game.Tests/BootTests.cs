@@ -87,6 +87,28 @@ public class BootTests : IDisposable
     }
 
     [Fact]
+    public void TheFoxAppearsBesideThePlayerAndVanishesEvenWhereTheCameraHasNoVolumetricFog()
+    {
+        TestGame.BootNewGame();
+        TestGame.PlayToFirstTask();
+        using var faults = new Faults();
+        new GameObject("Light"); // the scene objects the fox's show darkens
+        new GameObject("Volume").AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+        UnityEngine.Object.DestroyImmediate(CameraManager.instance.mainCamera.GetComponent<VolumetricFog>());
+        bool shown = false, hidden = false;
+        Fox.instance.Show(PlayerControl.instance.transform.position + Vector3.right * 3f, 1f, -1, () => shown = true);
+        Assert.True(EngineLoop.RunUntil(() => shown, 10f));
+        Assert.True(Fox.instance.runtimeSkeletonAnimation.gameObject.activeSelf);
+        Fox.instance.Hide(() => hidden = true);
+        Assert.True(EngineLoop.RunUntil(() => hidden, 10f));
+        bool shownAgain = false;
+        Func<Cysharp.Threading.Tasks.UniTask> showAgain = async () => { await Fox.instance.AsyncShow(PlayerControl.instance.transform.position); shownAgain = true; };
+        showAgain();
+        Assert.True(EngineLoop.RunUntil(() => shownAgain, 10f));
+        Assert.Empty(faults);
+    }
+
+    [Fact]
     public void TheCreditsEndInTheTitleSceneWithTheFinishedGameSaved()
     {
         // A first completion: a save folder of its own, whose settings have not finished the game.
