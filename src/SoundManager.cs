@@ -237,16 +237,17 @@ public class SoundManager : MonoBehaviour
         {
             return;
         }
-        effectAudioSourceDict[effectName].isFadingVolume = true;
-        DOTween.Kill(effectAudioSourceDict[effectName]);
-        // The tween reads the dictionary each step, so it needs the entry to stay present until
-        // the fade ends.
-        DOTween.To(() => effectAudioSourceDict[effectName].audioSource.volume, x => effectAudioSourceDict[effectName].audioSource.volume = x, volume * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
+        SoundInfo info = effectAudioSourceDict[effectName];
+        info.isFadingVolume = true;
+        DOTween.Kill(info);
+        // The effect may end, or be stopped, before the fade does. Its source then goes back to
+        // the pool and is left alone, and the fade still completes.
+        DOTween.To(() => info.audioSource.volume, x => { if (effectAudioSourceDict.ContainsValue(info)) info.audioSource.volume = x; }, volume * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
         {
-            effectAudioSourceDict[effectName].isFadingVolume = false;
-            effectAudioSourceDict[effectName].volumePercent = volume;
+            info.isFadingVolume = false;
+            info.volumePercent = volume;
             callback?.Invoke();
-        }).SetId(effectAudioSourceDict[effectName]);
+        }).SetId(info);
     }
 
     /// <summary>
@@ -259,14 +260,15 @@ public class SoundManager : MonoBehaviour
             return;
         }
         isAsyncWaiting = false;
-        effectAudioSourceDict[effectName].isFadingVolume = true;
-        DOTween.Kill(effectAudioSourceDict[effectName]);
-        DOTween.To(() => effectAudioSourceDict[effectName].audioSource.volume, x => effectAudioSourceDict[effectName].audioSource.volume = x, volumePercent * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
+        SoundInfo info = effectAudioSourceDict[effectName];
+        info.isFadingVolume = true;
+        DOTween.Kill(info);
+        DOTween.To(() => info.audioSource.volume, x => { if (effectAudioSourceDict.ContainsValue(info)) info.audioSource.volume = x; }, volumePercent * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
         {
-            effectAudioSourceDict[effectName].isFadingVolume = false;
-            effectAudioSourceDict[effectName].volumePercent = volumePercent;
+            info.isFadingVolume = false;
+            info.volumePercent = volumePercent;
             isAsyncWaiting = true;
-        }).SetId(effectAudioSourceDict[effectName]);
+        }).SetId(info);
         await UniTask.WaitUntil(() => { return isAsyncWaiting; });
     }
 

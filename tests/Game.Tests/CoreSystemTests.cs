@@ -224,7 +224,10 @@ public class CoreSystemTests : IDisposable
         AudioSource rainSource = sound.effectAudioSourceDict[rain].audioSource;
         Assert.Equal(0.8f, sound.effectAudioSourceDict[knock].audioSource.volume, 4);
         Assert.Equal(0.4f, rainSource.volume, 4);
+        bool knockFaded = false;
+        sound.ChangeEffectVolume(knock, 0f, 1f, () => knockFaded = true); // the fade outlasts the clip
         Assert.True(EngineLoop.RunUntil(() => !sound.IsEffectPlaying(knock), 2f));
+        Assert.True(EngineLoop.RunUntil(() => knockFaded, 2f));
         Assert.True(rainSource.isPlaying && sound.IsEffectPlaying(rain));
         sound.StopEffect(rain);
         Assert.False(rainSource.isPlaying || rainSource.gameObject.activeSelf || sound.IsEffectPlaying(rain));
