@@ -14,8 +14,7 @@ public class TheaterHandleSelect : MonoBehaviour
     public bool selected = true;
 
     /// <summary>
-    /// Visibility is set twice each frame; the operating-mode check runs last and decides the
-    /// result.
+    /// The button shows only while the selector is shown and the operating mode is Console.
     /// </summary>
     private void Update()
     {
@@ -28,7 +27,7 @@ public class TheaterHandleSelect : MonoBehaviour
             posBtn.gameObject.SetActiveFast(false);
         }
 
-        if (GameController.manager.operatingMode == OperatingMode.Console)
+        if (handleSelectUI.gameObject.activeInHierarchy && GameController.manager.operatingMode == OperatingMode.Console)
         {
             posBtn.gameObject.SetActiveFast(true);
         }

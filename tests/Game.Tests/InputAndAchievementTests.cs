@@ -1,6 +1,7 @@
 using InControl;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.UI;
 using Xunit;
 
 // The input mode, the room's post-processing and the achievements, on the example's GameController.
@@ -11,11 +12,19 @@ public class InputAndAchievementTests : PageTest
     {
         var pad = new InputDevice("Gamepad");
         InputManager.AttachDevice(pad);
+        // The puppet theater's gamepad hint, whose selector is hidden.
+        TheaterHandleSelect hint = New("Hint").AddComponent<TheaterHandleSelect>();
+        (hint.handleSelectUI, hint.posBtn) = (New("Selector").AddComponent<HandleSelectUI>(), New("Button").AddComponent<Image>());
+        hint.handleSelectUI.gameObject.SetActive(false);
         try
         {
             pad.GetControl(InputControlType.Action1).SetValue(1f);
             Run(0.1f);
             Assert.Equal(OperatingMode.Console, gc.operatingMode);
+            Assert.False(hint.posBtn.gameObject.activeSelf);
+            hint.handleSelectUI.gameObject.SetActive(true);
+            Run(0.1f);
+            Assert.True(hint.posBtn.gameObject.activeSelf);
             pad.GetControl(InputControlType.Action1).SetValue(0f);
             Input.SetKey(KeyCode.W, true);
             Run(0.1f);
