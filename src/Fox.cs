@@ -231,6 +231,15 @@ public class Fox : MonoBehaviour
         postProcessVolume.weight = 0.8f;
 
         DOTween.To(() => postProcessVolume.weight, x => postProcessVolume.weight = x, 1f, 2f).SetDelay(2f);
+        PrepareFog();
+    }
+
+    /// <summary>
+    /// Saves the camera's fog settings for the hide methods, then applies the fox values to each
+    /// fog component the main camera has.
+    /// </summary>
+    void PrepareFog()
+    {
         #region Fog
         if (CameraManager.instance != null)
         {
@@ -561,85 +570,7 @@ public class Fox : MonoBehaviour
         
         DOTween.To(()=> postProcessVolume.weight, x => postProcessVolume.weight = x, 1, 4f);
 
-        #region Fog
-        if (CameraManager.instance != null)
-        {
-            originVolumetricFog = CameraManager.instance.mainCamera.GetComponent<VolumetricFog>();
-        }
-        if (originVolumetricFog != null)
-        {
-            originVolumetricFogEnable = originVolumetricFog.enabled;
-            originVolumetricFog.enabled = true;
-
-            volumetricFogInfo = new VolumetricFogInfo();
-            volumetricFogInfo.m_NearClip = originVolumetricFog.m_NearClip;
-            volumetricFogInfo.m_FarClipMax = originVolumetricFog.m_FarClipMax;
-            volumetricFogInfo.m_ConstantFog = originVolumetricFog.m_ConstantFog;
-            volumetricFogInfo.m_HeightFogAmount = originVolumetricFog.m_HeightFogAmount;
-            volumetricFogInfo.m_HeightFogExponent = originVolumetricFog.m_HeightFogExponent;
-            volumetricFogInfo.m_HeightFogOffset = originVolumetricFog.m_HeightFogOffset;
-            volumetricFogInfo.m_NoiseFogAmount = originVolumetricFog.m_NoiseFogAmount;
-            volumetricFogInfo.m_NoiseFogScale = originVolumetricFog.m_NoiseFogScale;
-            volumetricFogInfo.m_Wind = originVolumetricFog.m_Wind;
-            volumetricFogInfo.m_Anisotropy = originVolumetricFog.m_Anisotropy;
-            volumetricFogInfo.m_GlobalDensityMult = originVolumetricFog.m_GlobalDensityMult;
-            volumetricFogInfo.m_AmbientLightIntensity = originVolumetricFog.m_AmbientLightIntensity;
-
-            originVolumetricFog.m_NearClip = 6.7f;
-            originVolumetricFog.m_FarClipMax = 701.46f;
-            originVolumetricFog.m_ConstantFog = 0f;
-            originVolumetricFog.m_HeightFogAmount = 12;
-            originVolumetricFog.m_HeightFogExponent = 0.5f;
-            originVolumetricFog.m_HeightFogOffset = 2f;
-            originVolumetricFog.m_NoiseFogAmount = 1f;
-            originVolumetricFog.m_NoiseFogScale = 0.18f;
-            originVolumetricFog.m_Wind = FindObjectOfType<Wind>();
-            originVolumetricFog.m_Anisotropy = 0.837f;
-            originVolumetricFog.m_GlobalDensityMult = 1f;
-            originVolumetricFog.m_AmbientLightIntensity = 1f;
-        }
-        #endregion
-
-        if (CameraManager.instance != null)
-        {
-            originD2Fog = CameraManager.instance.mainCamera.GetComponent<D2FogsNoiseTexPE>();
-            if (originD2Fog != null)
-            {
-                originD2FogEnable = originD2Fog.enabled;
-                originD2Fog.enabled = true;
-
-                d2FogInfo = new D2FogInfo();
-                d2FogInfo.CamTransform = originD2Fog.CamTransform;
-                d2FogInfo.CameraSpeedMultiplier = originD2Fog.CameraSpeedMultiplier;
-                d2FogInfo.Size = originD2Fog.Size;
-                d2FogInfo.HorizontalSpeed = originD2Fog.HorizontalSpeed;
-                d2FogInfo.VerticalSpeed = originD2Fog.VerticalSpeed;
-                d2FogInfo.Density = originD2Fog.Density;
-                d2FogInfo.fadeParametersX[0] = originD2Fog.fadeParametersX[0];
-                d2FogInfo.fadeParametersX[1] = originD2Fog.fadeParametersX[1];
-                d2FogInfo.fadeParametersX[2] = originD2Fog.fadeParametersX[2];
-
-                d2FogInfo.fadeParametersY[0] = originD2Fog.fadeParametersY[0];
-                d2FogInfo.fadeParametersY[1] = originD2Fog.fadeParametersY[1];
-                d2FogInfo.fadeParametersY[2] = originD2Fog.fadeParametersY[2];
-            }
-
-            if (originD2Fog != null)
-            {
-                originD2Fog.CamTransform = CameraManager.instance.mainCamera.transform;
-                originD2Fog.CameraSpeedMultiplier = 1;
-                originD2Fog.Size = 4;
-                originD2Fog.HorizontalSpeed = 0.005f;
-                originD2Fog.VerticalSpeed = 0.005f;
-                originD2Fog.Density = 0.3f;
-                originD2Fog.fadeParametersX[0] = 0.5f;
-                originD2Fog.fadeParametersX[1] = 0f;
-                originD2Fog.fadeParametersX[2] = 1f;
-                originD2Fog.fadeParametersY[0] = 0.5f;
-                originD2Fog.fadeParametersY[1] = 0f;
-                originD2Fog.fadeParametersY[2] = 1f;
-            }
-        }
+        PrepareFog();
     }
     
     //不控制相机隐藏狐狸
