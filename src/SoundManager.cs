@@ -260,15 +260,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
         isAsyncWaiting = false;
-        SoundInfo info = effectAudioSourceDict[effectName];
-        info.isFadingVolume = true;
-        DOTween.Kill(info);
-        DOTween.To(() => info.audioSource.volume, x => { if (effectAudioSourceDict.ContainsValue(info)) info.audioSource.volume = x; }, volumePercent * GameController.manager.settingInfo.effectVolume, time).SetEase(ease).OnComplete(() =>
-        {
-            info.isFadingVolume = false;
-            info.volumePercent = volumePercent;
-            isAsyncWaiting = true;
-        }).SetId(info);
+        ChangeEffectVolume(effectName, volumePercent, time, () => { isAsyncWaiting = true; }, ease);
         await UniTask.WaitUntil(() => { return isAsyncWaiting; });
     }
 
