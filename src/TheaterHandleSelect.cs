@@ -18,15 +18,6 @@ public class TheaterHandleSelect : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (handleSelectUI.gameObject.activeInHierarchy)
-        {
-            posBtn.gameObject.SetActiveFast(true);
-        }
-        else
-        {
-            posBtn.gameObject.SetActiveFast(false);
-        }
-
         if (handleSelectUI.gameObject.activeInHierarchy && GameController.manager.operatingMode == OperatingMode.Console)
         {
             posBtn.gameObject.SetActiveFast(true);
